@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class SkillStealth : SkillBase {
+	public override void InitNormal() {
+	}
+
+	public override void InitExtra() {
+	}
+	
+	void Start() {
+	}
+	
+	void Update() {
+	}
+}
