@@ -1,4 +1,3 @@
-using UI;
 using System;
 using System.Linq;
 using UnityEngine;
@@ -187,7 +186,7 @@ public class BattleConfig : MonoBehaviour
     /// </summary>
     /// <param name="teamNo"></param>
     /// <param name="src"></param>
-    public void SetTeamMembers(int teamNo, PermanentCharID[] src)
+    public void SetTeamMembers(int teamNo, params PermanentCharID[] src)
     {
         // Null IDs become emptyStatus, so every element of src still fills one slot.
         SetTeamMembers(teamNo, (from s in src select CharDBHolder.GetStatus(s)).ToArray());

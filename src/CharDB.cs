@@ -45,8 +45,9 @@ public sealed class CharDB : MonoBehaviour {
 	/// 初期化
 	/// </summary>
 	private void Awake() {
-		// Starts with one default entry so model index 0 is always valid.
-		this.data = new List<BaseCharData>(new BaseCharData[] { new BaseCharData() });
+		// Keeps the list the scene gives it; only an empty database starts with one default entry,
+		// so model index 0 is always valid.
+		if (this.data == null || this.data.Count == 0) this.data = new List<BaseCharData>(new BaseCharData[] { new BaseCharData() });
 	}
 
 	//========================================

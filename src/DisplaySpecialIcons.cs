@@ -62,17 +62,17 @@ public class DisplaySpecialIcons : MonoBehaviour {
     /// </summary>
     protected Texture getTexture (SpecialSkillDisplay.ID id) {
         int index = 0;
-        if (id == SpecialSkillDisplay.ID.NO_DISPLAY) {
+        if (id == SpecialSkillDisplay.ID.None) {
             return null;
-        } else if (id < SpecialSkillDisplay.ID.ACTIVESKILL_FLAG) {
-            index = id - SpecialSkillDisplay.ID.PASSIVESKILL_FLAG;
+        } else if (id < SpecialSkillDisplay.ID.Active) {
+            index = id - SpecialSkillDisplay.ID.Passive;
             // An offset past the array yields no texture, which hides the panel.
             return index < PassiveTexs.Length ? PassiveTexs[index] : null;
-        } else if (id < SpecialSkillDisplay.ID.COMPOSITION_SKILL_FLAG) {
-            index = id - SpecialSkillDisplay.ID.ACTIVESKILL_FLAG;
+        } else if (id < SpecialSkillDisplay.ID.Composition) {
+            index = id - SpecialSkillDisplay.ID.Active;
             return index < ActiveTexs.Length ? ActiveTexs[index] : null;
         } else {
-            index = id - SpecialSkillDisplay.ID.COMPOSITION_SKILL_FLAG;
+            index = id - SpecialSkillDisplay.ID.Composition;
             return index < CompositionTexs.Length ? CompositionTexs[index] : null;
         }
     }

@@ -76,23 +76,23 @@ public class EventCast : MonoBehaviour
 		transform.localPosition = new Vector3(x, y, CalcDepth());
 	}
 	//---------------
-	public void MoveTo(Alignment x, float time, iTween.EaseType et)
+	public void MoveTo(Alignment x, float duration, iTween.EaseType ease)
 	{
-		MoveTo(CalcXPosition(x), 0.0f, time, et);
+		MoveTo(CalcXPosition(x), 0.0f, duration, ease);
 	}
-	public void MoveTo(Alignment x, Alignment y, float time, iTween.EaseType et)
+	public void MoveTo(Alignment x, Alignment y, float duration, iTween.EaseType ease)
 	{
-		MoveTo(CalcXPosition(x), CalcYPosition(y), time, et);
+		MoveTo(CalcXPosition(x), CalcYPosition(y), duration, ease);
 	}
-	public void MoveTo(float x, float time, iTween.EaseType et)
+	public void MoveTo(float x, float duration, iTween.EaseType ease)
 	{
-		MoveTo(x, 0.0f, time, et);
+		MoveTo(x, 0.0f, duration, ease);
 	}
-	public void MoveTo(float x, float y, float time, iTween.EaseType et)
+	public void MoveTo(float x, float y, float duration, iTween.EaseType ease)
 	{
 		var position = new Vector3(x, y, CalcDepth());
-		iTween.MoveTo(gameObject, iTween.Hash("position", position, "time", time,
-											  "ignoretimescale", true, "easetype", et));
+		iTween.MoveTo(gameObject, iTween.Hash("position", position, "time", duration,
+											  "ignoretimescale", true, "easetype", ease));
 	}
 	//---------------------------------------------------
 	// 位置計算ルール

@@ -354,7 +354,7 @@ public class GameManager : MonoBehaviour {
 				homebases[actor.teamID] = actor as OutpostBehaviour;
 
 				if (battleConfig != null) {
-					if (battleConfig.Mode == BattleMode.Story) {
+					if (battleConfig.Mode == BattleConfig.BattleMode.Scenario) {
 						// Early chapters get a 350 base; chapters 2 to 4 double it to 700 and set
 						// each present outpost to a quarter, e.g. 175.
 						if (battleConfig.SelectedChapter < 2) {
@@ -825,7 +825,7 @@ public class GameManager : MonoBehaviour {
 		// The result stays on screen for END_TIME seconds before any ending event or fade.
 		yield return new WaitForSeconds(END_TIME);
 
-		if (battleConfig != null && battleConfig.Mode == BattleMode.Story) {
+		if (battleConfig != null && battleConfig.Mode == BattleConfig.BattleMode.Scenario) {
 			if (finishState == FinishState.Team1Won || finishState == FinishState.Team1WonTimeUp) { // プレイヤー
 				FireEndGameEvent(EventData.AggregateForWin(battleConfig.SelectedScenario, battleConfig.SelectedChapter, battleConfig.GetTeamMembers(0)), panel);
 			} else if (finishState == FinishState.Team2Won || finishState == FinishState.Team2WonTimeUp) {

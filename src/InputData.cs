@@ -1,4 +1,3 @@
-using Symbiosis;
 using UnityEngine;
 
 /// <summary>

@@ -190,7 +190,7 @@ public class PartyBehaviour : BattleActor
 
         // 重複無しスキル追加
         foreach(SkillType skillName in leaderSkillNames.Except(fellowSkillNames)) {
-            if(skillName == SkillType.NONE) {
+            if(skillName == SkillType.SkillNone) {
                 continue;
             }
             // The enum name must match a SkillBase component class name, or the cast gives null
@@ -201,7 +201,7 @@ public class PartyBehaviour : BattleActor
 
         // 重複スキル追加
         foreach(SkillType skillName in leaderSkillNames.Intersect(fellowSkillNames)) {
-            if(skillName == SkillType.NONE) {
+            if(skillName == SkillType.SkillNone) {
                 continue;
             }
             SkillBase skill = gameObject.AddComponent(skillName.ToString()) as SkillBase;

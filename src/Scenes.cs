@@ -1,0 +1,187 @@
+using System;
+using System.Linq;
+using UnityEngine;
+
+/// <summary>
+/// The scenes of the game, written as code: the plainest stand-in for the scene files, creating only
+/// the objects, components and values the scripts look up. Art and sound are blank named placeholders.
+/// </summary>
+public static class Scenes
+{
+	public const string TitleLogo = "TitleLogo";
+
+	public static void Register()
+	{
+		Host.RegisterScene(CharDBHolder.SceneName, CharDBLoader);
+		Host.RegisterScene(TitleLogo, TitleLogoScene);
+		Host.RegisterScene("TitleMenu", TitleMenu);
+		Host.RegisterScene("ConfigMenu", ConfigMenu);
+	}
+
+	//---------------------------------------------------
+	// Helpers
+	//---------------------------------------------------
+	public static GameObject Make(string name, GameObject parent = null)
+	{
+		var go = new GameObject(name);
+		if (parent != null) go.transform.parent = parent.transform;
+		return go;
+	}
+
+	public static Texture2D Texture(string name)
+	{
+		return new Texture2D(name, 64, 64);
+	}
+
+	/// <summary>
+	/// A data file shipped beside the game (src/Data).
+	/// </summary>
+	public static TextAsset Data(string file)
+	{
+		string path = System.IO.Path.Combine(AppContext.BaseDirectory, "Data", file);
+		return new TextAsset(file, System.IO.File.ReadAllText(path));
+	}
+
+	public static AudioClip Clip(string name)
+	{
+		return new AudioClip(name);
+	}
+
+	public static UIButton Button(string name, string text, GameObject parent = null)
+	{
+		var button = Make(name, parent).AddComponent<UIButton>();
+		button.Text = text;
+		button.gameObject.AddComponent<Collider>();
+		return button;
+	}
+
+	public static SpriteText Text(string name, string text, GameObject parent = null)
+	{
+		var sprite = Make(name, parent).AddComponent<SpriteText>();
+		sprite.Text = text;
+		return sprite;
+	}
+
+	/// <summary>
+	/// The full-screen button behind a window that keeps clicks from the menu; hidden until a window opens.
+	/// </summary>
+	public static UIButton Mask(string name = "Mask")
+	{
+		var mask = Button(name, string.Empty);
+		mask.Hide(true);
+		return mask;
+	}
+
+	static SoundManager Sound(string bgm)
+	{
+		var sound = Make("SoundManager").AddComponent<SoundManager>();
+		sound.defaultBGM = bgm == null ? null : Clip(bgm);
+		sound.decideSe = Clip("decide");
+		sound.cancelSe = Clip("cancel");
+		sound.noticeSe = Clip("notice");
+		return sound;
+	}
+
+	//---------------------------------------------------
+	// Character database: one model per CharType, in enum order, with as many variants as
+	// CharDataList names for it.
+	//---------------------------------------------------
+	public static CharDB CharacterDatabase(GameObject go)
+	{
+		var db = go.AddComponent<CharDB>();
+		db.data = Enum.GetValues(typeof(CharType)).Cast<CharType>().Select(t => Character(t)).ToList();
+		return db;
+	}
+
+	static BaseCharData Character(CharType type)
+	{
+		var data = new BaseCharData();
+		data.name = type.ToString();
+		data.ruby = type.ToString();
+		data.namePlate = Texture(type + " Name Plate");
+		data.model = Host.Prefab(type + " Model", null);
+		int variants = Math.Max(1, CharDataList.data.Count(id => id.type == type));
+		data.charStatus = Enumerable.Range(0, variants).Select(i => Variant(type, i)).ToList();
+		return data;
+	}
+
+	static CharStatus Variant(CharType type, int ex)
+	{
+		var status = new CharStatus();
+		status.paperdoll = Texture(type + " Paperdoll " + ex);
+		status.faceIcon = Enumerable.Range(0, 7).Select(i => Texture(type + " Face " + i)).ToArray();
+		status.charDescTexture = Texture(type + " Detail " + ex);
+		status.skill = new SkillType[0];
+		return status;
+	}
+
+	//---------------------------------------------------
+	// Scenes
+	//---------------------------------------------------
+	static void CharDBLoader()
+	{
+		var holder = Make("CharDB");
+		var db = CharacterDatabase(holder);
+		holder.AddComponent<CharDBHolder>().database = db;
+
+		var loader = Make("Loading");
+		loader.AddComponent<GUIText>();
+		loader.AddComponent<LoadLevel>().nextLevel = TitleLogo;
+	}
+
+	static void TitleLogoScene()
+	{
+		Make("FadeManager").AddComponent<FadeManager>();
+		Sound(null);
+		var task = Make("TitleLogoTask").AddComponent<TitleLogoTask>();
+		task.props = new TitleLogoTask.Prop[]
+		{
+			LogoProp("Team Logo"),
+			LogoProp("Title Logo"),
+		};
+	}
+
+	static TitleLogoTask.Prop LogoProp(string name)
+	{
+		var prop = new TitleLogoTask.Prop();
+		prop.name = name;
+		prop.texture = Texture(name);
+		prop.fadeinTime = 0.5f;
+		prop.minWaitTime = 1.0f;
+		prop.maxWaitTime = 3.0f;
+		prop.fadeoutTime = 0.5f;
+		return prop;
+	}
+
+	static void TitleMenu()
+	{
+		Sound("title");
+		Mask();
+		var task = Make("TitleMenuTask").AddComponent<TitleMenuTask>();
+		task.scenarioButton = Button("Story", "ストーリー");
+		task.onlineButton = Button("Online", "通信対戦");
+		task.configButton = Button("Config", "設定");
+		task.exitButton = Button("Exit", "終了");
+		task.version = Make("Version").AddComponent<GUIText>();
+		task.networkManager = Host.Prefab("NetworkManager", go => go.AddComponent<NetworkManager>().skin = new GUISkin());
+	}
+
+	static void ConfigMenu()
+	{
+		Sound("config");
+		var nameInput = Make("NameInput").AddComponent<NameInput>();
+		nameInput.mask = Mask("Name Mask");
+		nameInput.font = new Font("NameFont");
+		nameInput.fontInfo = Data("NameFont.fnt");
+		var volume = Make("VolumeControl").AddComponent<VolumeControl>();
+		volume.mask = Mask("Volume Mask");
+		volume.font = nameInput.font;
+
+		var task = Make("ConfigMenuTask").AddComponent<ConfigMenuTask>();
+		task.renameButton = Button("Rename", "名前変更");
+		task.volumeButton = Button("Volume", "音量調節");
+		task.returnButton = Button("Return", "戻る");
+		task.nameInput = nameInput;
+		task.volumeControler = volume;
+	}
+}

@@ -1,0 +1,66 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the game as Program does, with the save folder in a fresh temporary HOME, and feeds it
+/// typed commands; the host's output is kept for the checks.
+/// </summary>
+public sealed class GameRun : IDisposable
+{
+    public readonly StringWriter Output = new StringWriter();
+    readonly string home;
+
+    public GameRun(string home = null)
+    {
+        this.home = home ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(Path.Combine(this.home, ".config"));
+        Environment.SetEnvironmentVariable("HOME", this.home);
+        Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(this.home, ".config"));
+        Host.Reset();
+        Host.Out = Output;
+        RestartSaveData();
+        Scenes.Register();
+        Host.LoadNow(CharDBHolder.SceneName);
+    }
+
+    public string Home { get { return home; } }
+
+    // A new process starts with SaveData unloaded.
+    static void RestartSaveData()
+    {
+        var flags = System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic;
+        typeof(SaveData).GetField("saveFile", flags).SetValue(null, new SaveFile(true));
+        typeof(SaveData).GetField("isLoaded", flags).SetValue(null, false);
+    }
+
+    public GameRun Do(params string[] commands)
+    {
+        foreach (var c in commands) Host.Command(c);
+        return this;
+    }
+
+    /// <summary>Runs until the scene is loaded or the time is up.</summary>
+    public GameRun WaitFor(string scene, float seconds = 20f)
+    {
+        for (float t = 0; t < seconds && Application.loadedLevelName != scene; t += Host.FrameTime) Host.Step();
+        Assert.Equal(scene, Application.loadedLevelName);
+        return this;
+    }
+
+    public string Look()
+    {
+        int start = Output.GetStringBuilder().Length;
+        Host.Look();
+        return Output.ToString().Substring(start);
+    }
+
+    public void Dispose()
+    {
+        Host.Out = Console.Out;
+        Assert.Empty(Host.Errors);
+    }
+}
