@@ -146,6 +146,8 @@ public class EventDirector : MonoBehaviour
 		else
 		{
 			Debug.LogError(string.Format("'{0}' is not found.", name));
+			// Control still goes back to the caller, which would otherwise wait for ever.
+			Clean();
 		}
 	}
 	public void Clean()

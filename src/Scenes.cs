@@ -16,6 +16,8 @@ public static class Scenes
 		Host.RegisterScene(TitleLogo, TitleLogoScene);
 		Host.RegisterScene("TitleMenu", TitleMenu);
 		Host.RegisterScene("ConfigMenu", ConfigMenu);
+		Host.RegisterScene("PreBattleEvent", PreBattleEvent);
+		Host.RegisterScene("event", EventScene);
 	}
 
 	//---------------------------------------------------
@@ -183,5 +185,56 @@ public static class Scenes
 		task.returnButton = Button("Return", "戻る");
 		task.nameInput = nameInput;
 		task.volumeControler = volume;
+	}
+
+	static void PreBattleEvent()
+	{
+		var task = Make("PreBattleEventTask").AddComponent<PreBattleEventTask>();
+		task.titleText = Text("Chapter Title", string.Empty);
+	}
+
+	static Renderer Panel(string name, GameObject parent)
+	{
+		var renderer = Make(name, parent).AddComponent<MeshRenderer>();
+		renderer.sharedMaterial = new Material(name);
+		return renderer;
+	}
+
+	/// <summary>
+	/// The event stage, loaded additively: everything is a child of the director, which is destroyed
+	/// when the event ends.
+	/// </summary>
+	static void EventScene()
+	{
+		var root = Make("EventDirector");
+		var director = root.AddComponent<EventDirector>();
+		var camera = Make("EventCamera", root).AddComponent<Camera>();
+		camera.orthographic = true;
+		camera.orthographicSize = 3.84f;
+		director.EventCamera = camera;
+
+		director.prefabEventCastPanel = Host.Prefab("Event Cast", go =>
+		{
+			var cast = go.AddComponent<EventCast>();
+			cast.Panel = Panel("Panel", go).gameObject.AddComponent<EventCastPanel>();
+		});
+
+		var props = new EventProps();
+		props.director = director;
+		var subtitle = Text("Subtitle", string.Empty, root);
+		props.subtitle = subtitle.gameObject.AddComponent<TypeText>();
+		props.window = Panel("Subtitle Window", root).gameObject.AddComponent<EventSubtitleWindow>();
+		props.enterIcon = Panel("Enter Icon", root).gameObject.AddComponent<EventEnterIcon>();
+		props.enterIcon.renderer.material.color = Color.clear;
+		props.skipButton = Button("Skip", "SKIP", root);
+		props.letterBoxTop = Panel("Letterbox Top", root).gameObject;
+		props.letterBoxBottom = Panel("Letterbox Bottom", root).gameObject;
+		props.front = Make("Front", root);
+		props.back = Panel("Back", root).gameObject;
+		director.props = props;
+
+		director.triggerConditionPrefab = Host.Prefab("Trigger Condition", go => go.AddComponent<MeshRenderer>());
+		director.triggerConditionLocators = Enumerable.Range(0, 3).Select(i => Make("Condition Locator " + i, root).transform).ToArray();
+		director.triggerConditionTexs = Enum.GetNames(typeof(EventTrigger.Condition)).Select(n => (Texture)Texture("Condition " + n)).ToArray();
 	}
 }
