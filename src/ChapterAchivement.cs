@@ -36,7 +36,7 @@ public class ChapterAchivement : MonoBehaviour {
 			UpdateAchivementPanels();
 
 			// 現在の収集イベントを調べる
-			eventIndex = 0;
+			eventIndex = FindCurrentEventIndex();
 			UpdateFaceIcons();
 
 			// 収集率表示

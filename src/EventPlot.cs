@@ -20,7 +20,6 @@ public abstract class EventPlot : MonoBehaviour
 
 	public void Play()
 	{
-		if (Props.subtitle != null) Props.subtitle.localTime = localTime;
 		StartCoroutine(PlaySub());
 	}
 

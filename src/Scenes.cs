@@ -12,10 +12,14 @@ public static class Scenes
 
 	public static void Register()
 	{
+		// Script execution order: these lists are built in their own Start, before others fill them.
+		Host.ExecutionOrder["ChapterScrollList"] = -100;
+		Host.ExecutionOrder["DeckScrolllist"] = -100;
 		Host.RegisterScene(CharDBHolder.SceneName, CharDBLoader);
 		Host.RegisterScene(TitleLogo, TitleLogoScene);
 		Host.RegisterScene("TitleMenu", TitleMenu);
 		Host.RegisterScene("ConfigMenu", ConfigMenu);
+		Host.RegisterScene("ChapterSelect", ChapterSelect);
 		Host.RegisterScene("PreBattleEvent", PreBattleEvent);
 		Host.RegisterScene("event", EventScene);
 	}
@@ -187,8 +191,84 @@ public static class Scenes
 		task.volumeControler = volume;
 	}
 
+	//---------------------------------------------------
+	// Scenario 0: one chapter for each chapter EventData knows. The enemy team is the cast of the
+	// chapter's events other than the player's fixed members; the stages follow the story's places.
+	//---------------------------------------------------
+	static readonly string[] stages = { "Hakurei", "Hakurei", "FoggyLake", "FoggyLake", "Koumakan", "Koumakan", "Koumakan Hall", "Koumakan Hall" };
+	static readonly CharType[][] enemies =
+	{
+		new[] { CharType.Rumia, CharType.Yukari },
+		new[] { CharType.Cirno, CharType.Daiyousei },
+		new[] { CharType.Meirin, CharType.Rumia },
+		new[] { CharType.Koakuma, CharType.Patchouli, CharType.Meirin },
+		new[] { CharType.Remilia, CharType.Sakuya, CharType.Meirin, CharType.Patchouli, CharType.Cirno, CharType.Daiyousei },
+		new[] { CharType.Remilia, CharType.Sakuya, CharType.Frandre, CharType.Rumia, CharType.Cirno, CharType.Meirin },
+		new[] { CharType.Remilia, CharType.Sakuya, CharType.Frandre, CharType.Cirno, CharType.Patchouli, CharType.Meirin },
+		new[] { CharType.Remilia, CharType.Frandre, CharType.Sakuya, CharType.Patchouli, CharType.Koakuma, CharType.Meirin },
+	};
+
+	static ScenarioData Scenario()
+	{
+		var data = Make("ScenarioData").AddComponent<ScenarioData>();
+		var scenario = new ScenarioData.Scenario();
+		scenario.name = "シナリオ1";
+		for (int i = 0; i < stages.Length; i++)
+		{
+			var chapter = new ChapterData();
+			chapter.title = string.Format("Chapter1-{0}", i + 1);
+			chapter.description = string.Format("Chapter1-{0} {1}", i + 1, stages[i]);
+			chapter.teamName = enemies[i][0] + "軍";
+			chapter.sceneName = stages[i];
+			chapter.team = Enumerable.Range(0, 6).Select(k => k < enemies[i].Length ? new PermanentCharID(enemies[i][k], 0) : null).ToArray();
+			int n = i + 1;
+			chapter.chapterPanel = Host.Prefab("Chapter " + n, go =>
+			{
+				go.AddComponent<UIButton>().Text = chapter.title;
+				go.AddComponent<Collider>();
+			});
+			scenario.chapters.Add(chapter);
+		}
+		data.scenarios = new[] { scenario };
+		return data;
+	}
+
+	static void ChapterSelect()
+	{
+		Sound("chapter");
+		var list = Make("ChapterScrollList").AddComponent<ChapterScrollList>();
+		list.UpButton = Button("Up", "▲");
+		list.DownButton = Button("Down", "▼");
+		list.RollingTable = Make("Rolling Table", list.gameObject);
+		list.ScrollListAngle = Make("Scroll List Angle");
+
+		var achivement = Make("ChapterAchivement").AddComponent<ChapterAchivement>();
+		achivement.AchivementRatioText = Text("Achivement Ratio", string.Empty, achivement.gameObject);
+		achivement.AchivementPanels = Enumerable.Range(1, 10).Select(i =>
+		{
+			var panel = Panel("Achivement " + i, achivement.gameObject).gameObject.AddComponent<AchivementPanel>();
+			panel.openedTexture = Texture("Achivement Opened");
+			panel.closedTexture = Texture("Achivement Closed");
+			Button("Achivement Button " + i, string.Empty, panel.gameObject);
+			return panel;
+		}).ToArray();
+		achivement.Cursor = Panel("Cursor", achivement.gameObject).gameObject;
+		achivement.FaceIcons = Enumerable.Range(1, 4).Select(i =>
+			Panel("Face Icon " + i, achivement.gameObject).gameObject.AddComponent<DeckDisplayIcon>()).ToArray();
+
+		var task = Make("ChapterSelectTask").AddComponent<ChapterSelectTask>();
+		task.goButton = Button("Go", "出撃");
+		task.backButton = Button("Back", "戻る");
+		task.scrollList = list;
+		task.scenarioName = Text("Scenario Name", string.Empty).gameObject.AddComponent<DeckDisplayText>();
+		task.descriotion = Text("Description", string.Empty).gameObject.AddComponent<TypeText>();
+		task.chapterAchivement = achivement;
+		task.scenarioData = Scenario();
+	}
+
 	static void PreBattleEvent()
 	{
+		Scenario();
 		var task = Make("PreBattleEventTask").AddComponent<PreBattleEventTask>();
 		task.titleText = Text("Chapter Title", string.Empty);
 	}

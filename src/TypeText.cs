@@ -27,6 +27,8 @@ public class TypeText : MonoBehaviour
 			spriteText = GetComponent<SpriteText>();
 		}
 		baseSize = spriteText.characterSize;
+		// Types on real time, so subtitles keep going while the game is paused.
+		localTime = new LocalTime();
 	}
 	void Update()
 	{

@@ -22,7 +22,7 @@ public class EventTests
         using (var game = ToPreBattleEvent(new GameRun(), 0))
         {
             game.Do("wait 1");
-            Assert.Contains("Chapter Title: \"(unknown)\"", game.Look());
+            Assert.Contains("Chapter Title: \"Chapter1-1\"", game.Look());
             game.Do("wait 5");
             Assert.Contains("begin EventPlot_0000_10", game.Output.ToString());
             Assert.Contains("Subtitle: \"ある日の博麗神社…\"", game.Look());

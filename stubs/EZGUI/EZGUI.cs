@@ -103,7 +103,7 @@ public abstract class AutoSpriteControlBase : SpriteRoot, IUIObject, IHostContro
 
     public virtual string ShownText
     {
-        get { return IsHidden() ? null : "[" + (text.Length > 0 ? text : name) + "]" + (controlIsEnabled ? string.Empty : " (disabled)"); }
+        get { return IsHidden() || text.Length == 0 ? null : "[" + text + "]" + (controlIsEnabled ? string.Empty : " (disabled)"); }
     }
 
     /// <summary>A tap on the control: press, then tap, as EZ GUI delivers them.</summary>

@@ -58,7 +58,7 @@ namespace UnityEngine
         public bool SetPass(int pass) { return true; }
     }
 
-    public class Renderer : Component
+    public class Renderer : Component, IShownOnScreen
     {
         bool isEnabled = true;
         public Material sharedMaterial;
@@ -66,6 +66,10 @@ namespace UnityEngine
         public bool castShadows = true, receiveShadows = true;
         public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
         public bool isVisible { get { return isEnabled && gameObject.activeSelf; } }
+        public string ShownText
+        {
+            get { return isEnabled && sharedMaterial != null && sharedMaterial.mainTexture != null ? "(" + sharedMaterial.mainTexture.name + ")" : null; }
+        }
         public Material material
         {
             get
