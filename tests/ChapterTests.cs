@@ -41,7 +41,7 @@ public class ChapterTests
             game.Do("click Go", "wait 1");
             Assert.Contains("Level 'DeckSelect'", game.Output.ToString());
             Assert.Equal(3, BattleConfig.Instance.SelectedChapter);
-            Assert.Equal("Koumakan", BattleConfig.Instance.StageName);
+            Assert.Equal("FoggyLake", BattleConfig.Instance.StageName);
         }
         using (var game = ToChapterSelect(new GameRun(), 0))
         {
