@@ -10,6 +10,7 @@ public static class Program
 	public static void Main(string[] args)
 	{
 		Console.OutputEncoding = System.Text.Encoding.UTF8;
+		if (args.Length > 0) Scenes.AfterLoader = args[0];
 		Scenes.Register();
 		Host.LoadNow(CharDBHolder.SceneName);
 		Host.Run(Console.In);

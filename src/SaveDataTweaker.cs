@@ -29,6 +29,11 @@ public class SaveDataTweaker : MonoBehaviour
 		CharType.Frandre,
 	};
 
+	void Start()
+	{
+		Save();
+	}
+
 	/// <summary>
 	/// 現在のゲーム進行度に関係なく、全解放する形でデータをセーブする
 	/// </summary>

@@ -10,6 +10,11 @@ public static class Scenes
 {
 	public const string TitleLogo = "TitleLogo";
 
+	/// <summary>
+	/// The scene the loader goes on to: the logos, or a tool scene named as the start's first argument.
+	/// </summary>
+	public static string AfterLoader = TitleLogo;
+
 	public static void Register()
 	{
 		// Script execution order: these lists are built in their own Start, before others fill them.
@@ -20,7 +25,9 @@ public static class Scenes
 		Host.RegisterScene("TitleMenu", TitleMenu);
 		Host.RegisterScene("ConfigMenu", ConfigMenu);
 		Host.RegisterScene("ChapterSelect", ChapterSelect);
+		Host.RegisterScene("DeckSelect", DeckSelect);
 		Host.RegisterScene("PreBattleEvent", PreBattleEvent);
+		Host.RegisterScene("SaveDataTweaker", SaveDataTweakerScene);
 		Host.RegisterScene("event", EventScene);
 	}
 
@@ -132,7 +139,7 @@ public static class Scenes
 
 		var loader = Make("Loading");
 		loader.AddComponent<GUIText>();
-		loader.AddComponent<LoadLevel>().nextLevel = TitleLogo;
+		loader.AddComponent<LoadLevel>().nextLevel = AfterLoader;
 	}
 
 	static void TitleLogoScene()
@@ -266,6 +273,160 @@ public static class Scenes
 		task.scenarioData = Scenario();
 	}
 
+	static DeckDisplay Display(string name, DeckDisplay.DisplayType type, GameObject parent)
+	{
+		var display = Text(name, string.Empty, parent).gameObject.AddComponent<DeckDisplay>();
+		display.type = type;
+		return display;
+	}
+
+	static DeckDisplayValue Value(string name, GameObject parent = null)
+	{
+		return Text(name, string.Empty, parent).gameObject.AddComponent<DeckDisplayValue>();
+	}
+
+	static DisplaySpecialIcons SpecialIcons(GameObject parent)
+	{
+		var icons = Make("Special Icons", parent).AddComponent<DisplaySpecialIcons>();
+		icons.Locators = Enumerable.Range(1, 3).Select(i => Make("Icon Locator " + i, icons.gameObject).transform).ToArray();
+		icons.PassiveTexs = Enumerable.Range(1, 12).Select(i => (Texture)Texture("Passive Skill " + i)).ToArray();
+		icons.ActiveTexs = Enumerable.Range(1, 4).Select(i => (Texture)Texture("Active Skill " + i)).ToArray();
+		icons.CompositionTexs = new Texture[] { Texture("Composition Skill 1") };
+		icons.PanelPrefab = Host.Prefab("Skill Icon", go => go.AddComponent<MeshRenderer>());
+		return icons;
+	}
+
+	/// <summary>
+	/// A draggable deck card or slot: an EZ list item with a collider, so it can be dropped on.
+	/// </summary>
+	static UIListItem Card(GameObject go)
+	{
+		var item = go.AddComponent<UIListItem>();
+		item.IsDraggable = true;
+		go.AddComponent<Collider>();
+		return item;
+	}
+
+	/// <summary>
+	/// The camera the menu is seen through; what lies outside its view is off screen.
+	/// </summary>
+	static Camera MenuCamera()
+	{
+		var camera = Make("Main Camera").AddComponent<Camera>();
+		camera.gameObject.tag = "MainCamera";
+		camera.orthographic = true;
+		camera.orthographicSize = 100;
+		camera.transform.position = new Vector3(0, 0, -10);
+		return camera;
+	}
+
+	static void DeckSelect()
+	{
+		MenuCamera();
+		Sound("deck");
+		var task = Make("DeckSelectTask").AddComponent<DeckSelectTask>();
+		task.gameObject.AddComponent<AudioSource>();
+		task.panelPutSE = Clip("panel put");
+		task.mask = Mask();
+		task.buttons = new UIButton[] { Button("Load", "ロード"), Button("Save", "セーブ"), Button("Back", "戻る"), Button("Ok", "決定") };
+
+		var list = Make("Card List").AddComponent<DeckScrolllist>();
+		list.gameObject.AddComponent<UIScrollList>();
+		list.gameObject.AddComponent<AudioSource>();
+		list.sortButtonSE = Clip("sort");
+		list.sortByCostButton = Button("Sort Cost", "コスト順");
+		list.sortByNameButton = Button("Sort Name", "名前順");
+		list.sortAscButton = Button("Asc", "昇順");
+		list.sortDescButton = Button("Desc", "降順");
+		list.sortResetButton = Button("Reset", "リセット");
+		list.sortByValueButton = Make("Sort Value").AddComponent<UIStateToggleBtn>();
+		list.sortByValueButton.states = new[] { "Attack", "Defense", "Intellect", "Hp", "Range", "Speed" };
+		list.sortByValueButton.Text = "能力順";
+		list.listBase = Button("List Base", string.Empty);
+		list.scrollItemPrefab = Host.Prefab("Card", go =>
+		{
+			Card(go);
+			go.AddComponent<SpriteText>();
+			var item = go.AddComponent<DeckScrolllistItem>();
+			var name = go.AddComponent<DeckDisplay>();
+			item.deckDisplays = new DeckDisplay[] { name, Display("Cost", DeckDisplay.DisplayType.Cost, go) };
+			item.variableValue = Display("Value", DeckDisplay.DisplayType.Attack, go);
+		});
+		task.scrollList = list;
+
+		var current = Make("Current Member").AddComponent<DeckCurrentMember>();
+		current.specialIcons = SpecialIcons(current.gameObject);
+		current.deckDisplays = Enum.GetValues(typeof(DeckDisplay.DisplayType)).Cast<DeckDisplay.DisplayType>()
+			.Select(t => Display("Current " + t, t, current.gameObject)).ToArray();
+		task.currentMember = current;
+
+		task.memberSlot = Enumerable.Range(1, 6).Select(i =>
+		{
+			var go = Make("Member " + i);
+			Card(go);
+			go.AddComponent<SpriteText>();
+			var member = go.AddComponent<DeckMember>();
+			member.deckDisplays = new DeckDisplay[] { go.AddComponent<DeckDisplay>() };
+			return member;
+		}).ToArray();
+		task.partySlot = Enumerable.Range(1, 3).Select(i =>
+		{
+			var party = Make("Party Display " + i).AddComponent<DeckDisplayParty>();
+			party.hp = Value("Party " + i + " Hp", party.gameObject);
+			party.attack = Value("Party " + i + " Attack", party.gameObject);
+			party.defense = Value("Party " + i + " Defense", party.gameObject);
+			party.intellect = Value("Party " + i + " Intellect", party.gameObject);
+			party.specialIcons = SpecialIcons(party.gameObject);
+			return party;
+		}).ToArray();
+
+		task.totalCost = new DeckSelectTask.TotalCost();
+		task.totalCost.displayTotal = Value("Total Cost");
+		task.totalCost.displayMax = Value("Max Cost");
+		task.totalCost.colorSafe = Color.white;
+		task.totalCost.colorOver = Color.red;
+		task.totalCost.max = 120;
+
+		var slots = Make("Save Slots").AddComponent<SaveSlotList>();
+		Make("Save Slot List", slots.gameObject).AddComponent<UIScrollList>();
+		slots.dummyRoot = Make("Dummy Root", slots.gameObject);
+		slots.labels = Enumerable.Range(1, 10).Select(i => Text("Slot Label " + i, "Slot " + i).gameObject).ToArray();
+		slots.scrollItemPrefab = Host.Prefab("Slot Row", go =>
+		{
+			go.AddComponent<UIListItem>();
+			var select = Button("Select", "選択", go);
+			select.gameObject.AddComponent<SelectSaveSlot>();
+			var delete = Button("Delete", "削除", select.gameObject);
+			delete.scriptWithMethodToInvoke = delete.gameObject.AddComponent<DeleteSlot>();
+			delete.methodToInvoke = "OnClick";
+			var guide = Make("Members", select.gameObject);
+			for (int i = 1; i <= 6; i++)
+			{
+				var member = Text("Member" + i, string.Empty, guide).gameObject;
+				member.AddComponent<UIListItem>();
+				member.AddComponent<DeckMember>().deckDisplays = new DeckDisplay[] { member.AddComponent<DeckDisplay>() };
+			}
+			guide.AddComponent<SlotMemberGuide>();
+		});
+		task.saveSlotList = slots;
+		// The list waits off screen until Load opens it.
+		slots.transform.localPosition = new Vector3(200, 0, 0);
+
+		var dialogs = Make("DeckDialogs").AddComponent<DeckDialogs>();
+		dialogs.panel = Make("Dialog", dialogs.gameObject);
+		dialogs.message = Text("Dialog Message", string.Empty, dialogs.panel);
+		dialogs.okButton = Button("Dialog Ok", "OK", dialogs.panel);
+
+		var detail = Make("Detail").AddComponent<DeckDetailTask>();
+		detail.currentMember = current;
+		detail.page = Make("Detail Page", detail.gameObject);
+		detail.picture = Panel("Detail Picture", detail.page);
+		detail.nameText = Text("Detail Name", string.Empty, detail.page);
+		detail.descriptionText = Text("Detail Description", string.Empty, detail.page);
+		detail.spellcardText = Text("Detail Spellcard", string.Empty, detail.page);
+		detail.closeButton = Button("Detail Close", "閉じる", detail.page);
+	}
+
 	static void PreBattleEvent()
 	{
 		Scenario();
@@ -316,5 +477,17 @@ public static class Scenes
 		director.triggerConditionPrefab = Host.Prefab("Trigger Condition", go => go.AddComponent<MeshRenderer>());
 		director.triggerConditionLocators = Enumerable.Range(0, 3).Select(i => Make("Condition Locator " + i, root).transform).ToArray();
 		director.triggerConditionTexs = Enum.GetNames(typeof(EventTrigger.Condition)).Select(n => (Texture)Texture("Condition " + n)).ToArray();
+	}
+
+	//---------------------------------------------------
+	// Tool scenes, reached by naming them as the start's first argument
+	//---------------------------------------------------
+	static void SaveDataTweakerScene()
+	{
+		var tweaker = Make("SaveDataTweaker").AddComponent<SaveDataTweaker>();
+		tweaker.ChapterFullOpen = true;
+		tweaker.CharFullOpen = true;
+		tweaker.AchivementFullOpen = true;
+		tweaker.scenarioData = Scenario();
 	}
 }

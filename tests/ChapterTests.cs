@@ -38,8 +38,7 @@ public class ChapterTests
     {
         using (var game = ToChapterSelect(new GameRun(), 3))
         {
-            game.Do("click Go", "wait 1");
-            Assert.Contains("Level 'DeckSelect'", game.Output.ToString());
+            game.Do("click Go").WaitFor("DeckSelect");
             Assert.Equal(3, BattleConfig.Instance.SelectedChapter);
             Assert.Equal("FoggyLake", BattleConfig.Instance.StageName);
         }

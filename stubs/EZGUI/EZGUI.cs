@@ -198,7 +198,7 @@ public class UIListItemContainer : MonoBehaviour, IUIContainer, IUIListObject
     }
 }
 
-public class UIScrollList : MonoBehaviour
+public class UIScrollList : MonoBehaviour, IShownOnScreen
 {
     [NonSerialized] readonly List<IUIListObject> items = new List<IUIListObject>();
     [NonSerialized] IUIListObject selected;
@@ -224,6 +224,7 @@ public class UIScrollList : MonoBehaviour
         items.Remove(item);
         items.Insert(Mathf.Clamp(position, 0, items.Count), item);
         item.gameObject.transform.parent = transform;
+        item.gameObject.transform.localPosition = Vector3.zero;
         item.gameObject.SetActiveRecursively(true);
         Reindex();
     }
@@ -240,4 +241,18 @@ public class UIScrollList : MonoBehaviour
         foreach (IUIListObject item in items.ToArray()) RemoveItem(item, destroy, false);
     }
     void Reindex() { for (int i = 0; i < items.Count; i++) items[i].Index = i; }
+    public string ShownText
+    {
+        get
+        {
+            var names = new List<string>();
+            foreach (IUIListObject item in items)
+            {
+                var texts = new List<string>();
+                foreach (SpriteText t in item.gameObject.GetComponentsInChildren<SpriteText>()) if (t.Text.Length > 0) texts.Add(t.Text);
+                names.Add((item == selected ? "*" : string.Empty) + (texts.Count > 0 ? string.Join(" ", texts) : item.gameObject.name));
+            }
+            return "list: " + string.Join(", ", names);
+        }
+    }
 }

@@ -446,28 +446,73 @@ namespace UnityEngine
             return parts.ToArray();
         }
 
-        public static IHostControl FindControl(string name)
+        /// <summary>
+        /// The control on the active object NAME, or else the one whose shown text is NAME; "NAME#2" is the
+        /// second of those.
+        /// </summary>
+        static bool InView(Camera view, Vector3 p)
         {
-            foreach (GameObject go in LiveObjects())
-                if (go.activeSelf && go.name == name)
-                    foreach (Component c in go.components) if (c is IHostControl && !c.destroyed) return (IHostControl)c;
-            return null;
+            Vector3 v = view.WorldToViewportPoint(p);
+            return v.x >= 0 && v.x <= 1 && v.y >= 0 && v.y <= 1;
         }
 
-        public static void Look()
+        public static IHostControl FindControl(string name)
         {
-            Out.WriteLine("scenes: " + string.Join(", ", loadedScenes));
+            int nth = 1, hash = name.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth)) name = name.Substring(0, hash);
+            else nth = 1;
+            var byName = new List<IHostControl>();
+            var byText = new List<IHostControl>();
             foreach (GameObject go in LiveObjects())
             {
                 if (!go.activeSelf) continue;
                 foreach (Component c in go.components)
                 {
-                    var shown = c as IShownOnScreen;
-                    string text = shown != null && !c.destroyed ? shown.ShownText : null;
-                    if (text != null) Out.WriteLine("  " + go.name + ": " + text);
+                    if (!(c is IHostControl) || c.destroyed) continue;
+                    if (go.name == name) byName.Add((IHostControl)c);
+                    else if (go.GetComponentsInChildren<Component>().OfType<IShownOnScreen>().Any(t => t.ShownText == "\"" + name + "\"" || t.ShownText == "[" + name + "]"))
+                        byText.Add((IHostControl)c);
                 }
             }
+            List<IHostControl> found = byName.Count > 0 ? byName : byText;
+            return nth >= 1 && nth <= found.Count ? found[nth - 1] : null;
+        }
+
+        /// <summary>
+        /// Prints the loaded scenes and what is on screen; a control's line also holds the texts of its
+        /// children.
+        /// </summary>
+        public static void Look()
+        {
+            Out.WriteLine("scenes: " + string.Join(", ", loadedScenes));
+            Camera view = Camera.main;
+            var printed = new HashSet<GameObject>();
+            foreach (GameObject go in LiveObjects())
+            {
+                if (!go.activeSelf || printed.Contains(go) || view != null && !InView(view, go.transform.position)) continue;
+                if (go.transform.parent != null && go.transform.parent.GetComponent<UIScrollList>() != null) continue;
+                var texts = new List<string>();
+                bool control = go.components.Any(c => c is IHostControl && !c.destroyed);
+                foreach (GameObject part in control ? Tree(go) : new List<GameObject> { go })
+                {
+                    if (!part.activeSelf) continue;
+                    printed.Add(part);
+                    foreach (Component c in part.components)
+                    {
+                        var shown = c as IShownOnScreen;
+                        string text = shown != null && !c.destroyed ? shown.ShownText : null;
+                        if (text != null && text != "\"\"") texts.Add(text);
+                    }
+                }
+                if (texts.Count > 0) Out.WriteLine("  " + go.name + ": " + string.Join(" ", texts));
+            }
             foreach (string entry in GUI.lastPass) Out.WriteLine("  gui " + entry);
+        }
+        static List<GameObject> Tree(GameObject go)
+        {
+            var all = new List<GameObject> { go };
+            foreach (Transform child in go.transform.children) all.AddRange(Tree(child.gameObject));
+            return all;
         }
     }
 

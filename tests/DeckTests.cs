@@ -1,0 +1,114 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class DeckTests
+{
+    static readonly CharType[] six = { CharType.Reimu, CharType.Marisa, CharType.Cirno, CharType.Meirin, CharType.Sakuya, CharType.Remilia };
+
+    static GameRun ToDeckSelect(GameRun game)
+    {
+        game.WaitFor("TitleMenu").Do("wait 0.6");
+        for (int c = 1; c <= 3; c++) SaveData.UnlockScenario(0, c);
+        foreach (var t in six) SaveData.UnlockChar(t, 0);
+        return game.Do("click Story").WaitFor("ChapterSelect").Do("wait 2", "click Go").WaitFor("DeckSelect").Do("wait 1");
+    }
+
+    static void DragTeam(GameRun game)
+    {
+        for (int i = 0; i < 6; i++) game.Do(string.Format("drag {0} \"Member {1}\"", six[i], i + 1));
+    }
+
+    static CharType?[] Slots()
+    {
+        var task = (DeckSelectTask)Object.FindObjectOfType(typeof(DeckSelectTask));
+        return task.memberSlot.Select(m => CharDBHolder.IsEmpty(m.Status) ? (CharType?)null : (CharType)m.Status.charID.model).ToArray();
+    }
+
+    [Fact]
+    public void ADraggedFullTeamIsWrittenIntoBattleConfigByOk()
+    {
+        using (var game = ToDeckSelect(new GameRun()))
+        {
+            DragTeam(game);
+            Assert.Equal(six.Cast<CharType?>(), Slots());
+            Assert.Contains("Total Cost: \"120\"", game.Look());
+            Assert.DoesNotContain("Reimu", game.Look().Split('\n').First(l => l.Contains("Card List")));
+            game.Do("click Ok").WaitFor("PreBattleEvent");
+            var team = BattleConfig.Instance.GetBothTeamMembers()[0];
+            Assert.Equal(six.Select(t => t.ToModel()), team.Select(s => s.charID.model));
+        }
+    }
+
+    [Fact]
+    public void OkRefusesAnEmptySlotAndACostOverTheLimit()
+    {
+        using (var game = ToDeckSelect(new GameRun()))
+        {
+            game.Do("drag Reimu \"Member 1\"", "click Ok");
+            Assert.Contains("Dialog Message: \"メンバーが6人そろっていません。\"", game.Look());
+            game.Do("click \"Dialog Ok\"");
+            CharDBHolder.GetStatus(CharType.Remilia, 0).cost = 40;
+            DragTeam(game);
+            game.Do("click Ok", "wait 1");
+            Assert.Contains("Dialog Message: \"コストが上限を超えています。\"", game.Look());
+            Assert.Equal("DeckSelect", Application.loadedLevelName);
+        }
+    }
+
+    [Fact]
+    public void ATeamHoldsOneVariantOfEachCharacterAndMovesBetweenSlots()
+    {
+        using (var game = ToDeckSelect(new GameRun()))
+        {
+            SaveData.UnlockChar(CharType.Reimu, 1);
+            game.Do("drag Reimu \"Member 1\"", "drag Reimu \"Member 2\"");
+            Assert.Equal(new CharType?[] { null, CharType.Reimu, null, null, null, null }, Slots());
+            game.Do("drag \"Member 2\" \"Member 5\"");
+            Assert.Equal(new CharType?[] { null, null, null, null, CharType.Reimu, null }, Slots());
+            game.Do("drag \"Member 5\" \"List Base\"");
+            Assert.All(Slots(), s => Assert.Null(s));
+            Assert.Contains("Reimu", game.Look().Split('\n').First(l => l.Contains("Card List")));
+        }
+    }
+
+    [Fact]
+    public void SavedDecksLoadAfterARestartAndTenFillTheSlots()
+    {
+        string home;
+        using (var game = ToDeckSelect(new GameRun()))
+        {
+            home = game.Home;
+            DragTeam(game);
+            game.Do("click Save");
+            Assert.Contains("Dialog Message: \"スロット1にセーブしました。\"", game.Look());
+        }
+        using (var game = new GameRun(home))
+        {
+            ToDeckSelect(game);
+            game.Do("click Load", "click Select#1");
+            Assert.Equal(six.Cast<CharType?>(), Slots());
+            for (int i = 2; i <= 10; i++) game.Do("click \"Dialog Ok\"", "click Save");
+            game.Do("click \"Dialog Ok\"", "click Save");
+            Assert.Contains("Dialog Message: \"セーブスロットに空きがありません。\"", game.Look());
+            game.Do("click \"Dialog Ok\"", "click Load", "click Delete#3", "click Save");
+            Assert.Contains("Dialog Message: \"スロット3にセーブしました。\"", game.Look());
+        }
+    }
+
+    [Fact]
+    public void TheListSortsByNameBothWaysAndResetsToItsOrder()
+    {
+        using (var game = ToDeckSelect(new GameRun()))
+        {
+            var list = (UIScrollList)Object.FindObjectOfType(typeof(UIScrollList));
+            System.Func<string> first = () => list.ShownText.Substring("list: ".Length).Split(',')[0].Split(' ')[0].TrimStart('*');
+            game.Do("click \"Sort Name\"");
+            Assert.Equal("Cirno", first());
+            game.Do("click Desc");
+            Assert.Equal("Sakuya", first());
+            game.Do("click Reset");
+            Assert.Equal("Reimu", first());
+        }
+    }
+}
