@@ -6,7 +6,7 @@ using UnityEngine;
 /// The scenes of the game, written as code: the plainest stand-in for the scene files, creating only
 /// the objects, components and values the scripts look up. Art and sound are blank named placeholders.
 /// </summary>
-public static class Scenes
+public static partial class Scenes
 {
 	public const string TitleLogo = "TitleLogo";
 
@@ -28,6 +28,7 @@ public static class Scenes
 		Host.RegisterScene("DeckSelect", DeckSelect);
 		Host.RegisterScene("PreBattleEvent", PreBattleEvent);
 		Host.RegisterScene("SaveDataTweaker", SaveDataTweakerScene);
+		RegisterBattle();
 		Host.RegisterScene("event", EventScene);
 	}
 
@@ -85,7 +86,7 @@ public static class Scenes
 		return mask;
 	}
 
-	static SoundManager Sound(string bgm)
+	public static SoundManager Sound(string bgm)
 	{
 		var sound = Make("SoundManager").AddComponent<SoundManager>();
 		sound.defaultBGM = bgm == null ? null : Clip(bgm);
@@ -112,7 +113,16 @@ public static class Scenes
 		data.name = type.ToString();
 		data.ruby = type.ToString();
 		data.namePlate = Texture(type + " Name Plate");
-		data.model = Host.Prefab(type + " Model", null);
+		data.model = Host.Prefab(type + " Model", go =>
+		{
+			go.AddComponent<Animation>().clips = new AnimationClip[]
+			{
+				new AnimationClip("wait", 1.0f, WrapMode.Loop),
+				new AnimationClip("move", 1.0f, WrapMode.Loop),
+				new AnimationClip("atack1", 0.8f, WrapMode.Once),
+			};
+			Make("Body", go).AddComponent<SkinnedMeshRenderer>();
+		});
 		int variants = Math.Max(1, CharDataList.data.Count(id => id.type == type));
 		data.charStatus = Enumerable.Range(0, variants).Select(i => Variant(type, i)).ToList();
 		return data;
@@ -124,7 +134,9 @@ public static class Scenes
 		status.paperdoll = Texture(type + " Paperdoll " + ex);
 		status.faceIcon = Enumerable.Range(0, 7).Select(i => Texture(type + " Face " + i)).ToArray();
 		status.charDescTexture = Texture(type + " Detail " + ex);
-		status.skill = new SkillType[0];
+		status.skill = type >= CharType.ZakoBlue ? new SkillType[0] : new SkillType[] { (SkillType)((int)type % 8 + 1) };
+		status.bulletType = new GameObject[] { Bullet(type + " Bullet 1"), Bullet(type + " Bullet 2") };
+		status.speca = Speca(type, ex);
 		return status;
 	}
 

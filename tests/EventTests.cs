@@ -26,15 +26,9 @@ public class EventTests
             game.Do("wait 5");
             Assert.Contains("begin EventPlot_0000_10", game.Output.ToString());
             Assert.Contains("Subtitle: \"ある日の博麗神社…\"", game.Look());
-            for (int i = 0; i < 60 && Application.loadedLevelName == "PreBattleEvent"; i++) game.Do("mouse 500 300", "wait 1");
-            Assert.Contains("Level 'Matching'", game.Output.ToString());
+            BattleTests.ClickUntil(game, () => Application.loadedLevelName == "Matching");
             Assert.True(SaveData.IsAchivementOpened(0, 0, 10));
         }
-    }
-
-    static void ClickThrough(GameRun game, System.Func<bool> done)
-    {
-        for (int i = 0; i < 80 && !done(); i++) game.Do("mouse 500 300", "wait 1");
     }
 
     [Fact]
@@ -46,7 +40,7 @@ public class EventTests
             Assert.False(SaveData.IsCharUnlocked(CharType.Remilia, 0));
             bool finished = false;
             EventDirector.LoadLevel(0, 4, 6, () => finished = true);
-            ClickThrough(game, () => finished);
+            BattleTests.ClickUntil(game, () => finished);
             Assert.True(finished);
             Assert.True(SaveData.IsCharUnlocked(CharType.Remilia, 0));
             Assert.True(SaveData.IsCharUnlocked(CharType.Koakuma, 0));

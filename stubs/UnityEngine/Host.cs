@@ -39,6 +39,8 @@ namespace UnityEngine
         internal static readonly Dictionary<string, Func<Object>> resources = new Dictionary<string, Func<Object>>();
         static readonly Dictionary<string, Object> loadedResources = new Dictionary<string, Object>();
         static int deferAwake;
+        static string building;
+        internal static string BuildingScene { get { return building ?? Application.loadedLevelName; } }
 
         // ---------------- registration (the game's scene builders and resource table) ----------------
         public static void RegisterScene(string name, Action build)
@@ -363,11 +365,13 @@ namespace UnityEngine
                 Time.LevelLoaded();
             }
             loadedScenes.Add(name);
+            building = name;
             Out.WriteLine("[scene] " + name + (additive ? " (additive)" : string.Empty));
             deferAwake++;
             try { scenes[name](); }
             catch (Exception e) { LogException(e); }
             deferAwake--;
+            building = null;
             FlushPending();
             if (!additive)
                 foreach (Behaviour b in ActiveBehaviours()) Invoke(b, "OnLevelWasLoaded", sceneOrder.IndexOf(name), true);
@@ -484,10 +488,12 @@ namespace UnityEngine
         /// </summary>
         public static void Look()
         {
-            Out.WriteLine("scenes: " + string.Join(", ", loadedScenes));
-            Camera view = Camera.main;
+            GameObject[] live = LiveObjects();
+            Out.WriteLine("scenes: " + string.Join(", ", loadedScenes.Where(n => n == Application.loadedLevelName || live.Any(o => o.scene == n && !o.persistent)).Distinct()));
+            // A menu is seen through an orthographic camera: what lies outside its view is off screen.
+            Camera view = Camera.main != null && Camera.main.orthographic ? Camera.main : null;
             var printed = new HashSet<GameObject>();
-            foreach (GameObject go in LiveObjects())
+            foreach (GameObject go in live)
             {
                 if (!go.activeSelf || printed.Contains(go) || view != null && !InView(view, go.transform.position)) continue;
                 if (go.transform.parent != null && go.transform.parent.GetComponent<UIScrollList>() != null) continue;

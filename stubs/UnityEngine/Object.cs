@@ -61,6 +61,7 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool activeSelf = true, persistent, isAsset;
+        internal readonly string scene = Host.BuildingScene;
         public int layer;
         public string tag = "Untagged";
         public Transform transform { get; private set; }
@@ -100,7 +101,7 @@ namespace UnityEngine
         public Component AddComponent(Type t)
         {
             foreach (RequireComponent req in t.GetCustomAttributes(typeof(RequireComponent), true))
-                if (GetComponentOfType(req.type) == null) AddComponent(req.type);
+                if (GetComponentOfType(req.type) == null && !req.type.IsAbstract) AddComponent(req.type);
             var c = (Component)Activator.CreateInstance(t, true);
             Attach(c);
             Host.ComponentAdded(c);

@@ -1,0 +1,137 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class BattleTests
+{
+    /// <summary>
+    /// Chapter 1-1 from the chapter select, through its pre-battle event (clicked through) and the
+    /// versus screen, into the stage.
+    /// </summary>
+    internal static GameRun ToBattle(GameRun game)
+    {
+        game.WaitFor("TitleMenu").Do("wait 0.6", "click Story").WaitFor("ChapterSelect").Do("wait 2", "click Go").WaitFor("PreBattleEvent");
+        ClickUntil(game, () => Application.loadedLevelName == "Matching");
+        return game.WaitFor("Hakurei");
+    }
+
+    internal static void ClickUntil(GameRun game, System.Func<bool> done, int clicks = 200)
+    {
+        for (int i = 0; i < clicks && !done(); i++) game.Do("mouse 512 384", "wait 0.5");
+        Assert.True(done());
+    }
+
+    internal static GameManager Manager { get { return (GameManager)Object.FindObjectOfType(typeof(GameManager)); } }
+
+    static PartyBehaviour Party(int n) { return GameObject.Find("Party " + n).GetComponent<PartyBehaviour>(); }
+
+    static void UntilStarted(GameRun game)
+    {
+        // The controllers wait out the fade and the opening notice of four seconds.
+        game.Do("wait 0.5");
+        ClickUntil(game, () => ((PlayerController)Object.FindObjectOfType(typeof(PlayerController))).enabled);
+    }
+
+    [Fact]
+    public void ABattleIsWonWhenTheEnemyHomebaseFallsAndReturnsToChapterSelect()
+    {
+        using (var game = ToBattle(new GameRun()))
+        {
+            UntilStarted(game);
+            var gman = Manager;
+            Assert.Equal(99, gman.timeRemain);
+            var homebase = gman.GetHomebase(1);
+            homebase.DoDamage(null, homebase.status.hp, false);
+            game.Do("wait 0.5");
+            Assert.Contains("(Notice Win)", game.Look());
+            Assert.Contains("[sound] win", game.Output.ToString());
+            // The win event of chapter 1-1 plays after the result, then the chapter select.
+            ClickUntil(game, () => Application.loadedLevelName == "ChapterSelect");
+            Assert.Contains("begin EventPlot_0000_04", game.Output.ToString());
+            Assert.True(SaveData.IsScenarioUnlocked(0, 1));
+        }
+    }
+
+    [Fact]
+    public void TimeUpGoesToTheSideWithMoreFortHealth()
+    {
+        using (var game = ToBattle(new GameRun()))
+        {
+            UntilStarted(game);
+            var gman = Manager;
+            // Keep both sides from fighting: parties cease fire and stay home.
+            foreach (var p in new[] { Party(2), Party(5) }) p.SwitchAutoAttack();
+            gman.GetHomebase(0).DoDamage(null, 10, false);
+            for (int i = 0; i < 110 && gman.enabled; i++) game.Do("mouse 512 384", "wait 1");
+            Assert.Equal(0, gman.timeRemain);
+            Assert.Contains("(Notice Lose)", game.Look());
+            Assert.Contains("[sound] lose", game.Output.ToString());
+        }
+    }
+
+    [Fact]
+    public void DamageFollowsTheAttackAndDefenseRulesAndAFallenPartyRetreatsAndRepops()
+    {
+        using (var game = ToBattle(new GameRun()))
+        {
+            UntilStarted(game);
+            var player = Party(2);
+            var enemy = Party(5);
+            float before = enemy.currentHP;
+            // Party against party: about 100 with equal attack and defense, never below 20.
+            enemy.DoDamage(player, 0, false);
+            float dealt = before - enemy.currentHP;
+            Assert.InRange(dealt, 90, 111);
+            // A fort hits a party for 30.
+            before = player.currentHP;
+            player.DoDamage(Manager.GetHomebase(1), 0, false);
+            Assert.Equal(30, before - player.currentHP);
+
+            float power = Manager.GetSpecaPower(0);
+            enemy.DoDamage(player, enemy.currentHP, false);
+            Assert.True(enemy.isDead);
+            // The side that beat a party gains cost / 40 power: two members of 20 give 1.
+            Assert.True(Manager.GetSpecaPower(0) >= power + 1);
+            ClickUntil(game, () => game.Output.ToString().Contains("[sound] pichun"));
+            Assert.True(enemy.timeToRepop > 0);
+            ClickUntil(game, () => !enemy.isDead, 120);
+            Assert.Equal(enemy.status.hp, enemy.currentHP);
+        }
+    }
+
+    [Fact]
+    public void TheComputerMovesItsPartiesAndFollowsThePlayerWhenBehind()
+    {
+        using (var game = ToBattle(new GameRun()))
+        {
+            UntilStarted(game);
+            var enemy = Party(5);
+            Vector3 start = enemy.position;
+            game.Do("wait 6");
+            Assert.True((enemy.position - start).magnitude > 0.5f, "the computer's party moves");
+            // Once it is behind the player in health, it follows the player's party instead.
+            Manager.GetHomebase(1).DoDamage(null, 100, false);
+            System.Func<CharStateFollow> follow = () => enemy.leader.GetComponent<CharStateFollow>();
+            ClickUntil(game, () => follow() != null, 60);
+            Assert.Equal(Party(2), follow().target);
+        }
+    }
+
+    [Fact]
+    public void ThePlayerSelectsMovesAndCommandsItsParty()
+    {
+        using (var game = ToBattle(new GameRun()))
+        {
+            UntilStarted(game);
+            var party = Party(2);
+            Vector3 start = party.position;
+            game.Do("mouse 700 300", "key Move", "wait 3");
+            Assert.True((party.position - start).magnitude > 1f);
+            game.Do("key \"Switch Auto Attack\"");
+            Assert.False(party.isAutoAttack);
+            var leader = party.leaderStatus;
+            game.Do("key \"Switch Leader\"");
+            Assert.Same(leader, party.fellowStatus);
+        }
+    }
+}
