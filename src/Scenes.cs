@@ -212,15 +212,16 @@ public static partial class Scenes
 
 	//---------------------------------------------------
 	// Scenario 0: one chapter for each chapter EventData knows. The enemy team is the cast of the
-	// chapter's events other than the player's fixed members; the stages follow the story's places.
+	// chapter's events other than the player's members, with grunts filling the parties the chapter's
+	// triggers name; the stages follow the story's places.
 	//---------------------------------------------------
 	static readonly string[] stages = { "Hakurei", "Hakurei", "FoggyLake", "FoggyLake", "Koumakan", "Koumakan", "Koumakan Hall", "Koumakan Hall" };
 	static readonly CharType[][] enemies =
 	{
 		new[] { CharType.Rumia, CharType.Yukari },
 		new[] { CharType.Cirno, CharType.Daiyousei },
-		new[] { CharType.Meirin, CharType.Rumia },
-		new[] { CharType.Koakuma, CharType.Patchouli, CharType.Meirin },
+		new[] { CharType.Meirin, CharType.Rumia, CharType.ZakoBlue, CharType.ZakoGreen },
+		new[] { CharType.Koakuma, CharType.Patchouli, CharType.ZakoBlue, CharType.ZakoGreen, CharType.ZakoRed, CharType.ZakoBlue },
 		new[] { CharType.Remilia, CharType.Sakuya, CharType.Meirin, CharType.Patchouli, CharType.Cirno, CharType.Daiyousei },
 		new[] { CharType.Remilia, CharType.Sakuya, CharType.Frandre, CharType.Rumia, CharType.Cirno, CharType.Meirin },
 		new[] { CharType.Remilia, CharType.Sakuya, CharType.Frandre, CharType.Cirno, CharType.Patchouli, CharType.Meirin },

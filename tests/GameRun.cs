@@ -61,6 +61,6 @@ public sealed class GameRun : IDisposable
     public void Dispose()
     {
         Host.Out = Console.Out;
-        Assert.Empty(Host.Errors);
+        Assert.True(Host.Errors.Count == 0, string.Join("\n", Host.Errors));
     }
 }

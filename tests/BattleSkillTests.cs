@@ -1,0 +1,101 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class BattleSkillTests
+{
+    static PartyBehaviour Party(int n) { return GameObject.Find("Party " + n).GetComponent<PartyBehaviour>(); }
+
+    /// <summary>Chapter 1-n (unlocked) from the chapter select into its battle, events clicked through.</summary>
+    static GameRun ToChapterBattle(GameRun game, int chapter)
+    {
+        game.WaitFor("TitleMenu").Do("wait 0.6");
+        for (int c = 1; c <= chapter; c++) SaveData.UnlockScenario(0, c);
+        game.Do("click Story").WaitFor("ChapterSelect").Do("wait 2", "click Go").WaitFor("PreBattleEvent");
+        BattleTests.ClickUntil(game, () => Application.loadedLevelName == "Matching");
+        return game.WaitFor(BattleConfig.Instance.StageName);
+    }
+
+    static void UntilStarted(GameRun game)
+    {
+        game.Do("wait 0.5");
+        BattleTests.ClickUntil(game, () => ((PlayerController)Object.FindObjectOfType(typeof(PlayerController))).enabled);
+    }
+
+    [Fact]
+    public void PartySkillsComeFromTheirCharactersAndShowInTheStatus()
+    {
+        using (var game = ToChapterBattle(new GameRun(), 2))
+        {
+            UntilStarted(game);
+            // Chapter 1-3: Cirno leads Party 1 from Outpost 1; her iron wall raises its defense by a
+            // quarter. A party takes its leader's skills; Daiyousei's healing, as the fellow's
+            // alone, is not added.
+            var cirno = Party(1);
+            Assert.Equal(62.5f, cirno.home.status.defense);
+            Assert.Null(cirno.GetComponent<SkillIronWall>());
+            Assert.Null(cirno.GetComponent<SkillHealing>());
+            // Meirin leads the computer's Party 5: her melee strikes a party that comes close.
+            var meirin = Party(5);
+            Assert.NotNull(meirin.GetComponent<SkillMelee>());
+            cirno.leader.transform.position = meirin.position + Vector3.right * 0.5f;
+            float hp = cirno.currentHP;
+            game.Do("wait 16");
+            Assert.Contains("[sound] melee", game.Output.ToString());
+            Assert.True(cirno.currentHP < hp);
+        }
+    }
+
+    [Fact]
+    public void ASpellCardSpendsPowerPausesForItsCutinAndHitsItsTargets()
+    {
+        using (var game = ToChapterBattle(new GameRun(), 1))
+        {
+            UntilStarted(game);
+            var gman = BattleTests.Manager;
+            // Chapter 1-2's opening event gave the player a full gauge of 12.
+            Assert.True(gman.GetSpecaPower(0) >= 12f - 0.01f);
+            var party = Party(2);
+            Assert.Equal(CharType.Reimu.ToModel(), party.leaderStatus.charID.model);
+            game.Do("key \"Spell Card\"");
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Contains("[sound] spell card", game.Output.ToString());
+            Assert.Equal(9f, gman.GetSpecaPower(0), 1);
+            game.Do("wait 6");
+            Assert.Equal(1f, Time.timeScale);
+            // Musou Huuin: the caster's attack doubles.
+            Assert.Contains(party.GetComponents<BuffEffect>(), b => b.type == BuffEffect.Type.AttackBonus);
+            Assert.Equal(200f, party.status.attack);
+
+            // Master Spark, from Marisa as leader, hits the enemy party in its circle for 200 plus
+            // half the party's attack.
+            game.Do("key \"Switch Leader\"", "key \"Switch Auto Attack\"");
+            var enemy = Party(5);
+            enemy.leader.transform.position = party.position + new Vector3(1, 0, 2);
+            float hp = enemy.currentHP;
+            game.Do("key \"Spell Card\"");
+            BattleTests.ClickUntil(game, () => Time.timeScale == 1f);
+            Assert.Equal(hp - (200f + party.status.attack / 2f), enemy.currentHP, 0);
+        }
+    }
+
+    [Fact]
+    public void ABattleEventFiresOnceOnItsConditionAndPlayGoesOn()
+    {
+        using (var game = ToChapterBattle(new GameRun(), 0))
+        {
+            UntilStarted(game);
+            var enemy = Party(5);
+            enemy.DoDamage(Party(2), 0, false);
+            game.Do("wait 0.5");
+            Assert.Equal(0f, Time.timeScale);
+            Assert.Contains("begin EventPlot_0000_01", game.Output.ToString());
+            BattleTests.ClickUntil(game, () => Time.timeScale == 1f);
+            int remain = BattleTests.Manager.timeRemain;
+            enemy.DoDamage(Party(2), 0, false);
+            game.Do("wait 3");
+            Assert.Equal(1, game.Output.ToString().Split("begin EventPlot_0000_01").Length - 1);
+            Assert.True(BattleTests.Manager.timeRemain < remain);
+        }
+    }
+}
