@@ -28,6 +28,12 @@ public static partial class Scenes
 		Host.RegisterScene("DeckSelect", DeckSelect);
 		Host.RegisterScene("PreBattleEvent", PreBattleEvent);
 		Host.RegisterScene("SaveDataTweaker", SaveDataTweakerScene);
+		Host.RegisterScene("CharDBTester", CharDBTesterScene);
+		Host.RegisterScene("AnimationTester", AnimationTesterScene);
+		Host.RegisterScene("SpecaTester", SpecaTesterScene);
+		Host.RegisterScene("GaugeTest", GaugeTestScene);
+		Host.RegisterScene("CharViewCamera", CharViewCameraScene);
+		Host.RegisterScene("TweenSamples", TweenSamplesScene);
 		RegisterBattle();
 		Host.RegisterScene("event", EventScene);
 	}
@@ -502,5 +508,85 @@ public static partial class Scenes
 		tweaker.CharFullOpen = true;
 		tweaker.AchivementFullOpen = true;
 		tweaker.scenarioData = Scenario();
+	}
+
+	static void CharDBTesterScene()
+	{
+		Make("CharDBTester").AddComponent<CharDBTester>().database = CharDBHolder.Instance.database;
+	}
+
+	static void AnimationTesterScene()
+	{
+		CharDBHolder.Instance.database.InstantiateChar(0, 0);
+		Make("AnimationTester").AddComponent<AnimationTester>();
+	}
+
+	static void GaugeTestScene()
+	{
+		var gauge = Make("Gauge");
+		gauge.AddComponent<UIProgressBar>();
+		gauge.AddComponent<GaugeTest>();
+	}
+
+	/// <summary>
+	/// A free camera over a character whose name label follows it.
+	/// </summary>
+	static void CharViewCameraScene()
+	{
+		var camera = Make("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		camera.transform.position = new Vector3(0, 1, -5);
+		camera.AddComponent<CharViewCamera>();
+		var model = CharDBHolder.Instance.database.InstantiateChar(1, 0);
+		model.name = "Marisa";
+		var label = Make("Name", model);
+		label.AddComponent<GUIText>();
+		label.AddComponent<CharNameBehaviour>();
+	}
+
+	static void TweenSamplesScene()
+	{
+		Make("SampleInfo").AddComponent<SampleInfo>();
+		Make("Move Sample").AddComponent<MoveSample>();
+		Make("Rotate Sample").AddComponent<RotateSample>();
+		Make("Bouncer").AddComponent<PingPongBehaviour>();
+		Make("Spinner").AddComponent<RotationBehaviour>();
+		var tinted = Quad("Tinted");
+		var changer = tinted.gameObject.AddComponent<MaterialColorChanger>();
+		changer.colorValue = Color.red;
+	}
+
+	/// <summary>
+	/// Two parties face each other before their forts; a Spell Card plays the speca placed in the scene,
+	/// cast by the first party.
+	/// </summary>
+	static void SpecaTesterScene()
+	{
+		var camera = Make("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		camera.transform.position = new Vector3(0, 20, -10);
+		camera.transform.rotation = Quaternion.LookRotation(new Vector3(0, -20, 10));
+		camera.AddComponent<SpecaAreaRenderer>().lineMaterial = new Material("Line Material");
+		var damage = Host.Prefab("Damage Indicator", go => go.AddComponent<DamageIndicator>().number = Number("Damage", go));
+		var homes = new[] { Fort("Outpost 1", 0, new Vector3(-12, 0, 0), damage, null), Fort("Outpost 4", 1, new Vector3(12, 0, 0), damage, null) };
+		var heal = Bullet("Heal Effect");
+		var upper = Bullet("Upper Effect");
+		for (int team = 0; team < 2; team++)
+		{
+			var party = Make("Party " + (team * 3 + 1)).AddComponent<PartyBehaviour>();
+			party.teamID = team;
+			party.home = homes[team];
+			party.startRotation = new Vector3(0, team == 0 ? 90 : -90, 0);
+			party.healEffect = heal;
+			party.upperEffect = upper;
+			party.damageIndicator = damage;
+			party.leaderID = new CharDB.ID((int)(team == 0 ? CharType.Reimu : CharType.Rumia), 0);
+			party.fellowID = new CharDB.ID((int)(team == 0 ? CharType.Marisa : CharType.Cirno), 0);
+		}
+		UnityEngine.Object.Instantiate(CharDBHolder.GetStatus(CharType.Reimu, 0).speca);
+		var tester = Make("SpecaTester").AddComponent<SpecaTester>();
+		tester.specaSE = Clip("spell card");
 	}
 }

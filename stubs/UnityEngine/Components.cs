@@ -146,13 +146,22 @@ namespace UnityEngine
         public float length { get { return clip.length; } }
         public float time;
     }
-    public sealed class Animation : Behaviour
+    public sealed class Animation : Behaviour, IShownOnScreen
     {
         public AnimationClip[] clips = new AnimationClip[0];
-        [NonSerialized] string current;
-        [NonSerialized] float startedAt;
+        [NonSerialized] string playing, queued;
+        [NonSerialized] float startedAt, queuedAt;
         [NonSerialized] readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 
+        // A queued clip takes over when the clip before it ends.
+        string Current
+        {
+            get
+            {
+                if (queued != null && Time.time >= queuedAt) { playing = queued; startedAt = queuedAt; queued = null; }
+                return playing;
+            }
+        }
         public AnimationClip GetClip(string n) { return Array.Find(clips, c => c.name == n); }
         public AnimationState this[string n]
         {
@@ -165,7 +174,7 @@ namespace UnityEngine
                     if (clip == null) return null;
                     states[n] = s = new AnimationState { clip = clip };
                 }
-                if (n == current) s.time = Time.time - startedAt;
+                if (n == Current) s.time = Time.time - startedAt;
                 return s;
             }
         }
@@ -175,25 +184,25 @@ namespace UnityEngine
             Start(clips[0].name);
             return true;
         }
-        public bool Play(string n) { if (GetClip(n) == null) return false; Start(n); return true; }
-        public void Stop() { current = null; }
+        public void Stop() { playing = queued = null; }
         public void CrossFade(string n, float fadeLength) { if (GetClip(n) != null) Start(n); }
         public AnimationState CrossFadeQueued(string n, float fadeLength)
         {
-            AnimationClip playing = current == null ? null : GetClip(current);
-            float delay = playing != null && playing.wrapMode == WrapMode.Once ? Math.Max(0, playing.length - (Time.time - startedAt)) : 0;
             if (GetClip(n) == null) return null;
-            Start(n);
-            startedAt += delay;
+            AnimationClip now = Current == null ? null : GetClip(Current);
+            if (now == null || now.wrapMode != WrapMode.Once) { Start(n); return this[n]; }
+            queued = n;
+            queuedAt = startedAt + now.length;
             return this[n];
         }
         public bool IsPlaying(string n)
         {
-            if (current != n) return false;
+            if (Current != n) return false;
             AnimationClip clip = GetClip(n);
             return clip.wrapMode != WrapMode.Once || Time.time - startedAt < clip.length;
         }
-        void Start(string n) { current = n; startedAt = Time.time; }
+        void Start(string n) { playing = n; queued = null; startedAt = Time.time; }
+        public string ShownText { get { return Current == null ? null : "<" + (IsPlaying(Current) ? Current : Current + " done") + ">"; } }
     }
 
     public class Collider : Component

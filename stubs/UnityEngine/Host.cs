@@ -421,7 +421,10 @@ namespace UnityEngine
                     break;
                 case "gui": GUI.pendingButton = Unquote(rest); Step(); break;
                 case "type": GUI.pendingText = rest; Step(); break;
-                case "key": Input.Press(Unquote(rest)); Step(); break;
+                case "key":
+                    foreach (string button in SplitArgs(rest)) Input.Press(button);
+                    Step();
+                    break;
                 case "mouse":
                     string[] xy = SplitArgs(rest);
                     float x, y;

@@ -54,8 +54,9 @@ namespace UnityEngine
         public static bool GetButtonDown(string name) { return down.Contains(name); }
         public static bool GetButton(string name) { return down.Contains(name); }
         public static bool GetMouseButtonDown(int button) { return button == 0 && mouseDown; }
-        public static float GetAxis(string name) { return 0f; }
-        public static float GetAxisRaw(string name) { return 0f; }
+        // An axis named as a button with `key` stands at 1 for that frame.
+        public static float GetAxis(string name) { return down.Contains(name) ? 1f : 0f; }
+        public static float GetAxisRaw(string name) { return GetAxis(name); }
     }
 
     public static class Screen
