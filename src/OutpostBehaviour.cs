@@ -89,7 +89,7 @@ public class OutpostBehaviour : BattleActor {
         if(netman) {
             // With networking, only remote peers receive the RPC, so locally no attack state is
             // added.
-            networkView.RPC("AddAttackStateRP", RPCMode.Others, gman.GetActorID(target));
+            networkView.RPC("AddAttackStateRP", RPCMode.All, gman.GetActorID(target));
         } else {
             gameObject.AddComponent<CharStateAttack>().Initialize(target, true);
         }
@@ -104,9 +104,9 @@ public class OutpostBehaviour : BattleActor {
     /// </summary>
     public override void Die() {
         if(netman) {
-            // Only the owner broadcasts the death; other peers run DieImpl from the RPC.
+            // Only the owner broadcasts the death; every peer, the owner too, runs DieImpl from the RPC.
             if(networkView.isMine) {
-                networkView.RPC("DieImpl", RPCMode.Others);
+                networkView.RPC("DieImpl", RPCMode.All);
             }
         } else {
             DieImpl();

@@ -306,7 +306,7 @@ public class PartyBehaviour : BattleActor
     /// </summary>
     public void SwitchLeaderChar() {
         if(netman) {
-            networkView.RPC("SwitchLeaderCharImpl", RPCMode.Others);
+            networkView.RPC("SwitchLeaderCharImpl", RPCMode.All);
         } else {
             SwitchLeaderCharImpl();
         }
@@ -342,7 +342,7 @@ public class PartyBehaviour : BattleActor
     /// </summary>
     public void SwitchAutoAttack() {
         if(netman) {
-            networkView.RPC("SwitchAutoAttackImpl", RPCMode.Others);
+            networkView.RPC("SwitchAutoAttackImpl", RPCMode.All);
         } else {
             SwitchAutoAttackImpl();
         }
@@ -398,7 +398,7 @@ public class PartyBehaviour : BattleActor
         }
 
         if(netman) {
-            networkView.RPC("MoveToImpl", RPCMode.Others, dest);
+            networkView.RPC("MoveToImpl", RPCMode.All, dest);
         } else {
             MoveToImpl(dest);
         }
@@ -433,7 +433,7 @@ public class PartyBehaviour : BattleActor
         }
 
         if(netman) {
-            networkView.RPC("FollowImpl", RPCMode.Others, gman.GetActorID(target));
+            networkView.RPC("FollowImpl", RPCMode.All, gman.GetActorID(target));
         } else {
             FollowImpl(target);
         }
@@ -458,7 +458,7 @@ public class PartyBehaviour : BattleActor
     /// <param name="target">攻撃対象</param>
     public override void Attack(BattleActor target) {
         if(netman) {
-            networkView.RPC("AddAttackStateRP", RPCMode.Others, gman.GetActorID(target));
+            networkView.RPC("AddAttackStateRP", RPCMode.All, gman.GetActorID(target));
         } else {
             leader.AddComponent<CharStateAttack>().Initialize(target, true);
             fellow.AddComponent<CharStateAttack>().Initialize(target, false);
@@ -477,7 +477,7 @@ public class PartyBehaviour : BattleActor
     public override void Die() {
         if(netman) {
             if(networkView.isMine) {
-                networkView.RPC("DieImpl", RPCMode.Others);
+                networkView.RPC("DieImpl", RPCMode.All);
             }
         } else {
             DieImpl();
@@ -528,7 +528,7 @@ public class PartyBehaviour : BattleActor
     public void Repop() {
         if(netman) {
             if(networkView.isMine) {
-                networkView.RPC("RepopImpl", RPCMode.Others);
+                networkView.RPC("RepopImpl", RPCMode.All);
             }
         } else {
             RepopImpl();
@@ -593,7 +593,7 @@ public class PartyBehaviour : BattleActor
             yield return null;
         }
 
-        // On a networked peer this only sends the RPC when this view is owned; other peers wait
+        // On a networked peer only the owned view sends the RPC, which every peer then runs; the others wait
         // for that RPC.
         Repop();
     }

@@ -203,8 +203,6 @@ public class UIScrollList : MonoBehaviour, IShownOnScreen
     [NonSerialized] readonly List<IUIListObject> items = new List<IUIListObject>();
     [NonSerialized] IUIListObject selected;
 
-    public int Count { get { return items.Count; } }
-    public IUIListObject GetItem(int i) { return items[i]; }
     public IUIListObject SelectedItem
     {
         get { return selected; }

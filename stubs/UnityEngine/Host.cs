@@ -89,6 +89,7 @@ namespace UnityEngine
             foreach (GameObject go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
             objects.Clear(); pendingAwake.Clear(); pendingDestroy.Clear(); coroutines.Clear();
             pendingLoads.Clear(); loadedScenes.Clear(); loadedResources.Clear(); Errors.Clear();
+            Network.Disconnect();
             Time.Reset();
             Input.Reset();
             GUI.Reset();
@@ -311,6 +312,9 @@ namespace UnityEngine
         /// <summary>Runs one frame in Unity's order.</summary>
         public static void Step()
         {
+            // Online, frames keep pace with real time so that both instances move together.
+            if (Network.peerType != NetworkPeerType.Disconnected) System.Threading.Thread.Sleep((int)(FrameTime * 1000));
+            Network.Pump();
             Time.Advance(FrameTime);
             Input.BeginFrame();
             Behaviour[] bs = ActiveBehaviours();
@@ -375,6 +379,12 @@ namespace UnityEngine
             FlushPending();
             if (!additive)
                 foreach (Behaviour b in ActiveBehaviours()) Invoke(b, "OnLevelWasLoaded", sceneOrder.IndexOf(name), true);
+        }
+
+        /// <summary>Sends a message to every active script, as the engine does with network events.</summary>
+        internal static void BroadcastAll(string name, object arg, bool hasArg)
+        {
+            foreach (Behaviour b in ActiveBehaviours()) if (b is MonoBehaviour) Invoke(b, name, arg, hasArg);
         }
 
         internal static void Quit() { QuitRequested = true; Out.WriteLine("[quit]"); }
@@ -499,7 +509,7 @@ namespace UnityEngine
             foreach (GameObject go in live)
             {
                 if (!go.activeSelf || printed.Contains(go) || view != null && !InView(view, go.transform.position)) continue;
-                if (go.transform.parent != null && go.transform.parent.GetComponent<UIScrollList>() != null) continue;
+                if (InList(go.transform.parent)) continue;
                 var texts = new List<string>();
                 bool control = go.components.Any(c => c is IHostControl && !c.destroyed);
                 foreach (GameObject part in control ? Tree(go) : new List<GameObject> { go })
@@ -516,6 +526,11 @@ namespace UnityEngine
                 if (texts.Count > 0) Out.WriteLine("  " + go.name + ": " + string.Join(" ", texts));
             }
             foreach (string entry in GUI.lastPass) Out.WriteLine("  gui " + entry);
+        }
+        // Items of a scroll list are shown in the list's own line.
+        static bool InList(Transform t)
+        {
+            return t != null && (t.GetComponent<UIScrollList>() != null || InList(t.parent));
         }
         static List<GameObject> Tree(GameObject go)
         {
