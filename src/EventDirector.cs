@@ -158,6 +158,8 @@ public class EventDirector : MonoBehaviour
 		if (bAutoDestroy)
 		{
 			Destroy(gameObject);
+			// The object goes only at the end of the frame; a queued event may load the next one now.
+			Instance = null;
 		}
 		// Marks the event as seen using the requested indices, even when the debug fallback played
 		// 0,0,0.

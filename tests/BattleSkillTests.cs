@@ -98,4 +98,18 @@ public class BattleSkillTests
             Assert.True(BattleTests.Manager.timeRemain < remain);
         }
     }
+
+    [Fact]
+    public void EventsQueuedBackToBackBothPlayAndTheBattleGoesOn()
+    {
+        using (var game = ToChapterBattle(new GameRun(), 0))
+        {
+            UntilStarted(game);
+            // One frame's hits on the enemy party and on its homebase queue two events in a row.
+            Party(5).DoDamage(Party(2), 0, false);
+            BattleTests.Manager.GetHomebase(1).DoDamage(Party(2), 0, false);
+            BattleTests.ClickUntil(game, () => game.Output.ToString().Contains("begin EventPlot_0000_03"));
+            BattleTests.ClickUntil(game, () => Time.timeScale == 1f && !BattleTests.Manager.isPlayingEvent);
+        }
+    }
 }
