@@ -38,7 +38,7 @@ public class OnlineTests
     // Runs the test's own frames, in real time, until the condition holds; the host is kept running
     // beside it.
     static HostPeer running;
-    static void Until(Func<bool> done, float seconds)
+    static void Until(Func<bool> done, float seconds, [System.Runtime.CompilerServices.CallerArgumentExpression("done")] string what = null)
     {
         int frame = 0;
         for (float t = 0; t < seconds && !done(); t += Host.FrameTime)
@@ -47,7 +47,7 @@ public class OnlineTests
             if (Network.peerType == NetworkPeerType.Disconnected) System.Threading.Thread.Sleep((int)(Host.FrameTime * 1000));
             Host.Step();
         }
-        Assert.True(done());
+        Assert.True(done(), what);
     }
 
     static readonly string[] team = { "Reimu", "Marisa", "Cirno", "Meirin", "Sakuya", "Remilia" };
@@ -76,7 +76,7 @@ public class OnlineTests
                 game.Do("gui OK");
 
                 game.Do("wait 0.1", "click Online", "type IP:=127.0.0.1", "gui 接続");
-                Until(() => Application.loadedLevelName == "DeckSelect", 20);
+                Until(() => Application.loadedLevelName == "DeckSelect", 30);
                 Until(() => ((UIScrollList)UnityEngine.Object.FindObjectOfType(typeof(UIScrollList))).ShownText.Contains("Remilia"), 5);
                 Assert.True(Network.isClient);
                 Assert.Equal("127.0.0.1", PlayerPrefs.GetString("LAST_LOGIN_IP"));

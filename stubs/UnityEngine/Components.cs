@@ -142,7 +142,6 @@ namespace UnityEngine
     public sealed class AnimationState
     {
         public AnimationClip clip;
-        public string name { get { return clip.name; } }
         public float length { get { return clip.length; } }
         public float time;
     }
@@ -220,7 +219,7 @@ namespace UnityEngine
     {
         public bool emit = true;
         public Vector3 worldVelocity;
-        public int particleCount { get; private set; }
+        internal int particleCount;
         public void Emit() { particleCount++; }
         public void ClearParticles() { particleCount = 0; }
     }

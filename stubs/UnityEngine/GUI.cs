@@ -22,7 +22,6 @@ namespace UnityEngine
     {
         public GUIStyle label = new GUIStyle();
         public GUIStyle textField = new GUIStyle();
-        public GUIStyle button = new GUIStyle();
     }
 
     public sealed class GUILayoutOption { internal float width; }
@@ -96,7 +95,6 @@ namespace UnityEngine
         public static bool Button(Rect r, string text) { return Pressed(text); }
         public static string TextField(Rect r, string text, int maxLength) { return Field("field", text, maxLength); }
         public static float HorizontalSlider(Rect r, float value, float left, float right) { return Slider(value, left, right); }
-        public static void Label(Rect r, string text) { Label(text); }
     }
 
     public static class GUILayout
@@ -120,7 +118,6 @@ namespace UnityEngine
         public static void BeginHorizontal(params GUILayoutOption[] o) { }
         public static void EndHorizontal() { }
         public static void BeginVertical(GUIStyle style, params GUILayoutOption[] o) { }
-        public static void BeginVertical(params GUILayoutOption[] o) { }
         public static void EndVertical() { }
         public static void FlexibleSpace() { }
     }

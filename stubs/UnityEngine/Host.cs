@@ -48,7 +48,6 @@ namespace UnityEngine
             if (!scenes.ContainsKey(name)) sceneOrder.Add(name);
             scenes[name] = build;
         }
-        public static bool HasScene(string name) { return scenes.ContainsKey(name); }
         public static void RegisterResource(string path, Func<Object> load) { resources[path] = load; }
         internal static Object LoadResource(string path)
         {
@@ -201,7 +200,6 @@ namespace UnityEngine
             methodCache[key] = found;
             return found;
         }
-        public static bool HasMethod(object target, string name) { return FindMethods(target.GetType(), name).Length > 0; }
 
         /// <summary>Calls the named method (any access, base classes too); an IEnumerator result runs as a coroutine.</summary>
         public static bool Invoke(object target, string name, object arg, bool hasArg)
@@ -565,6 +563,5 @@ namespace UnityEngine
         internal bool additive;
         internal int framesLeft;
         public bool isDone { get; internal set; }
-        public float progress { get { return isDone ? 1f : 0.5f; } }
     }
 }

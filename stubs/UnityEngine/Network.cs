@@ -30,14 +30,12 @@ namespace UnityEngine
     {
         internal int index;
         public string guid { get { return "player-" + index; } }
-        public override string ToString() { return index.ToString(); }
     }
 
     public struct NetworkViewID
     {
         internal int id;
         internal int owner;
-        public override string ToString() { return "ViewID " + id + " (" + owner + ")"; }
     }
 
     public sealed class NetworkView : Behaviour
