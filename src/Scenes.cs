@@ -533,11 +533,7 @@ public static partial class Scenes
 	/// </summary>
 	static void CharViewCameraScene()
 	{
-		var camera = Make("Main Camera");
-		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
-		camera.transform.position = new Vector3(0, 1, -5);
-		camera.AddComponent<CharViewCamera>();
+		FieldCamera(new Vector3(0, 1, -5)).AddComponent<CharViewCamera>();
 		var model = CharDBHolder.Instance.database.InstantiateChar(1, 0);
 		model.name = "Marisa";
 		var label = Make("Name", model);
@@ -563,12 +559,7 @@ public static partial class Scenes
 	/// </summary>
 	static void SpecaTesterScene()
 	{
-		var camera = Make("Main Camera");
-		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
-		camera.transform.position = new Vector3(0, 20, -10);
-		camera.transform.rotation = Quaternion.LookRotation(new Vector3(0, -20, 10));
-		camera.AddComponent<SpecaAreaRenderer>().lineMaterial = new Material("Line Material");
+		FieldCamera(new Vector3(0, 20, -10)).AddComponent<SpecaAreaRenderer>().lineMaterial = new Material("Line Material");
 		var damage = Host.Prefab("Damage Indicator", go => go.AddComponent<DamageIndicator>().number = Number("Damage", go));
 		var homes = new[] { Fort("Outpost 1", 0, new Vector3(-12, 0, 0), damage, null), Fort("Outpost 4", 1, new Vector3(12, 0, 0), damage, null) };
 		var heal = Bullet("Heal Effect");

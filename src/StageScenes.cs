@@ -162,11 +162,7 @@ public static partial class Scenes
 	//---------------------------------------------------
 	static void Stage()
 	{
-		var camera = Make("Main Camera");
-		camera.tag = "MainCamera";
-		camera.AddComponent<Camera>();
-		camera.transform.position = new Vector3(0, 15, -15);
-		camera.transform.rotation = Quaternion.LookRotation(new Vector3(0, -15, 15));
+		var camera = FieldCamera(new Vector3(0, 15, -15));
 		camera.AddComponent<SmoothFollowCamera>();
 		camera.AddComponent<SpecaAreaRenderer>().lineMaterial = new Material("Line Material");
 
@@ -230,6 +226,19 @@ public static partial class Scenes
 			party.upperEffect = upper;
 			party.damageIndicator = damage;
 		}
+	}
+
+	/// <summary>
+	/// The main camera over the field, looking at its centre.
+	/// </summary>
+	static GameObject FieldCamera(Vector3 position)
+	{
+		var camera = Make("Main Camera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		camera.transform.position = position;
+		camera.transform.rotation = Quaternion.LookRotation(-position);
+		return camera;
 	}
 
 	static OutpostBehaviour Fort(string name, int team, Vector3 position, GameObject damage, GameObject parent)

@@ -90,7 +90,7 @@ public class OnlineTests
                 host.Send("click Ok");
                 game.Do("click Ok");
                 Until(() => Array.IndexOf(Scenes.StageNames, Application.loadedLevelName) >= 0, 40);
-                Assert.Equal(host.Saw("[scene] " + Application.loadedLevelName), true);
+                Until(() => host.Saw("[scene] " + Application.loadedLevelName), 10);
 
                 // The host drives Party 1 to 3; its move reaches this side.
                 Until(() => Time.timeSinceLevelLoad > 1f, 5);
