@@ -224,7 +224,7 @@ public static partial class Scenes
 	static readonly string[] stages = { "Hakurei", "Hakurei", "FoggyLake", "FoggyLake", "Koumakan", "Koumakan", "Koumakan Hall", "Koumakan Hall" };
 	static readonly CharType[][] enemies =
 	{
-		new[] { CharType.Rumia, CharType.Yukari },
+		new[] { CharType.Rumia, CharType.ZakoBlue },
 		new[] { CharType.Cirno, CharType.Daiyousei },
 		new[] { CharType.Meirin, CharType.Rumia, CharType.ZakoBlue, CharType.ZakoGreen },
 		new[] { CharType.Koakuma, CharType.Patchouli, CharType.ZakoBlue, CharType.ZakoGreen, CharType.ZakoRed, CharType.ZakoBlue },
