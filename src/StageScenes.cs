@@ -18,9 +18,15 @@ public static partial class Scenes
 		Host.RegisterScene("Matching", Matching);
 		Host.RegisterResource("Materials/Speca Material", () => new Material("Speca Material"));
 		Host.RegisterResource("Materials/Movie Material", () => new Material("Movie Material"));
-		Host.RegisterResource("MeleeEffect", () => Effect("MeleeEffect", "melee"));
-		Host.RegisterResource("ScatteringBullet 1", () => Effect("ScatteringBullet 1", "scattering bullet"));
-		Host.RegisterResource("ScatteringBullet 2", () => Effect("ScatteringBullet 2", "scattering bullet"));
+		Host.RegisterResource("MeleeEffect", () =>
+		{
+			var effect = SoundEmitter("MeleeEffect", "melee");
+			effect.AddComponent<ParticleSystem>();
+			effect.AddComponent<AutoDestroyParticle>();
+			return effect;
+		});
+		Host.RegisterResource("ScatteringBullet 1", () => SoundEmitter("ScatteringBullet 1", "scattering bullet"));
+		Host.RegisterResource("ScatteringBullet 2", () => SoundEmitter("ScatteringBullet 2", "scattering bullet"));
 	}
 
 	//---------------------------------------------------
@@ -41,16 +47,11 @@ public static partial class Scenes
 		return go;
 	}
 
-	/// <summary>
-	/// A one-shot effect with a sound; it removes itself when its particles are gone.
-	/// </summary>
-	static GameObject Effect(string name, string sound)
+	static GameObject SoundEmitter(string name, string sound)
 	{
 		var go = Emitter(name);
 		go.AddComponent<AudioSource>().clip = Clip(sound);
 		go.GetComponent<AudioSource>().playOnAwake = false;
-		go.AddComponent<ParticleSystem>();
-		go.AddComponent<AutoDestroyParticle>();
 		return go;
 	}
 

@@ -112,4 +112,33 @@ public class BattleSkillTests
             BattleTests.ClickUntil(game, () => Time.timeScale == 1f && !BattleTests.Manager.isPlayingEvent);
         }
     }
+
+    [Fact]
+    public void ActionSkillFiresTheLeadersScatteringBulletAtEnemiesInRange()
+    {
+        using (var game = new GameRun())
+        {
+            game.WaitFor("TitleMenu").Do("wait 0.6");
+            for (int c = 1; c <= 3; c++) SaveData.UnlockScenario(0, c);
+            var team = new[] { CharType.Reimu, CharType.Marisa, CharType.Koakuma, CharType.Patchouli, CharType.Sakuya, CharType.Remilia };
+            foreach (var t in team) SaveData.UnlockChar(t, 0);
+            game.Do("click Story").WaitFor("ChapterSelect").Do("wait 2", "click Go").WaitFor("DeckSelect").Do("wait 1");
+            for (int i = 0; i < 6; i++) game.Do(string.Format("drag {0} \"Member {1}\"", team[i], i + 1));
+            game.Do("click Ok").WaitFor("PreBattleEvent");
+            BattleTests.ClickUntil(game, () => Application.loadedLevelName == "Matching");
+            game.WaitFor(BattleConfig.Instance.StageName);
+            UntilStarted(game);
+
+            // Koakuma leads Party 2: her scattering bullet hits every enemy party in range.
+            var party = Party(2);
+            Assert.NotNull(party.GetComponent<SkillScatteringBullet>());
+            var enemy = Party(5);
+            enemy.leader.transform.position = party.position + Vector3.right * 2;
+            float hp = enemy.currentHP;
+            game.Do("key \"Action Skill\"", "wait 0.3");
+            Assert.Contains("[sound] scattering bullet", game.Output.ToString());
+            Assert.True(enemy.currentHP < hp);
+            Assert.Equal(0f, party.GetComponent<SkillScatteringBullet>().rate, 1);
+        }
+    }
 }
