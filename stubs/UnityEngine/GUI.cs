@@ -34,13 +34,15 @@ namespace UnityEngine
         internal static List<string> lastPass = new List<string>();
         static List<string> pass = new List<string>();
         static string lastLabel = string.Empty;
+        static int lastLabelCount;
+        static readonly Dictionary<string, int> labelCounts = new Dictionary<string, int>();
         static readonly GUISkin defaultSkin = new GUISkin();
 
         public static GUISkin skin = defaultSkin;
         public static Color color = Color.white;
 
         internal static void Reset() { pendingButton = pendingText = null; lastPass.Clear(); pass.Clear(); skin = defaultSkin; color = Color.white; }
-        internal static void BeginPass() { pass = new List<string>(); skin = defaultSkin; color = Color.white; }
+        internal static void BeginPass() { pass = new List<string>(); labelCounts.Clear(); skin = defaultSkin; color = Color.white; }
         internal static void EndPass()
         {
             lastPass = pass;
@@ -49,7 +51,13 @@ namespace UnityEngine
             pendingButton = pendingText = null;
         }
 
-        internal static void Label(string text) { lastLabel = text; pass.Add("label: " + text); }
+        internal static void Label(string text)
+        {
+            int n;
+            labelCounts[text] = lastLabelCount = (labelCounts.TryGetValue(text, out n) ? n : 0) + 1;
+            lastLabel = text;
+            pass.Add("label: " + text);
+        }
         internal static void Record(string entry) { pass.Add(entry); }
         internal static bool Pressed(string text)
         {
@@ -74,16 +82,25 @@ namespace UnityEngine
             pass.Add("slider: " + lastLabel + " " + value.ToString("0.00", CultureInfo.InvariantCulture));
             return value;
         }
+        // `type LABEL=TEXT` goes to the field drawn after the label LABEL (LABEL#2: after its second
+        // appearance); plain `type TEXT` to the first field drawn.
         static string Take()
         {
             if (pendingText == null) return null;
             int eq = pendingText.IndexOf('=');
-            if (eq > 0 && pendingText.Substring(0, eq) != lastLabel && lastPassHasLabel(pendingText.Substring(0, eq))) return null;
-            string t = eq > 0 && pendingText.Substring(0, eq) == lastLabel ? pendingText.Substring(eq + 1) : pendingText;
+            string target = eq > 0 ? pendingText.Substring(0, eq) : null;
+            int nth = 1, hash = target == null ? -1 : target.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(target.Substring(hash + 1), out nth)) target = target.Substring(0, hash);
+            else nth = 1;
+            if (target != null && lastPass.Contains("label: " + target))
+            {
+                if (target != lastLabel || lastLabelCount != nth) return null;
+                pendingText = pendingText.Substring(eq + 1);
+            }
+            string t = pendingText;
             pendingText = null;
             return t;
         }
-        static bool lastPassHasLabel(string label) { return lastPass.Contains("label: " + label); }
 
         public static Rect Window(int id, Rect rect, WindowFunction func, string text)
         {
