@@ -453,7 +453,10 @@ public static partial class Scenes
 		task.titleText = Text("Chapter Title", string.Empty);
 	}
 
-	static Renderer Panel(string name, GameObject parent)
+	/// <summary>
+	/// A flat textured part: a renderer with a material of its own.
+	/// </summary>
+	static Renderer Panel(string name, GameObject parent = null)
 	{
 		var renderer = Make(name, parent).AddComponent<MeshRenderer>();
 		renderer.sharedMaterial = new Material(name);
@@ -548,7 +551,7 @@ public static partial class Scenes
 		Make("Rotate Sample").AddComponent<RotateSample>();
 		Make("Bouncer").AddComponent<PingPongBehaviour>();
 		Make("Spinner").AddComponent<RotationBehaviour>();
-		var tinted = Quad("Tinted");
+		var tinted = Panel("Tinted");
 		var changer = tinted.gameObject.AddComponent<MaterialColorChanger>();
 		changer.colorValue = Color.red;
 	}

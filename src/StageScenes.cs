@@ -32,13 +32,6 @@ public static partial class Scenes
 	//---------------------------------------------------
 	// Parts
 	//---------------------------------------------------
-	static Renderer Quad(string name, GameObject parent = null)
-	{
-		var renderer = Make(name, parent).AddComponent<MeshRenderer>();
-		renderer.sharedMaterial = new Material(name);
-		return renderer;
-	}
-
 	static GameObject Emitter(string name, GameObject parent = null)
 	{
 		var go = Make(name, parent);
@@ -135,8 +128,8 @@ public static partial class Scenes
 		var task = Make("MatchingTask").AddComponent<MatchingTask>();
 		task.UpperPanel = Make("Upper Panel");
 		Button("Versus Title", "VS", task.UpperPanel);
-		task.VsPanel = Quad("VS").gameObject;
-		task.CirclePanel = Quad("Circle").gameObject;
+		task.VsPanel = Panel("VS").gameObject;
+		task.CirclePanel = Panel("Circle").gameObject;
 		task.testSetting = new BattleConfigTestSet();
 		task.teams = Enumerable.Range(1, 2).Select(t =>
 		{
@@ -148,7 +141,7 @@ public static partial class Scenes
 			{
 				var member = new MatchingTask.Member();
 				var party = team.parties[m / 2];
-				member.icon = Quad("Team " + t + " Icon " + (m + 1), party).gameObject.AddComponent<DeckDisplayIcon>();
+				member.icon = Panel("Team " + t + " Icon " + (m + 1), party).gameObject.AddComponent<DeckDisplayIcon>();
 				member.name = Text("Team " + t + " Member " + (m + 1), string.Empty, party).gameObject.AddComponent<DeckDisplayText>();
 				return member;
 			}).ToArray();
@@ -184,7 +177,7 @@ public static partial class Scenes
 		gman.minimapMarkerPrefab = Host.Prefab("Minimap Marker", go =>
 		{
 			go.AddComponent<MeshRenderer>();
-			Quad("Damage Alert", go).enabled = false;
+			Panel("Damage Alert", go).enabled = false;
 		});
 		gman.notifyPanel = Host.Prefab("Notify Panel", go =>
 		{
@@ -194,11 +187,11 @@ public static partial class Scenes
 		gman.retreatCutin = Host.Prefab("Retreat Cutin", go =>
 		{
 			var cutin = go.AddComponent<RetreatCutinBehaviour>();
-			cutin.panel = Quad("Retreat Panel", go).gameObject;
-			cutin.member1 = Quad("Retreat Member 1", go).gameObject;
-			cutin.member1name = Quad("Retreat Member 1 Name", go).gameObject;
-			cutin.member2 = Quad("Retreat Member 2", go).gameObject;
-			cutin.member2name = Quad("Retreat Member 2 Name", go).gameObject;
+			cutin.panel = Panel("Retreat Panel", go).gameObject;
+			cutin.member1 = Panel("Retreat Member 1", go).gameObject;
+			cutin.member1name = Panel("Retreat Member 1 Name", go).gameObject;
+			cutin.member2 = Panel("Retreat Member 2", go).gameObject;
+			cutin.member2name = Panel("Retreat Member 2 Name", go).gameObject;
 		});
 
 		var damage = Host.Prefab("Damage Indicator", go => go.AddComponent<DamageIndicator>().number = Number("Damage", go));
@@ -248,8 +241,8 @@ public static partial class Scenes
 		go.transform.position = position;
 		var kanameishi = Make("Kanameishi", go);
 		kanameishi.transform.localPosition = Vector3.up;
-		Quad("Stone", kanameishi);
-		Quad("Light", go);
+		Panel("Stone", kanameishi);
+		Panel("Light", go);
 		Emitter("Detailed Smoke", go);
 		Emitter("Explosion", go);
 		var fortChar = go.AddComponent<OutpostChar>();
@@ -268,15 +261,15 @@ public static partial class Scenes
 		return Host.Prefab("PlayerController", go =>
 		{
 			var pc = go.AddComponent<PlayerController>();
-			pc.cursor = Quad("Cursor", go).gameObject;
+			pc.cursor = Panel("Cursor", go).gameObject;
 			pc.cursor.AddComponent<PingPongBehaviour>();
-			pc.marker = Quad("Marker", go).gameObject;
+			pc.marker = Panel("Marker", go).gameObject;
 			pc.marker.AddComponent<PingPongBehaviour>();
 			pc.range = Make("Range", go);
-			Quad("Range Ring", pc.range).gameObject.AddComponent<CursorBehaviour>();
-			pc.moveTarget = Quad("Move Target", go).gameObject;
+			Panel("Range Ring", pc.range).gameObject.AddComponent<CursorBehaviour>();
+			pc.moveTarget = Panel("Move Target", go).gameObject;
 			pc.lockTarget = Make("Lock Target", go);
-			Quad("Lock Target Mark", pc.lockTarget);
+			Panel("Lock Target Mark", pc.lockTarget);
 		});
 	}
 
@@ -286,8 +279,8 @@ public static partial class Scenes
 		{
 			go.AddComponent<UIProgressBar>();
 			var hp = go.AddComponent<PartyHP>();
-			hp.icon = new Renderer[] { Quad("Icon 1", go), Quad("Icon 2", go) };
-			hp.border = new Renderer[] { Quad("Border 1", go), Quad("Border 2", go) };
+			hp.icon = new Renderer[] { Panel("Icon 1", go), Panel("Icon 2", go) };
+			hp.border = new Renderer[] { Panel("Border 1", go), Panel("Border 2", go) };
 			hp.number = Number("Repop Count", go);
 			hp.meleeGauge = Gauge("Melee Gauge", go);
 			hp.meleeGaugeObj = hp.meleeGauge.gameObject;
@@ -304,25 +297,25 @@ public static partial class Scenes
 		var hud = Make("BattleHUD").AddComponent<BattleHUD>();
 		hud.top = Make("HUD Top", hud.gameObject);
 		hud.btm = Make("HUD Bottom", hud.gameObject);
-		hud.gauge = new GameObject[] { Quad("Team 1 Gauge", hud.top).gameObject, Quad("Team 2 Gauge", hud.top).gameObject };
+		hud.gauge = new GameObject[] { Panel("Team 1 Gauge", hud.top).gameObject, Panel("Team 2 Gauge", hud.top).gameObject };
 		hud.timer = Number("Timer", hud.top);
 		hud.YinYan = Make("YinYan", hud.top);
 		hud.gaugeFragmentsFx = Fx("Gauge Fragments");
 		hud.fragmentsSE = Clip("fragments");
 
 		var power = Make("PowerGauge", hud.btm).AddComponent<PowerGauge>();
-		power.ring = Enumerable.Range(1, 12).Select(i => Quad("Ring " + i, power.gameObject).gameObject).ToArray();
-		power.lights = Enumerable.Range(1, 12).Select(i => Quad("Light " + i, power.gameObject).gameObject).ToArray();
+		power.ring = Enumerable.Range(1, 12).Select(i => Panel("Ring " + i, power.gameObject).gameObject).ToArray();
+		power.lights = Enumerable.Range(1, 12).Select(i => Panel("Light " + i, power.gameObject).gameObject).ToArray();
 		power.powerExtendFx = Fx("Power Extend");
 
 		var speca = Make("SpecaDisplay", hud.btm).AddComponent<SpecaDisplay>();
 		speca.baseObj = Enumerable.Range(1, 2).Select(i => Make("Speca Base " + i, speca.gameObject)).ToArray();
 		speca.text = speca.baseObj.Select((b, i) => Text("Speca " + (i + 1), string.Empty, b)).ToArray();
-		speca.button = speca.baseObj.Select((b, i) => Quad("Speca Button " + (i + 1), b).gameObject).ToArray();
-		speca.border = speca.baseObj.Select((b, i) => Quad("Speca Border " + (i + 1), b).gameObject).ToArray();
+		speca.button = speca.baseObj.Select((b, i) => Panel("Speca Button " + (i + 1), b).gameObject).ToArray();
+		speca.border = speca.baseObj.Select((b, i) => Panel("Speca Border " + (i + 1), b).gameObject).ToArray();
 
 		Text("Nameplate 1P", string.Empty, hud.top);
 		Text("Nameplate 2P", string.Empty, hud.top);
-		Quad("Minimap Display", hud.btm);
+		Panel("Minimap Display", hud.btm);
 	}
 }

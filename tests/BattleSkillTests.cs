@@ -16,18 +16,12 @@ public class BattleSkillTests
         return game.WaitFor(BattleConfig.Instance.StageName);
     }
 
-    static void UntilStarted(GameRun game)
-    {
-        game.Do("wait 0.5");
-        BattleTests.ClickUntil(game, () => ((PlayerController)Object.FindObjectOfType(typeof(PlayerController))).enabled);
-    }
-
     [Fact]
     public void PartySkillsComeFromTheirCharactersAndShowInTheStatus()
     {
         using (var game = ToChapterBattle(new GameRun(), 2))
         {
-            UntilStarted(game);
+            BattleTests.UntilStarted(game);
             // Chapter 1-3: Cirno leads Party 1 from Outpost 1; her iron wall raises its defense by a
             // quarter. A party takes its leader's skills; Daiyousei's healing, as the fellow's
             // alone, is not added.
@@ -51,7 +45,7 @@ public class BattleSkillTests
     {
         using (var game = ToChapterBattle(new GameRun(), 1))
         {
-            UntilStarted(game);
+            BattleTests.UntilStarted(game);
             var gman = BattleTests.Manager;
             // Chapter 1-2's opening event gave the player a full gauge of 12.
             Assert.True(gman.GetSpecaPower(0) >= 12f - 0.01f);
@@ -84,7 +78,7 @@ public class BattleSkillTests
     {
         using (var game = ToChapterBattle(new GameRun(), 0))
         {
-            UntilStarted(game);
+            BattleTests.UntilStarted(game);
             var enemy = Party(5);
             enemy.DoDamage(Party(2), 0, false);
             game.Do("wait 0.5");
@@ -104,7 +98,7 @@ public class BattleSkillTests
     {
         using (var game = ToChapterBattle(new GameRun(), 0))
         {
-            UntilStarted(game);
+            BattleTests.UntilStarted(game);
             // One frame's hits on the enemy party and on its homebase queue two events in a row.
             Party(5).DoDamage(Party(2), 0, false);
             BattleTests.Manager.GetHomebase(1).DoDamage(Party(2), 0, false);
@@ -127,7 +121,7 @@ public class BattleSkillTests
             game.Do("click Ok").WaitFor("PreBattleEvent");
             BattleTests.ClickUntil(game, () => Application.loadedLevelName == "Matching");
             game.WaitFor(BattleConfig.Instance.StageName);
-            UntilStarted(game);
+            BattleTests.UntilStarted(game);
 
             // Koakuma leads Party 2: her scattering bullet hits every enemy party in range.
             var party = Party(2);

@@ -25,7 +25,7 @@ public class BattleTests
 
     static PartyBehaviour Party(int n) { return GameObject.Find("Party " + n).GetComponent<PartyBehaviour>(); }
 
-    static void UntilStarted(GameRun game)
+    internal static void UntilStarted(GameRun game)
     {
         // The controllers wait out the fade and the opening notice of four seconds.
         game.Do("wait 0.5");
