@@ -91,7 +91,7 @@ namespace UnityEngine
         static Dictionary<string, string> values;
         static string FilePath
         {
-            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "UnityPlayerPrefs.txt"); }
+            get { return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "UnityPlayerPrefs.txt"); }
         }
         static Dictionary<string, string> Values
         {
