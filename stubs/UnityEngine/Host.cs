@@ -394,7 +394,7 @@ namespace UnityEngine
             while (!QuitRequested && (line = input.ReadLine()) != null) Command(line);
         }
 
-        public static void Wait(float seconds)
+        static void Wait(float seconds)
         {
             int frames = (int)Math.Ceiling(seconds / FrameTime - 1e-4);
             for (int i = 0; i < frames && !QuitRequested; i++) Step();

@@ -124,18 +124,17 @@ namespace UnityEngine
             T[] all = GetComponentsInChildren<T>();
             return all.Length > 0 ? all[0] : null;
         }
-        public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
+        public T[] GetComponentsInChildren<T>() where T : Component
         {
             var list = new List<T>();
-            Collect(this, list, includeInactive);
+            Collect(this, list);
             return list.ToArray();
         }
-        static void Collect<T>(GameObject go, List<T> list, bool includeInactive) where T : Component
+        static void Collect<T>(GameObject go, List<T> list) where T : Component
         {
-            if (!go.activeSelf && !includeInactive) return;
+            if (!go.activeSelf) return;
             foreach (Component c in go.components) if (c is T && !c.destroyed) list.Add((T)c);
-            foreach (Transform child in go.transform.children) Collect(child.gameObject, list, includeInactive);
+            foreach (Transform child in go.transform.children) Collect(child.gameObject, list);
         }
 
         public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
@@ -185,7 +184,6 @@ namespace UnityEngine
         public T[] GetComponents<T>() where T : Component { return gameObject.GetComponents<T>(); }
         public T GetComponentInChildren<T>() where T : Component { return gameObject.GetComponentInChildren<T>(); }
         public T[] GetComponentsInChildren<T>() where T : Component { return gameObject.GetComponentsInChildren<T>(); }
-        public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return gameObject.GetComponentsInChildren<T>(includeInactive); }
         public void SendMessage(string methodName) { gameObject.SendMessage(methodName); }
         public void SendMessage(string methodName, object value) { gameObject.SendMessage(methodName, value); }
         public void SendMessage(string methodName, SendMessageOptions options) { gameObject.SendMessage(methodName, options); }
@@ -257,7 +255,6 @@ namespace UnityEngine
             if (p != null) p.children.Add(this);
         }
         public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
-        public int childCount { get { return children.Count; } }
         public Transform GetChild(int i) { return children[i]; }
         public Transform FindChild(string n) { return Find(n); }
         public Transform Find(string n)
