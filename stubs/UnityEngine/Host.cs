@@ -65,7 +65,7 @@ namespace UnityEngine
         }
 
         /// <summary>Turns a built hierarchy into a prefab: kept out of the scene, never awoken, only instantiated.</summary>
-        public static GameObject MakePrefab(GameObject go)
+        internal static GameObject MakePrefab(GameObject go)
         {
             go.isAsset = true;
             objects.Remove(go);
@@ -202,7 +202,7 @@ namespace UnityEngine
         }
 
         /// <summary>Calls the named method (any access, base classes too); an IEnumerator result runs as a coroutine.</summary>
-        public static bool Invoke(object target, string name, object arg, bool hasArg)
+        internal static bool Invoke(object target, string name, object arg, bool hasArg)
         {
             MethodInfo[] ms = FindMethods(target.GetType(), name);
             if (ms.Length == 0) return false;
@@ -228,7 +228,7 @@ namespace UnityEngine
             catch (TargetInvocationException e) { LogException(e.InnerException); }
             return true;
         }
-        public static void LogException(Exception e)
+        internal static void LogException(Exception e)
         {
             string line = e.GetType().Name + ": " + e.Message;
             Errors.Add(line + "\n" + e.StackTrace);
@@ -471,7 +471,7 @@ namespace UnityEngine
             return v.x >= 0 && v.x <= 1 && v.y >= 0 && v.y <= 1;
         }
 
-        public static IHostControl FindControl(string name)
+        static IHostControl FindControl(string name)
         {
             int nth = 1, hash = name.LastIndexOf('#');
             if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth)) name = name.Substring(0, hash);
