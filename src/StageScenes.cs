@@ -88,8 +88,8 @@ public static partial class Scenes
 
 	// The effect of a character's special attack is the SpecaEffects method named after it: the first
 	// or second of its methods for the first or second variant, "None" when it has none.
-	static readonly string[] enemyEffects = { "Marisa01", "Daiyousei", "Cirno01", "Cirno02", "Koakuma", "Patchouli01", "Sakuya01", "Remilia02", "Frandre02" };
-	static readonly string[] allyEffects = { "Reimu02", "Sakuya02", "Remilia01" };
+	static readonly string[] enemyEffects = { "Marisa01", "Marisa02", "Cirno01", "Cirno02", "Koakuma", "Patchouli01", "Sakuya01", "Remilia02", "Frandre02" };
+	static readonly string[] allyEffects = { "Reimu02", "Daiyousei", "Sakuya02", "Remilia01" };
 
 	static GameObject Speca(CharType type, int ex)
 	{
@@ -248,6 +248,8 @@ public static partial class Scenes
 		var fortChar = go.AddComponent<OutpostChar>();
 		fortChar.baseStatus.hp = 500;
 		fortChar.baseStatus.range = 6;
+		// A party's damage on a fort is divided by the fort's defense, which is never below 1.
+		fortChar.baseStatus.defense = 1;
 		fortChar.baseStatus.bulletType = new GameObject[] { Bullet("Fort Bullet 1"), Bullet("Fort Bullet 2") };
 		var fort = go.AddComponent<OutpostBehaviour>();
 		fort.teamID = team;

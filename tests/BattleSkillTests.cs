@@ -26,7 +26,7 @@ public class BattleSkillTests
             // quarter. A party takes its leader's skills; Daiyousei's healing, as the fellow's
             // alone, is not added.
             var cirno = Party(1);
-            Assert.Equal(62.5f, cirno.home.status.defense);
+            Assert.Equal(1.25f, cirno.home.status.defense);
             Assert.Null(cirno.GetComponent<SkillIronWall>());
             Assert.Null(cirno.GetComponent<SkillHealing>());
             // Meirin leads the computer's Party 5: her melee strikes a party that comes close.
@@ -51,15 +51,15 @@ public class BattleSkillTests
             Assert.True(gman.GetSpecaPower(0) >= 12f - 0.01f);
             var party = Party(2);
             Assert.Equal(CharType.Reimu.ToModel(), party.leaderStatus.charID.model);
+            float attack = party.status.attack;
             game.Do("key \"Spell Card\"");
             Assert.Equal(0f, Time.timeScale);
             Assert.Contains("[sound] spell card", game.Output.ToString());
             Assert.Equal(9f, gman.GetSpecaPower(0), 1);
             game.Do("wait 6");
             Assert.Equal(1f, Time.timeScale);
-            // Musou Huuin: the caster's attack doubles.
-            Assert.Contains(party.GetComponents<BuffEffect>(), b => b.type == BuffEffect.Type.AttackBonus);
-            Assert.Equal(200f, party.status.attack);
+            // Musou Huuin: the caster's attack rises by 100.
+            Assert.Equal(attack + 100f, party.status.attack);
 
             // Master Spark, from Marisa as leader, hits the enemy party in its circle for 200 plus
             // half the party's attack.

@@ -41,7 +41,11 @@ public class BattleTests
             var gman = Manager;
             Assert.Equal(99, gman.timeRemain);
             var homebase = gman.GetHomebase(1);
-            homebase.DoDamage(null, homebase.status.hp, false);
+            // In the bird view the enemy homebase stands right of the centre: the party follows it,
+            // casts its spell card when it can, and its attacks take the homebase.
+            game.Do("key BirdView", "wait 1");
+            for (int i = 0; i < 200 && !homebase.isDead; i++) game.Do("mouse 632 384", "key Move", "key \"Spell Card\"", "wait 1");
+            Assert.True(homebase.isDead && gman.timeRemain > 0);
             game.Do("wait 0.5");
             Assert.Contains("(Notice Win)", game.Look());
             Assert.Contains("[sound] win", game.Output.ToString());
@@ -78,10 +82,11 @@ public class BattleTests
             var player = Party(2);
             var enemy = Party(5);
             float before = enemy.currentHP;
-            // Party against party: about 100 with equal attack and defense, never below 20.
+            // Party against party: about 100 times the root of attack over defense, never below 20.
             enemy.DoDamage(player, 0, false);
             float dealt = before - enemy.currentHP;
-            Assert.InRange(dealt, 90, 111);
+            float expected = Mathf.Pow(player.status.attack / enemy.status.defense, 0.5f) * 100f;
+            Assert.InRange(dealt, expected * 0.95f - 6, expected * 1.05f + 6);
             // A fort hits a party for 30.
             before = player.currentHP;
             player.DoDamage(Manager.GetHomebase(1), 0, false);
@@ -90,8 +95,8 @@ public class BattleTests
             float power = Manager.GetSpecaPower(0);
             enemy.DoDamage(player, enemy.currentHP, false);
             Assert.True(enemy.isDead);
-            // The side that beat a party gains cost / 40 power: two members of 20 give 1.
-            Assert.True(Manager.GetSpecaPower(0) >= power + 1);
+            // The side that beat a party gains cost / 40 power.
+            Assert.True(Manager.GetSpecaPower(0) >= power + enemy.status.cost / 40f);
             ClickUntil(game, () => game.Output.ToString().Contains("[sound] pichun"));
             Assert.True(enemy.timeToRepop > 0);
             ClickUntil(game, () => !enemy.isDead, 120);

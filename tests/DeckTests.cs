@@ -11,6 +11,7 @@ public class DeckTests
         game.WaitFor("TitleMenu").Do("wait 0.6");
         for (int c = 1; c <= 3; c++) SaveData.UnlockScenario(0, c);
         foreach (var t in six) SaveData.UnlockChar(t, 0);
+        SaveData.UnlockChar(CharType.Frandre, 0);
         return game.Do("click Story").WaitFor("ChapterSelect").Do("wait 2", "click Go").WaitFor("DeckSelect").Do("wait 1");
     }
 
@@ -32,7 +33,7 @@ public class DeckTests
         {
             DragTeam(game);
             Assert.Equal(six.Cast<CharType?>(), Slots());
-            Assert.Contains("Total Cost: \"120\"", game.Look());
+            Assert.Contains("Total Cost: \"114\"", game.Look());
             Assert.DoesNotContain("Reimu", game.Look().Split('\n').First(l => l.Contains("Card List")));
             game.Do("click Ok").WaitFor("PreBattleEvent");
             var team = BattleConfig.Instance.GetBothTeamMembers()[0];
@@ -48,9 +49,10 @@ public class DeckTests
             game.Do("drag Reimu \"Member 1\"", "click Ok");
             Assert.Contains("Dialog Message: \"メンバーが6人そろっていません。\"", game.Look());
             game.Do("click \"Dialog Ok\"");
-            CharDBHolder.GetStatus(CharType.Remilia, 0).cost = 40;
+            // Frandre in Cirno's place makes the team dearer than the limit of 120.
             DragTeam(game);
-            game.Do("click Ok", "wait 1");
+            game.Do("drag Frandre \"Member 3\"", "click Ok", "wait 1");
+            Assert.Contains("Total Cost: \"128\"", game.Look());
             Assert.Contains("Dialog Message: \"コストが上限を超えています。\"", game.Look());
             Assert.Equal("DeckSelect", Application.loadedLevelName);
         }
@@ -97,7 +99,7 @@ public class DeckTests
     }
 
     [Fact]
-    public void TheListSortsByNameBothWaysAndResetsToItsOrder()
+    public void TheListSortsByNameCostAndAStatAndResetsToItsOrder()
     {
         using (var game = ToDeckSelect(new GameRun()))
         {
@@ -107,6 +109,11 @@ public class DeckTests
             Assert.Equal("Cirno", first());
             game.Do("click Desc");
             Assert.Equal("Sakuya", first());
+            game.Do("click Asc", "click \"Sort Cost\"");
+            Assert.Equal("Frandre", first());
+            // The stat toggle sorts by its shown stat, attack, then turns to the next, defense.
+            game.Do("click \"Sort Value\"", "click \"Sort Value\"");
+            Assert.Equal("Meirin", first());
             game.Do("click Reset");
             Assert.Equal("Reimu", first());
         }

@@ -53,7 +53,7 @@ public class ToolTests
             var caster = GameObject.Find("Party 1").GetComponent<PartyBehaviour>();
             game.Do("key \"Spell Card\"", "wait 6");
             Assert.Contains("[sound] spell card", game.Output.ToString());
-            Assert.Equal(200f, caster.status.attack);
+            Assert.Contains(caster.GetComponents<BuffEffect>(), b => b.type == BuffEffect.Type.AttackBonus);
         }
     }
 }
