@@ -17,10 +17,24 @@ public abstract class EventPlot : MonoBehaviour
 
 	LocalTime localTime = new LocalTime();
 	List<EventCast> casts = new List<EventCast>();
+	bool skipping;
 
 	public void Play()
 	{
+		if (Props.skipButton != null)
+		{
+			Props.skipButton.scriptWithMethodToInvoke = this;
+			Props.skipButton.methodToInvoke = "Skip";
+		}
 		StartCoroutine(PlaySub());
+	}
+
+	/// <summary>
+	/// SKIP: the rest of the plot runs on without waiting, to its rewards and Clean.
+	/// </summary>
+	void Skip()
+	{
+		skipping = true;
 	}
 
 	protected abstract IEnumerator PlaySub();
@@ -63,7 +77,8 @@ public abstract class EventPlot : MonoBehaviour
 
 	protected IEnumerator Wait(float seconds)
 	{
-		yield return StartCoroutine(localTime.WaitForSeconds(seconds));
+		IEnumerator wait = localTime.WaitForSeconds(seconds);
+		while (!skipping && wait.MoveNext()) yield return wait.Current;
 	}
 
 	protected IEnumerator AutoOpenWindow(float time)
@@ -117,21 +132,22 @@ public abstract class EventPlot : MonoBehaviour
 
 	/// <summary>
 	/// Waits at least the given seconds and until the text is typed out (a click shows it all at
-	/// once), then holds it with the enter icon until a click.
+	/// once), then holds it with the enter icon until a click. The click that ended the line before
+	/// is still down in the frame this starts, so clicks count from the next frame.
 	/// </summary>
 	protected IEnumerator WaitSubtitle(float wait = 0.0f)
 	{
 		float end = localTime.time + wait;
-		while (localTime.time < end || !Props.subtitle.IsFinished)
+		while (!skipping && (localTime.time < end || !Props.subtitle.IsFinished))
 		{
-			if (Input.GetMouseButtonDown(0)) break;
 			yield return null;
+			if (Input.GetMouseButtonDown(0)) break;
 		}
 		Props.subtitle.Flush();
 		yield return null;
 
 		if (Props.enterIcon != null) Props.enterIcon.Show();
-		while (!Input.GetMouseButtonDown(0))
+		while (!skipping && !Input.GetMouseButtonDown(0))
 		{
 			yield return null;
 		}

@@ -450,7 +450,9 @@ public static partial class Scenes
 
 		var slots = Make("Save Slots").AddComponent<SaveSlotList>();
 		Make("Save Slot List", slots.gameObject).AddComponent<UIScrollList>();
-		slots.dummyRoot = Make("Dummy Root", slots.gameObject);
+		// Empty slots park their member guides here, out of view.
+		slots.dummyRoot = Make("Dummy Root");
+		slots.dummyRoot.transform.position = new Vector3(0, 1000, 0);
 		slots.labels = Enumerable.Range(1, 10).Select(i => Text("Slot Label " + i, "Slot " + i).gameObject).ToArray();
 		slots.scrollItemPrefab = Host.Prefab("Slot Row", go =>
 		{
@@ -469,6 +471,9 @@ public static partial class Scenes
 			}
 			guide.AddComponent<SlotMemberGuide>();
 		});
+		var close = Button("Slot List Close", "閉じる", slots.gameObject);
+		close.scriptWithMethodToInvoke = slots;
+		close.methodToInvoke = "Close";
 		task.saveSlotList = slots;
 		// The list waits off screen until Load opens it.
 		slots.transform.localPosition = new Vector3(200, 0, 0);
