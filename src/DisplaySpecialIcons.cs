@@ -56,9 +56,8 @@ public class DisplaySpecialIcons : MonoBehaviour {
     }
     
     /// <summary>
-    /// Ids are grouped by flag base values: below ACTIVESKILL_FLAG is passive, below
-    /// COMPOSITION_SKILL_FLAG is active, the rest composition; the offset from the group base
-    /// indexes that texture array.
+    /// Ids are grouped by flag base values: below Active is passive, below Composition is active,
+    /// the rest composition; the offset from the group base indexes that texture array.
     /// </summary>
     protected Texture getTexture (SpecialSkillDisplay.ID id) {
         int index = 0;

@@ -80,19 +80,19 @@ public class EventCast : MonoBehaviour
 	{
 		MoveTo(CalcXPosition(x), 0.0f, duration, ease);
 	}
-	public void MoveTo(Alignment x, Alignment y, float duration, iTween.EaseType ease)
+	public void MoveTo(Alignment x, Alignment y, float time, iTween.EaseType et)
 	{
-		MoveTo(CalcXPosition(x), CalcYPosition(y), duration, ease);
+		MoveTo(CalcXPosition(x), CalcYPosition(y), time, et);
 	}
-	public void MoveTo(float x, float duration, iTween.EaseType ease)
+	public void MoveTo(float x, float time, iTween.EaseType et)
 	{
-		MoveTo(x, 0.0f, duration, ease);
+		MoveTo(x, 0.0f, time, et);
 	}
-	public void MoveTo(float x, float y, float duration, iTween.EaseType ease)
+	public void MoveTo(float x, float y, float time, iTween.EaseType et)
 	{
 		var position = new Vector3(x, y, CalcDepth());
-		iTween.MoveTo(gameObject, iTween.Hash("position", position, "time", duration,
-											  "ignoretimescale", true, "easetype", ease));
+		iTween.MoveTo(gameObject, iTween.Hash("position", position, "time", time,
+											  "ignoretimescale", true, "easetype", et));
 	}
 	//---------------------------------------------------
 	// 位置計算ルール

@@ -14,11 +14,6 @@ public class EventSubtitleWindow : MonoBehaviour
 		transform.localScale = Vector3.zero;
 	}
 
-	public bool IsOpen
-	{
-		get { return transform.localScale != Vector3.zero; }
-	}
-
 	public void Open(float time)
 	{
 		iTween.ScaleTo(gameObject, iTween.Hash("scale", openScale, "time", time,

@@ -87,8 +87,7 @@ public class OutpostBehaviour : BattleActor {
     /// <param name="target">攻撃対象</param>
     public override void Attack(BattleActor target) {
         if(netman) {
-            // With networking, only remote peers receive the RPC, so locally no attack state is
-            // added.
+            // With networking, every peer, this one too, adds the attack state from the RPC.
             networkView.RPC("AddAttackStateRP", RPCMode.All, gman.GetActorID(target));
         } else {
             gameObject.AddComponent<CharStateAttack>().Initialize(target, true);

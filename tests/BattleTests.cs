@@ -4,17 +4,6 @@ using Xunit;
 
 public class BattleTests
 {
-    /// <summary>
-    /// Chapter 1-1 from the chapter select, through its pre-battle event (clicked through) and the
-    /// versus screen, into the stage.
-    /// </summary>
-    internal static GameRun ToBattle(GameRun game)
-    {
-        game.WaitFor("TitleMenu").Do("wait 0.6", "click Story").WaitFor("ChapterSelect").Do("wait 2", "click Go").WaitFor("PreBattleEvent");
-        ClickUntil(game, () => Application.loadedLevelName == "Matching");
-        return game.WaitFor("Hakurei");
-    }
-
     internal static void ClickUntil(GameRun game, System.Func<bool> done, int clicks = 200)
     {
         for (int i = 0; i < clicks && !done(); i++) game.Do("mouse 512 384", "wait 0.5");
@@ -22,8 +11,6 @@ public class BattleTests
     }
 
     internal static GameManager Manager { get { return (GameManager)Object.FindObjectOfType(typeof(GameManager)); } }
-
-    static PartyBehaviour Party(int n) { return GameObject.Find("Party " + n).GetComponent<PartyBehaviour>(); }
 
     internal static void UntilStarted(GameRun game)
     {
@@ -35,7 +22,7 @@ public class BattleTests
     [Fact]
     public void ABattleIsWonWhenTheEnemyHomebaseFallsAndReturnsToChapterSelect()
     {
-        using (var game = ToBattle(new GameRun()))
+        using (var game = new GameRun().ToChapterBattle(0))
         {
             UntilStarted(game);
             var gman = Manager;
@@ -49,9 +36,10 @@ public class BattleTests
             game.Do("wait 0.5");
             Assert.Contains("(Notice Win)", game.Look());
             Assert.Contains("[sound] win", game.Output.ToString());
-            // The win event of chapter 1-1 plays after the result, then the chapter select.
-            ClickUntil(game, () => Application.loadedLevelName == "ChapterSelect");
-            Assert.Contains("begin EventPlot_0000_04", game.Output.ToString());
+            // The win event of chapter 1-1 plays after the result; SKIP still unlocks the next
+            // chapter and goes on to the chapter select.
+            ClickUntil(game, () => game.Output.ToString().Contains("begin EventPlot_0000_04"));
+            game.Do("click Skip").WaitFor("ChapterSelect", 2);
             Assert.True(SaveData.IsScenarioUnlocked(0, 1));
         }
     }
@@ -59,12 +47,12 @@ public class BattleTests
     [Fact]
     public void TimeUpGoesToTheSideWithMoreFortHealth()
     {
-        using (var game = ToBattle(new GameRun()))
+        using (var game = new GameRun().ToChapterBattle(0))
         {
             UntilStarted(game);
             var gman = Manager;
             // Keep both sides from fighting: parties cease fire and stay home.
-            foreach (var p in new[] { Party(2), Party(5) }) p.SwitchAutoAttack();
+            foreach (var p in new[] { GameRun.Party(2), GameRun.Party(5) }) p.SwitchAutoAttack();
             gman.GetHomebase(0).DoDamage(null, 10, false);
             for (int i = 0; i < 110 && gman.enabled; i++) game.Do("mouse 512 384", "wait 1");
             Assert.Equal(0, gman.timeRemain);
@@ -76,11 +64,11 @@ public class BattleTests
     [Fact]
     public void DamageFollowsTheAttackAndDefenseRulesAndAFallenPartyRetreatsAndRepops()
     {
-        using (var game = ToBattle(new GameRun()))
+        using (var game = new GameRun().ToChapterBattle(0))
         {
             UntilStarted(game);
-            var player = Party(2);
-            var enemy = Party(5);
+            var player = GameRun.Party(2);
+            var enemy = GameRun.Party(5);
             float before = enemy.currentHP;
             // Party against party: about 100 times the root of attack over defense, never below 20.
             enemy.DoDamage(player, 0, false);
@@ -107,10 +95,10 @@ public class BattleTests
     [Fact]
     public void TheComputerMovesItsPartiesAndFollowsThePlayerWhenBehind()
     {
-        using (var game = ToBattle(new GameRun()))
+        using (var game = new GameRun().ToChapterBattle(0))
         {
             UntilStarted(game);
-            var enemy = Party(5);
+            var enemy = GameRun.Party(5);
             Vector3 start = enemy.position;
             game.Do("wait 6");
             Assert.True((enemy.position - start).magnitude > 0.5f, "the computer's party moves");
@@ -118,17 +106,17 @@ public class BattleTests
             Manager.GetHomebase(1).DoDamage(null, 100, false);
             System.Func<CharStateFollow> follow = () => enemy.leader.GetComponent<CharStateFollow>();
             ClickUntil(game, () => follow() != null, 60);
-            Assert.Equal(Party(2), follow().target);
+            Assert.Equal(GameRun.Party(2), follow().target);
         }
     }
 
     [Fact]
     public void ThePlayerSelectsMovesAndCommandsItsParty()
     {
-        using (var game = ToBattle(new GameRun()))
+        using (var game = new GameRun().ToChapterBattle(0))
         {
             UntilStarted(game);
-            var party = Party(2);
+            var party = GameRun.Party(2);
             Vector3 start = party.position;
             game.Do("mouse 700 300", "key Move", "wait 3");
             Assert.True((party.position - start).magnitude > 1f);

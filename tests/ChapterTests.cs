@@ -65,8 +65,9 @@ public class ChapterTests
             // The face icons show the cast of the first unseen event, index 1: Reimu and Marisa.
             Assert.Contains("Face Icon 1: (Reimu Face 1)", screen);
             Assert.Contains("Face Icon 2: (Marisa Face 1)", screen);
+            // A panel's button moves the cursor to that panel.
             game.Do("click \"Achivement Button 5\"");
-            Assert.Contains("Face Icon 1: (Reimu Face 1)", game.Look());
+            Assert.Equal("Achivement 5", GameObject.Find("Cursor").transform.parent.name);
         }
     }
 }

@@ -4,20 +4,13 @@ using Xunit;
 
 public class DeckTests
 {
-    static readonly CharType[] six = { CharType.Reimu, CharType.Marisa, CharType.Cirno, CharType.Meirin, CharType.Sakuya, CharType.Remilia };
-
     static GameRun ToDeckSelect(GameRun game)
     {
         game.WaitFor("TitleMenu").Do("wait 0.6");
         for (int c = 1; c <= 3; c++) SaveData.UnlockScenario(0, c);
-        foreach (var t in six) SaveData.UnlockChar(t, 0);
+        foreach (var t in GameRun.Team) SaveData.UnlockChar(t, 0);
         SaveData.UnlockChar(CharType.Frandre, 0);
         return game.Do("click Story").WaitFor("ChapterSelect").Do("wait 2", "click Go").WaitFor("DeckSelect").Do("wait 1");
-    }
-
-    static void DragTeam(GameRun game)
-    {
-        for (int i = 0; i < 6; i++) game.Do(string.Format("drag {0} \"Member {1}\"", six[i], i + 1));
     }
 
     static CharType?[] Slots()
@@ -31,13 +24,13 @@ public class DeckTests
     {
         using (var game = ToDeckSelect(new GameRun()))
         {
-            DragTeam(game);
-            Assert.Equal(six.Cast<CharType?>(), Slots());
+            game.Do(GameRun.Drags(GameRun.Team));
+            Assert.Equal(GameRun.Team.Cast<CharType?>(), Slots());
             Assert.Contains("Total Cost: \"114\"", game.Look());
             Assert.DoesNotContain("Reimu", game.Look().Split('\n').First(l => l.Contains("Card List")));
             game.Do("click Ok").WaitFor("PreBattleEvent");
             var team = BattleConfig.Instance.GetBothTeamMembers()[0];
-            Assert.Equal(six.Select(t => t.ToModel()), team.Select(s => s.charID.model));
+            Assert.Equal(GameRun.Team.Select(t => t.ToModel()), team.Select(s => s.charID.model));
         }
     }
 
@@ -50,7 +43,7 @@ public class DeckTests
             Assert.Contains("Dialog Message: \"メンバーが6人そろっていません。\"", game.Look());
             game.Do("click \"Dialog Ok\"");
             // Frandre in Cirno's place makes the team dearer than the limit of 120.
-            DragTeam(game);
+            game.Do(GameRun.Drags(GameRun.Team));
             game.Do("drag Frandre \"Member 3\"", "click Ok", "wait 1");
             Assert.Contains("Total Cost: \"128\"", game.Look());
             Assert.Contains("Dialog Message: \"コストが上限を超えています。\"", game.Look());
@@ -81,7 +74,7 @@ public class DeckTests
         using (var game = ToDeckSelect(new GameRun()))
         {
             home = game.Home;
-            DragTeam(game);
+            game.Do(GameRun.Drags(GameRun.Team));
             game.Do("click Save");
             Assert.Contains("Dialog Message: \"スロット1にセーブしました。\"", game.Look());
         }
@@ -89,12 +82,29 @@ public class DeckTests
         {
             ToDeckSelect(game);
             game.Do("click Load", "click Select#1");
-            Assert.Equal(six.Cast<CharType?>(), Slots());
+            Assert.Equal(GameRun.Team.Cast<CharType?>(), Slots());
             for (int i = 2; i <= 10; i++) game.Do("click \"Dialog Ok\"", "click Save");
             game.Do("click \"Dialog Ok\"", "click Save");
             Assert.Contains("Dialog Message: \"セーブスロットに空きがありません。\"", game.Look());
             game.Do("click \"Dialog Ok\"", "click Load", "click Delete#3", "click Save");
             Assert.Contains("Dialog Message: \"スロット3にセーブしました。\"", game.Look());
+        }
+    }
+
+    [Fact]
+    public void TheSaveListClosesWithoutLoadingAndKeepsADeletedDeckOutOfView()
+    {
+        using (var game = ToDeckSelect(new GameRun()))
+        {
+            // With every slot empty, the list's own close button is the way out; the deck stays.
+            game.Do(GameRun.Drags(GameRun.Team)).Do("click Load", "click Select#1");
+            Assert.Contains("Save Slot List", game.Look());
+            game.Do("click \"Slot List Close\"");
+            Assert.DoesNotContain("Save Slot List", game.Look());
+            Assert.Equal(GameRun.Team.Cast<CharType?>(), Slots());
+
+            game.Do("click Save", "click \"Dialog Ok\"", "wait 0.5", "click Load", "click Delete#1");
+            Assert.DoesNotContain("Member1", game.Look());
         }
     }
 

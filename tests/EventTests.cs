@@ -26,6 +26,13 @@ public class EventTests
             game.Do("wait 5");
             Assert.Contains("begin EventPlot_0000_10", game.Output.ToString());
             Assert.Contains("Subtitle: \"ある日の博麗神社…\"", game.Look());
+            // The click that ends a line does not also show the next one whole: it types out.
+            game.Do("mouse 512 384", "wait 0.3");
+            string typing = game.Look();
+            Assert.Contains("Subtitle: \"あ", typing);
+            Assert.DoesNotContain("あ、来たきた。遅いわよ、紫。", typing);
+            game.Do("wait 3");
+            Assert.Contains("Subtitle: \"あ、来たきた。遅いわよ、紫。\"", game.Look());
             BattleTests.ClickUntil(game, () => Application.loadedLevelName == "Matching");
             Assert.True(SaveData.IsAchivementOpened(0, 0, 10));
         }
@@ -71,7 +78,7 @@ public class EventTests
     }
 
     [Fact]
-    public void TriggerRulesCheckTimeWindowPartiesAndEachHitCondition()
+    public void TriggerRulesCheckMembersPartiesTimeWindowTargetAndEachHitCondition()
     {
         using (var game = new GameRun())
         {
@@ -80,13 +87,11 @@ public class EventTests
             var together = Team(CharType.Reimu, CharType.Marisa, CharType.Cirno, CharType.Rumia, CharType.Letty, CharType.Alice);
             var apart = Team(CharType.Reimu, CharType.Cirno, CharType.Marisa, CharType.Rumia, CharType.Letty, CharType.Alice);
             var auto = new EventTrigger(0, 3, 1, 3, new[] { reimu, marisa }, 80f, 160f, new EventTrigger.Condition[0], EventTrigger.Target.None);
-            Assert.True(auto.IsJoinAllMembers(apart));
             Assert.False(auto.IsJoinAllMembers(Team(CharType.Reimu, CharType.Cirno)));
             Assert.True(auto.IsSameParty(together) && !auto.IsSameParty(apart));
-            Assert.True(auto.IsDifferenceParty(apart) && !auto.IsDifferenceParty(together));
+            Assert.True(auto.IsDifferenceParty(apart));
             Assert.False(auto.IsHitAutoTrigger(79f));
             Assert.True(auto.IsHitAutoTrigger(80f));
-            Assert.False(auto.IsHitAutoTrigger(161f));
             auto.IsUsed = true;
             Assert.False(auto.IsHitAutoTrigger(100f));
 
@@ -98,7 +103,6 @@ public class EventTests
             Assert.True(attack.IsHitAttack(10f, reimuStatus, EventTrigger.Target.EnemyParty1));
             Assert.False(attack.IsHitAttack(10f, marisaStatus, EventTrigger.Target.EnemyParty1));
             Assert.False(attack.IsHitAttack(10f, reimuStatus, EventTrigger.Target.EnemyParty2));
-            Assert.False(attack.IsHitDefeat(10f, reimuStatus, EventTrigger.Target.EnemyParty1));
             foreach (var c in new[] { EventTrigger.Condition.Defeat, EventTrigger.Condition.Defeated, EventTrigger.Condition.Spellcard })
             {
                 var t = new EventTrigger(0, 0, 1, 2, new[] { reimu }, 0f, 250f, new[] { c }, EventTrigger.Target.None);

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -50,6 +51,34 @@ public sealed class GameRun : IDisposable
         Assert.Equal(scene, Application.loadedLevelName);
         return this;
     }
+
+    /// <summary>
+    /// Chapter 1-n of the story from the title menu: the chapters up to it unlocked, Go, and for a
+    /// chapter with a deck select the team dragged in and Ok; then the pre-battle event clicked
+    /// through into the stage.
+    /// </summary>
+    public GameRun ToChapterBattle(int chapter, params CharType[] team)
+    {
+        WaitFor("TitleMenu").Do("wait 0.6");
+        for (int c = 1; c <= chapter; c++) SaveData.UnlockScenario(0, c);
+        foreach (var t in team) SaveData.UnlockChar(t, 0);
+        Do("click Story").WaitFor("ChapterSelect").Do("wait 2", "click Go");
+        if (team.Length > 0) WaitFor("DeckSelect").Do("wait 1").Do(Drags(team)).Do("click Ok");
+        WaitFor("PreBattleEvent");
+        BattleTests.ClickUntil(this, () => Application.loadedLevelName == "Matching");
+        return WaitFor(BattleConfig.Instance.StageName);
+    }
+
+    /// <summary>A team that fits the deck's cost limit.</summary>
+    public static readonly CharType[] Team = { CharType.Reimu, CharType.Marisa, CharType.Cirno, CharType.Meirin, CharType.Sakuya, CharType.Remilia };
+
+    /// <summary>The drags that put the team into member slots 1 to 6.</summary>
+    public static string[] Drags(CharType[] team)
+    {
+        return team.Select((t, i) => string.Format("drag {0} \"Member {1}\"", t, i + 1)).ToArray();
+    }
+
+    public static PartyBehaviour Party(int n) { return GameObject.Find("Party " + n).GetComponent<PartyBehaviour>(); }
 
     public string Look()
     {

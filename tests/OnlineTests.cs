@@ -50,8 +50,6 @@ public class OnlineTests
         Assert.True(done(), what);
     }
 
-    static readonly string[] team = { "Reimu", "Marisa", "Cirno", "Meirin", "Sakuya", "Remilia" };
-
     [Fact]
     public void AHostAndAJoinerMeetInDeckSelectBattleAndSeeEachOthersCommands()
     {
@@ -65,7 +63,7 @@ public class OnlineTests
                 running = host;
                 host.Send("wait 10", "click Online", "gui 開始");
                 game.WaitFor("TitleMenu").Do("wait 0.6");
-                foreach (var t in team) SaveData.UnlockChar((CharType)Enum.Parse(typeof(CharType), t), 0);
+                foreach (var t in GameRun.Team) SaveData.UnlockChar(t, 0);
                 Until(() => host.Saw("[scene] DeckSelect"), 60);
 
                 // A wrong address is refused with the game's own alert.
@@ -81,12 +79,8 @@ public class OnlineTests
                 Assert.True(Network.isClient);
                 Assert.Equal("127.0.0.1", PlayerPrefs.GetString("LAST_LOGIN_IP"));
 
-                for (int i = 0; i < 6; i++)
-                {
-                    string drag = string.Format("drag {0} \"Member {1}\"", team[i], i + 1);
-                    host.Send(drag);
-                    game.Do(drag);
-                }
+                host.Send(GameRun.Drags(GameRun.Team));
+                game.Do(GameRun.Drags(GameRun.Team));
                 host.Send("click Ok");
                 game.Do("click Ok");
                 Until(() => Array.IndexOf(Scenes.StageNames, Application.loadedLevelName) >= 0, 40);

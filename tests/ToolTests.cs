@@ -32,15 +32,67 @@ public class ToolTests
         using (var game = StartAt("CharDBTester"))
         {
             Assert.Contains("gui button: Remilia ★", game.Look());
-            game.Do("gui Remilia ★", "gui atack1");
+            game.Do("gui Remilia ★", "gui atack2");
             var spawned = (PlayerChar)Object.FindObjectOfType(typeof(PlayerChar));
             Assert.Equal((int)CharType.Remilia, spawned.baseStatus.charID.model);
             Assert.Equal(1, spawned.baseStatus.charID.status);
-            Assert.True(spawned.animation.IsPlaying("atack1"));
+            Assert.True(spawned.animation.IsPlaying("atack2"));
             game.Do("wait 1");
             Assert.True(spawned.animation.IsPlaying("wait"));
             game.Do("gui clear", "wait 0.1");
             Assert.Null(Object.FindObjectOfType(typeof(PlayerChar)));
+        }
+    }
+
+    [Fact]
+    public void AnimationTesterPlaysAClipOnEveryCharacterThenWaitAndSetsTheTimeScale()
+    {
+        using (var game = StartAt("AnimationTester"))
+        {
+            var model = (PlayerChar)Object.FindObjectOfType(typeof(PlayerChar));
+            game.Do("gui atack3");
+            Assert.True(model.animation.IsPlaying("atack3"));
+            game.Do("wait 1.2");
+            Assert.True(model.animation.IsPlaying("wait"));
+            game.Do("gui x0");
+            Assert.Equal(0f, Time.timeScale);
+        }
+    }
+
+    [Fact]
+    public void GaugeTestSetsTheBarFromItsSlider()
+    {
+        using (var game = StartAt("GaugeTest"))
+        {
+            game.Do("type 0.7", "wait 0.1");
+            Assert.Contains("bar 0.70", game.Look());
+        }
+    }
+
+    [Fact]
+    public void CharViewCameraMovesWithItsKeysAndTheNameFollowsTheCharacter()
+    {
+        using (var game = StartAt("CharViewCamera"))
+        {
+            Assert.Contains("Name: \"Marisa\"", game.Look());
+            var camera = Camera.main.transform;
+            Vector3 before = camera.position;
+            game.Do("key \"Switch Leader\" Horizontal");
+            Assert.True(camera.position.x < before.x);
+        }
+    }
+
+    [Fact]
+    public void TweenSamplesMoveTintAndOpenTheLink()
+    {
+        using (var game = StartAt("TweenSamples"))
+        {
+            var mover = GameObject.Find("Move Sample").transform;
+            game.Do("wait 0.5");
+            Assert.True(mover.position.x > 0f);
+            Assert.Equal(Color.red, GameObject.Find("Tinted").renderer.material.GetColor("_Color"));
+            game.Do("gui http://itween.pixelplacement.com");
+            Assert.Contains("[open url]", game.Output.ToString());
         }
     }
 

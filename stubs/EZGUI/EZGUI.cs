@@ -16,8 +16,6 @@ public interface IUIObject
 {
     object Data { get; set; }
     bool IsDraggable { get; set; }
-    GameObject DropTarget { get; set; }
-    bool DropHandled { get; set; }
     GameObject gameObject { get; }
 }
 
@@ -28,7 +26,6 @@ public interface IUIContainer
 
 public interface IUIListObject : IUIObject
 {
-    int Index { get; set; }
 }
 
 public struct POINTER_INFO
@@ -84,15 +81,11 @@ public abstract class AutoSpriteControlBase : SpriteRoot, IUIObject, IHostContro
     [NonSerialized] protected EZInputDelegate inputDelegate;
     [NonSerialized] EZValueChangedDelegate changeDelegate;
     [NonSerialized] EZDragDropDelegate dragDropDelegate;
-    [NonSerialized] GameObject dropTarget;
-    [NonSerialized] bool dropHandled;
 
     public bool controlIsEnabled { get { return enabledControl; } set { enabledControl = value; } }
     public IUIContainer Container { get { return container; } set { container = value; } }
     public object Data { get { return data; } set { data = value; } }
     public bool IsDraggable { get { return isDraggable; } set { isDraggable = value; } }
-    public GameObject DropTarget { get { return dropTarget; } set { dropTarget = value; } }
-    public bool DropHandled { get { return dropHandled; } set { dropHandled = value; } }
     public string Text { get { return text; } set { text = value; } }
 
     public void AddValueChangedDelegate(EZValueChangedDelegate d) { changeDelegate += d; }
@@ -132,18 +125,12 @@ public abstract class AutoSpriteControlBase : SpriteRoot, IUIObject, IHostContro
     public bool HostDrag(GameObject target)
     {
         if (!IsDraggable || IsHidden()) return false;
-        DropHandled = false;
         var ptr = new POINTER_INFO { evt = POINTER_INFO.INPUT_EVENT.DRAG, hitInfo = new RaycastHit { collider = GetComponent<Collider>() } };
         DragEvent(EZDragDropEvent.Begin, ptr);
         ptr.evt = POINTER_INFO.INPUT_EVENT.RELEASE;
         ptr.hitInfo = new RaycastHit { collider = target.GetComponent<Collider>() };
-        DropTarget = target;
         DragEvent(EZDragDropEvent.Dropped, ptr);
-        var parms = new EZDragDropParams(EZDragDropEvent.Dropped, this, ptr);
-        foreach (Component c in target.GetComponents<MonoBehaviour>()) Host.Invoke(c, "OnEZDragDrop", parms, true);
-        if (DropHandled) { DropTarget = null; return true; }
         DragEvent(EZDragDropEvent.Cancelled, ptr);
-        DropTarget = null;
         DragEvent(EZDragDropEvent.CancelDone, ptr);
         return true;
     }
@@ -177,20 +164,14 @@ public class UIProgressBar : AutoSpriteControlBase
 
 public class UIListItem : AutoSpriteControlBase, IUIListObject
 {
-    [NonSerialized] int index;
-    public int Index { get { return index; } set { index = value; } }
 }
 
 public class UIListItemContainer : MonoBehaviour, IUIContainer, IUIListObject
 {
     [NonSerialized] protected EZInputDelegate inputDelegate;
     [NonSerialized] object data;
-    [NonSerialized] int index;
     public object Data { get { return data; } set { data = value; } }
     public bool IsDraggable { get { return false; } set { } }
-    public GameObject DropTarget { get { return null; } set { } }
-    public bool DropHandled { get { return false; } set { } }
-    public int Index { get { return index; } set { index = value; } }
     public void AddInputDelegate(EZInputDelegate d) { inputDelegate += d; }
     public virtual void OnInput(POINTER_INFO ptr)
     {
@@ -224,7 +205,6 @@ public class UIScrollList : MonoBehaviour, IShownOnScreen
         item.gameObject.transform.parent = transform;
         item.gameObject.transform.localPosition = Vector3.zero;
         item.gameObject.SetActiveRecursively(true);
-        Reindex();
     }
     public void RemoveItem(IUIListObject item, bool destroy, bool doEasing)
     {
@@ -232,13 +212,11 @@ public class UIScrollList : MonoBehaviour, IShownOnScreen
         if (selected == item) selected = null;
         if (destroy) Destroy(item.gameObject);
         else item.gameObject.SetActiveRecursively(false);
-        Reindex();
     }
     public void ClearList(bool destroy)
     {
         foreach (IUIListObject item in items.ToArray()) RemoveItem(item, destroy, false);
     }
-    void Reindex() { for (int i = 0; i < items.Count; i++) items[i].Index = i; }
     public string ShownText
     {
         get

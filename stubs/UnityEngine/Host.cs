@@ -27,6 +27,8 @@ namespace UnityEngine
         public static readonly List<string> Errors = new List<string>();
         public static bool QuitRequested { get; private set; }
         public static readonly Dictionary<string, int> ExecutionOrder = new Dictionary<string, int>();
+        /// <summary>The project's layer names and numbers, as its settings held them.</summary>
+        public static readonly Dictionary<string, int> Layers = new Dictionary<string, int>();
 
         static readonly List<GameObject> objects = new List<GameObject>();
         static readonly List<Component> pendingAwake = new List<Component>();

@@ -15,14 +15,12 @@ using System.Threading;
 
 namespace UnityEngine
 {
-    public enum RPCMode { Server = 0, Others = 1, OthersBuffered = 5, All = 2, AllBuffered = 6 }
+    public enum RPCMode { Others = 1, OthersBuffered = 5, All = 2, AllBuffered = 6 }
     public enum NetworkPeerType { Disconnected = 0, Server = 1, Client = 2, Connecting = 3 }
     public enum NetworkConnectionError
     {
-        NoError = 0, RSAPublicKeyMismatch = 21, InvalidPassword = 23, ConnectionFailed = 15, TooManyConnectedPlayers = 18,
-        ConnectionBanned = 22, AlreadyConnectedToServer = 16, AlreadyConnectedToAnotherServer = -1, CreateSocketOrThreadFailure = -2,
-        IncorrectParameters = -3, EmptyConnectTarget = -4, InternalDirectConnectFailed = -5, NATTargetNotConnected = 69,
-        NATTargetConnectionLost = 71, NATPunchthroughFailed = 73
+        NoError = 0, InvalidPassword = 23, ConnectionFailed = 15, TooManyConnectedPlayers = 18,
+        ConnectionBanned = 22, AlreadyConnectedToServer = 16, CreateSocketOrThreadFailure = -2, EmptyConnectTarget = -4
     }
     public enum NetworkDisconnection { LostConnection = 20, Disconnected = 19 }
 
@@ -291,10 +289,9 @@ namespace UnityEngine
                 return;
             }
             var call = new RemoteCall { prefix = levelPrefix, viewID = view.viewID.id, objectName = view.gameObject.name, method = name, args = args };
-            bool local = mode == RPCMode.All || mode == RPCMode.AllBuffered || mode == RPCMode.Server && isServer;
-            bool others = mode != RPCMode.Server || isClient;
+            bool local = mode == RPCMode.All || mode == RPCMode.AllBuffered;
             if ((mode == RPCMode.AllBuffered || mode == RPCMode.OthersBuffered) && isServer) buffer.Add(call);
-            if (others && sending) Transmit(call);
+            if (sending) Transmit(call);
             if (local) Execute(view.gameObject, call);
         }
 
