@@ -136,49 +136,49 @@ public static partial class Scenes
 		return data;
 	}
 
-	// Each variant's cost, hp, attack, defense, intellect, range and speed, in CharType order, one row
-	// a variant.
-	static readonly float[][][] statTable =
+	// Each variant's cost, hp, attack, defense, intellect, range and speed: the characters in
+	// CharDataList order, then the grunts.
+	static readonly float[,] statTable =
 	{
-		new[] { new float[] { 20, 500, 50, 55, 65, 3, 3 }, new float[] { 24, 520, 55, 65, 70, 3, 3 } }, // Reimu
-		new[] { new float[] { 20, 450, 60, 45, 60, 4, 3 }, new float[] { 24, 470, 70, 45, 65, 4, 4 } }, // Marisa
-		new[] { new float[] { 14, 420, 45, 40, 40, 3, 3 } }, // Rumia
-		new[] { new float[] { 12, 380, 30, 40, 55, 3, 3 } }, // Daiyousei
-		new[] { new float[] { 14, 420, 50, 40, 30, 3, 4 }, new float[] { 17, 440, 55, 45, 35, 3, 4 } }, // Cirno
-		new[] { new float[] { 16, 600, 55, 65, 30, 2, 3 }, new float[] { 20, 640, 65, 70, 35, 2, 3 } }, // Meirin
-		new[] { new float[] { 12, 380, 35, 40, 50, 3, 3 } }, // Koakuma
-		new[] { new float[] { 20, 380, 40, 35, 75, 5, 2 }, new float[] { 25, 400, 45, 40, 90, 5, 2 } }, // Patchouli
-		new[] { new float[] { 20, 480, 55, 50, 50, 4, 4 }, new float[] { 25, 500, 65, 55, 60, 4, 4 } }, // Sakuya
-		new[] { new float[] { 24, 550, 70, 55, 55, 3, 4 }, new float[] { 30, 580, 85, 60, 65, 3, 4 } }, // Remilia
-		new[] { new float[] { 28, 520, 90, 40, 45, 3, 4 }, new float[] { 30, 540, 95, 45, 50, 3, 5 } }, // Frandre
-		new[] { new float[] { 15, 480, 45, 55, 40, 3, 2 } }, // Letty
-		new[] { new float[] { 13, 420, 45, 40, 35, 3, 5 }, new float[] { 16, 440, 50, 45, 40, 3, 5 } }, // Tyen
-		new[] { new float[] { 18, 450, 45, 50, 65, 4, 3 }, new float[] { 22, 470, 50, 55, 75, 4, 3 } }, // Alice
-		new[] { new float[] { 12, 380, 35, 35, 45, 3, 4 } }, // Lilywhite
-		new[] { new float[] { 14, 420, 45, 45, 45, 4, 3 } }, // Runasa
-		new[] { new float[] { 14, 420, 50, 40, 45, 4, 3 } }, // Meruran
-		new[] { new float[] { 14, 420, 40, 45, 50, 4, 3 } }, // Ririka
-		new[] { new float[] { 20, 480, 70, 50, 40, 2, 4 }, new float[] { 24, 500, 80, 55, 45, 2, 5 } }, // Youmu
-		new[] { new float[] { 25, 520, 55, 60, 75, 4, 2 }, new float[] { 29, 540, 60, 65, 85, 4, 2 } }, // Yuyuko
-		new[] { new float[] { 22, 500, 60, 55, 70, 3, 4 }, new float[] { 26, 520, 65, 60, 75, 3, 4 } }, // Ran
-		new[] { new float[] { 28, 540, 60, 60, 85, 5, 3 }, new float[] { 30, 560, 65, 65, 95, 5, 3 } }, // Yukari
-		new[] { new float[] { 26, 600, 80, 60, 40, 2, 3 } }, // Suika
-		new[] { new float[] { 10, 300, 35, 30, 25, 3, 3 } }, // ZakoBlue
-		new[] { new float[] { 10, 300, 30, 35, 25, 3, 3 } }, // ZakoGreen
-		new[] { new float[] { 12, 320, 40, 30, 25, 3, 3 } }, // ZakoRed
+		{ 20, 500, 50, 55, 80, 3, 3 }, { 24, 520, 55, 65, 85, 3, 3 }, // Reimu
+		{ 20, 450, 60, 45, 75, 4, 3 }, { 24, 470, 70, 45, 80, 4, 4 }, // Marisa
+		{ 14, 420, 45, 40, 40, 3, 3 }, // Rumia
+		{ 12, 380, 30, 40, 55, 3, 3 }, // Daiyousei
+		{ 14, 420, 50, 40, 30, 3, 4 }, { 17, 440, 55, 45, 35, 3, 4 }, // Cirno
+		{ 16, 600, 55, 65, 30, 2, 3 }, { 20, 640, 65, 70, 35, 2, 3 }, // Meirin
+		{ 12, 380, 35, 40, 50, 3, 3 }, // Koakuma
+		{ 20, 380, 40, 35, 75, 5, 2 }, { 25, 400, 45, 40, 90, 5, 2 }, // Patchouli
+		{ 20, 480, 55, 50, 50, 4, 4 }, { 25, 500, 65, 55, 60, 4, 4 }, // Sakuya
+		{ 24, 550, 70, 55, 55, 3, 4 }, { 30, 580, 85, 60, 65, 3, 4 }, // Remilia
+		{ 28, 520, 90, 40, 45, 3, 4 }, { 30, 540, 95, 45, 50, 3, 5 }, // Frandre
+		{ 15, 480, 45, 55, 40, 3, 2 }, // Letty
+		{ 13, 420, 45, 40, 35, 3, 5 }, { 16, 440, 50, 45, 40, 3, 5 }, // Tyen
+		{ 18, 450, 45, 50, 65, 4, 3 }, { 22, 470, 50, 55, 75, 4, 3 }, // Alice
+		{ 12, 380, 35, 35, 45, 3, 4 }, // Lilywhite
+		{ 14, 420, 45, 45, 45, 4, 3 }, // Runasa
+		{ 14, 420, 50, 40, 45, 4, 3 }, // Meruran
+		{ 14, 420, 40, 45, 50, 4, 3 }, // Ririka
+		{ 20, 480, 70, 50, 40, 2, 4 }, { 24, 500, 80, 55, 45, 2, 5 }, // Youmu
+		{ 25, 520, 55, 60, 75, 4, 2 }, { 29, 540, 60, 65, 85, 4, 2 }, // Yuyuko
+		{ 22, 500, 60, 55, 70, 3, 4 }, { 26, 520, 65, 60, 75, 3, 4 }, // Ran
+		{ 28, 540, 60, 60, 85, 5, 3 }, { 30, 560, 65, 65, 95, 5, 3 }, // Yukari
+		{ 26, 600, 80, 60, 40, 2, 3 }, // Suika
+		{ 10, 300, 35, 30, 25, 3, 3 }, // ZakoBlue
+		{ 10, 300, 30, 35, 25, 3, 3 }, // ZakoGreen
+		{ 12, 320, 40, 30, 25, 3, 3 }, // ZakoRed
 	};
 
 	static CharStatus Variant(CharType type, int ex)
 	{
 		var status = new CharStatus();
-		var stats = statTable[(int)type][ex];
-		status.cost = stats[0];
-		status.hp = stats[1];
-		status.attack = stats[2];
-		status.defense = stats[3];
-		status.intellect = stats[4];
-		status.range = stats[5];
-		status.speed = stats[6];
+		int row = type >= CharType.ZakoBlue ? CharDataList.Length + type - CharType.ZakoBlue : CharDataList.IndexOf(type, ex);
+		status.cost = statTable[row, 0];
+		status.hp = statTable[row, 1];
+		status.attack = statTable[row, 2];
+		status.defense = statTable[row, 3];
+		status.intellect = statTable[row, 4];
+		status.range = statTable[row, 5];
+		status.speed = statTable[row, 6];
 		status.paperdoll = Texture(type + " Paperdoll " + ex);
 		status.faceIcon = Enumerable.Range(0, 7).Select(i => Texture(type + " Face " + i)).ToArray();
 		status.charDescTexture = Texture(type + " Detail " + ex);

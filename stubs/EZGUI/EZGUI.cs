@@ -10,7 +10,7 @@ public delegate void EZValueChangedDelegate(IUIObject obj);
 public delegate void EZInputDelegate(ref POINTER_INFO ptr);
 public delegate void EZDragDropDelegate(EZDragDropParams parms);
 
-public enum EZDragDropEvent { Begin, Update, Dragged, Dropped, DragEnter, DragExit, Cancelled, CancelDone }
+public enum EZDragDropEvent { Begin, Dropped, Cancelled, CancelDone }
 
 public interface IUIObject
 {
@@ -30,7 +30,7 @@ public interface IUIListObject : IUIObject
 
 public struct POINTER_INFO
 {
-    public enum INPUT_EVENT { NO_CHANGE, PRESS, RELEASE, TAP, MOVE, MOVE_OFF, RELEASE_OFF, DRAG }
+    public enum INPUT_EVENT { NO_CHANGE, PRESS, RELEASE, TAP, DRAG }
     public INPUT_EVENT evt;
     public RaycastHit hitInfo;
 }

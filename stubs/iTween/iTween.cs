@@ -10,13 +10,11 @@ public class iTween : MonoBehaviour
 {
     public enum EaseType
     {
-        easeInQuad, easeOutQuad, easeInOutQuad, easeInCubic, easeOutCubic, easeInOutCubic, easeInQuart, easeOutQuart,
-        easeInOutQuart, easeInQuint, easeOutQuint, easeInOutQuint, easeInSine, easeOutSine, easeInOutSine, easeInExpo,
-        easeOutExpo, easeInOutExpo, easeInCirc, easeOutCirc, easeInOutCirc, linear, spring, easeInBounce, easeOutBounce,
-        easeInOutBounce, easeInBack, easeOutBack, easeInOutBack, easeInElastic, easeOutElastic, easeInOutElastic, punch
+        easeOutQuad, easeInQuart, easeOutQuart, easeInExpo, easeOutExpo, easeInOutExpo, linear, easeOutBounce, easeInBack,
+        easeOutBack, easeInOutBack
     }
     public enum LoopType { none, loop, pingPong }
-    public enum NamedValueColor { _Color, _SpecColor, _Emission, _ReflectColor, _TintColor }
+    public enum NamedValueColor { _Color, _TintColor }
 
     enum Kind { MoveTo, MoveFrom, MoveBy, MoveAdd, ScaleTo, ScaleFrom, RotateAdd, RotateBy, ColorTo, ColorFrom, FadeTo, FadeFrom, Shake }
 
@@ -227,15 +225,10 @@ public class iTween : MonoBehaviour
         string n = type.ToString();
         Func<float, float> fIn;
         if (n.EndsWith("Quad")) fIn = x => x * x;
-        else if (n.EndsWith("Cubic")) fIn = x => x * x * x;
         else if (n.EndsWith("Quart")) fIn = x => x * x * x * x;
-        else if (n.EndsWith("Quint")) fIn = x => x * x * x * x * x;
-        else if (n.EndsWith("Sine")) fIn = x => 1f - Mathf.Cos(x * Mathf.PI / 2f);
         else if (n.EndsWith("Expo")) fIn = x => x <= 0f ? 0f : Mathf.Pow(2f, 10f * (x - 1f));
-        else if (n.EndsWith("Circ")) fIn = x => 1f - (float)Math.Sqrt(1f - x * x);
         else if (n.EndsWith("Back")) fIn = x => x * x * ((s + 1f) * x - s);
         else if (n.EndsWith("Bounce")) fIn = x => 1f - Bounce(1f - x);
-        else if (n.EndsWith("Elastic")) fIn = x => x <= 0f || x >= 1f ? x : -Mathf.Pow(2f, 10f * (x - 1f)) * Mathf.Sin((x - 1.075f) * (2f * Mathf.PI) / 0.3f);
         else return t;
         if (n.StartsWith("easeInOut")) return t < 0.5f ? fIn(t * 2f) / 2f : 1f - fIn((1f - t) * 2f) / 2f;
         if (n.StartsWith("easeOut")) return 1f - fIn(1f - t);
