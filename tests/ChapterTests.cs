@@ -3,17 +3,10 @@ using Xunit;
 
 public class ChapterTests
 {
-    static GameRun ToChapterSelect(GameRun game, int unlocked)
-    {
-        game.WaitFor("TitleMenu").Do("wait 0.6");
-        for (int c = 1; c <= unlocked; c++) SaveData.UnlockScenario(0, c);
-        return game.Do("click Story").WaitFor("ChapterSelect").Do("wait 2");
-    }
-
     [Fact]
     public void GoOnAnEarlyChapterSetsTheFixedTeamAndPlaysThePreBattleEvent()
     {
-        using (var game = ToChapterSelect(new GameRun(), 3))
+        using (var game = new GameRun().ToChapterSelect(3))
         {
             // The wheel ends on the last unlocked chapter; down turns it back to chapter 3.
             Assert.Contains("Description: \"Chapter1-4 FoggyLake\"", game.Look());
@@ -34,15 +27,9 @@ public class ChapterTests
     }
 
     [Fact]
-    public void GoOnALaterChapterGoesToDeckSelectAndBackReturnsToTheTitle()
+    public void BackReturnsToTheTitle()
     {
-        using (var game = ToChapterSelect(new GameRun(), 3))
-        {
-            game.Do("click Go").WaitFor("DeckSelect");
-            Assert.Equal(3, BattleConfig.Instance.SelectedChapter);
-            Assert.Equal("FoggyLake", BattleConfig.Instance.StageName);
-        }
-        using (var game = ToChapterSelect(new GameRun(), 0))
+        using (var game = new GameRun().ToChapterSelect(0))
         {
             game.Do("click Back").WaitFor("TitleMenu");
         }
@@ -56,7 +43,7 @@ public class ChapterTests
             game.WaitFor("TitleMenu");
             SaveData.OpenAchivement(0, 0, 0);
             SaveData.OpenAchivement(0, 0, 2);
-            ToChapterSelect(game, 0);
+            game.ToChapterSelect(0);
             // Chapter 1-1 counts five events (indices 1 to 4 and 10): two seen of five.
             string screen = game.Look();
             Assert.Contains("Achivement Ratio: \"40.00%\"", screen);

@@ -6,11 +6,8 @@ public class DeckTests
 {
     static GameRun ToDeckSelect(GameRun game)
     {
-        game.WaitFor("TitleMenu").Do("wait 0.6");
-        for (int c = 1; c <= 3; c++) SaveData.UnlockScenario(0, c);
-        foreach (var t in GameRun.Team) SaveData.UnlockChar(t, 0);
-        SaveData.UnlockChar(CharType.Frandre, 0);
-        return game.Do("click Story").WaitFor("ChapterSelect").Do("wait 2", "click Go").WaitFor("DeckSelect").Do("wait 1");
+        // Go on chapter 1-4, the first with a deck select.
+        return game.ToChapterSelect(3, GameRun.Team.Concat(new[] { CharType.Frandre }).ToArray()).Do("click Go").WaitFor("DeckSelect").Do("wait 1");
     }
 
     static CharType?[] Slots()

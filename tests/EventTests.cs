@@ -4,22 +4,10 @@ using Xunit;
 
 public class EventTests
 {
-    // Chapter 1 of scenario 0 with Reimu and Marisa as the first party, as chapter select sets it.
-    static GameRun ToPreBattleEvent(GameRun game, int chapter)
-    {
-        game.WaitFor("TitleMenu").Do("wait 0.6");
-        var bc = BattleConfig.Instance;
-        bc.SelectedScenario = 0;
-        bc.SelectedChapter = chapter;
-        bc.SetTeamMembers(0, new PermanentCharID(CharType.Reimu, 0), new PermanentCharID(CharType.Marisa, 0));
-        Application.LoadLevel("PreBattleEvent");
-        return game.WaitFor("PreBattleEvent");
-    }
-
     [Fact]
     public void PreBattleEventShowsTitlePlaysThePlotMarksItSeenAndGoesToMatching()
     {
-        using (var game = ToPreBattleEvent(new GameRun(), 0))
+        using (var game = new GameRun().ToChapterSelect(0).Do("click Go").WaitFor("PreBattleEvent"))
         {
             game.Do("wait 1");
             Assert.Contains("Chapter Title: \"Chapter1-1\"", game.Look());

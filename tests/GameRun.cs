@@ -52,17 +52,22 @@ public sealed class GameRun : IDisposable
         return this;
     }
 
+    /// <summary>The chapter select from the title menu, with chapters up to 1-(n+1) and the characters unlocked.</summary>
+    public GameRun ToChapterSelect(int unlocked, params CharType[] chars)
+    {
+        WaitFor("TitleMenu").Do("wait 0.6");
+        for (int c = 1; c <= unlocked; c++) SaveData.UnlockScenario(0, c);
+        foreach (var t in chars) SaveData.UnlockChar(t, 0);
+        return Do("click Story").WaitFor("ChapterSelect").Do("wait 2");
+    }
+
     /// <summary>
-    /// Chapter 1-n of the story from the title menu: the chapters up to it unlocked, Go, and for a
-    /// chapter with a deck select the team dragged in and Ok; then the pre-battle event clicked
-    /// through into the stage.
+    /// Go on chapter 1-(n+1), for a chapter with a deck select the team dragged in and Ok, then the
+    /// pre-battle event clicked through into the stage.
     /// </summary>
     public GameRun ToChapterBattle(int chapter, params CharType[] team)
     {
-        WaitFor("TitleMenu").Do("wait 0.6");
-        for (int c = 1; c <= chapter; c++) SaveData.UnlockScenario(0, c);
-        foreach (var t in team) SaveData.UnlockChar(t, 0);
-        Do("click Story").WaitFor("ChapterSelect").Do("wait 2", "click Go");
+        ToChapterSelect(chapter, team).Do("click Go");
         if (team.Length > 0) WaitFor("DeckSelect").Do("wait 1").Do(Drags(team)).Do("click Ok");
         WaitFor("PreBattleEvent");
         BattleTests.ClickUntil(this, () => Application.loadedLevelName == "Matching");

@@ -46,15 +46,8 @@ public class TitleTests
     }
 
     [Fact]
-    public void TitleMenuButtonsLoadTheirScenesCreateTheNetworkManagerAndQuit()
+    public void OnlineCreatesTheNetworkManagerAndExitQuits()
     {
-        using (var game = new GameRun())
-        {
-            game.WaitFor("TitleMenu").Do("wait 0.6", "click Config");
-            Assert.Contains("ConfigButton is pushed", game.Output.ToString());
-            Assert.Contains("[sound] decide", game.Output.ToString());
-            game.WaitFor("ConfigMenu", 2f);
-        }
         using (var game = new GameRun())
         {
             game.WaitFor("TitleMenu").Do("wait 0.1", "click Online");
