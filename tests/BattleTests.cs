@@ -25,6 +25,8 @@ public class BattleTests
         using (var game = new GameRun().ToChapterBattle(0))
         {
             UntilStarted(game);
+            Assert.Contains("end EventPlot_0000_00", game.Output.ToString());
+            Assert.DoesNotContain("is not found", game.Output.ToString());
             var gman = Manager;
             Assert.Equal(99, gman.timeRemain);
             var homebase = gman.GetHomebase(1);

@@ -49,9 +49,9 @@ public class EventTests
         {
             game.WaitFor("TitleMenu");
             bool finished = false;
-            EventDirector.LoadLevel(0, 0, 0, () => finished = true);
+            EventDirector.LoadLevel(0, 0, 9, () => finished = true);
             game.Do("wait 1");
-            Assert.Contains("'EventPlot_0000_00' is not found.", game.Output.ToString());
+            Assert.Contains("'EventPlot_0000_09' is not found.", game.Output.ToString());
             Assert.True(finished);
             // The director is gone, so the next event may load.
             Assert.NotNull(EventDirector.LoadLevel(0, 0, 10, null));
