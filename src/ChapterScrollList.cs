@@ -229,10 +229,11 @@ public class ChapterScrollList : MonoBehaviour {
 	{
 		foreach(var item in listItems){
 			if (item.go == go){
-				return item.index;
+				return listItems.IndexOf(item);
 			}
 		}
-		// -1 means the object is not one of the list items.
+		// The position in the wheel, not the chapter number; -1 means the object is not one of the
+		// list items.
 		return -1;
 	}
 

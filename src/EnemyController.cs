@@ -88,7 +88,7 @@ public class EnemyController : GameControllerBase
 					else
 					{
 						parties[i].MoveTo(
-							new Vector3(Random.Range(-moveRange.x, moveRange.x) + moveCenter.x, 0, Random.Range(-moveRange.y, moveRange.y) * moveCenter.y)
+							new Vector3(Random.Range(-moveRange.x, moveRange.x) + moveCenter.x, 0, Random.Range(-moveRange.y, moveRange.y) + moveCenter.y)
 							);
 					}
 				}

@@ -140,9 +140,7 @@ public class EventPlot_0003_03 : EventPlot
 
 		SystemMessage( "紅美鈴の攻撃力が上昇した！");
         yield return StartCoroutine( WaitSubtitle( 0f ) );
-		// The notice above and the buff type here are two separate pieces of data. Read both when
-		// changing either one.
-		AddBuff( CharType.Meirin, BuffEffect.Type.DefenseBonus, 30, 50 );
+		AddBuff( CharType.Meirin, BuffEffect.Type.AttackBonus, 30, 50 );
 
         yield return StartCoroutine( Wait( 0.5f ) );
         yield return StartCoroutine( FadeOut() );

@@ -42,7 +42,7 @@ public class NameInput : MonoBehaviour  {
     {
         string name = SaveData.GetPlayerName();
 
-        this.stringToEdit = name;
+        this.stringToEdit = name ?? string.Empty;
         this.Show(name == null || name == string.Empty);
     }
 

@@ -101,6 +101,13 @@ public class BattleSkillTests
             Assert.Equal(0, meirin.teamID);
             Assert.Equal(attack + 30f, meirin.status.attack);
             BattleTests.ClickUntil(game, () => Time.timeScale == 1f);
+            // Chapter 1-4's scene of Reimu and Meirin raises her attack, as its notice says.
+            float defense = meirin.status.defense;
+            var team = BattleConfig.Instance.GetTeamMembers(0);
+            BattleTests.Manager.FireEvent(EventData.AggregateForBattle(0, 3, team).First(t => t.id.index == 3), true);
+            BattleTests.ClickUntil(game, () => game.Output.ToString().Contains("end EventPlot_0003_03"));
+            Assert.Equal(attack + 60f, meirin.status.attack);
+            Assert.Equal(defense, meirin.status.defense);
         }
     }
 

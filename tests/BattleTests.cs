@@ -102,7 +102,19 @@ public class BattleTests
             UntilStarted(game);
             var enemy = GameRun.Party(5);
             Vector3 start = enemy.position;
-            game.Do("wait 6");
+            // Its wandering in chapter 1-1 stays within 2 of the line z = 2; each time a move ends,
+            // it picks a new spot.
+            int picked = 0;
+            for (int i = 0; i < 300; i++)
+            {
+                game.Do("wait 0.1");
+                var moveTo = enemy.leader.GetComponent<CharStateMoveTo>();
+                if (moveTo == null) continue;
+                Assert.InRange(moveTo.destination.z, 0f, 4f);
+                moveTo.ExitState();
+                picked++;
+            }
+            Assert.True(picked >= 5, picked + " spots");
             Assert.True((enemy.position - start).magnitude > 0.5f, "the computer's party moves");
             // Once it is behind the player in health, it follows the player's party instead.
             Manager.GetHomebase(1).DoDamage(null, 100, false);

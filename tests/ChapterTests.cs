@@ -27,6 +27,21 @@ public class ChapterTests
     }
 
     [Fact]
+    public void AClickedChapterTurnsTheWheelToItsPlaceWhenAChapterBeforeItIsLocked()
+    {
+        using (var game = new GameRun())
+        {
+            game.WaitFor("TitleMenu");
+            SaveData.UnlockScenario(0, 3);
+            // The wheel holds chapters 1-1 and 1-4 side by side and ends on 1-4.
+            game.ToChapterSelect(0).Do("click \"Chapter 1(Clone)\"", "wait 2");
+            Assert.Contains("Description: \"Chapter1-1 Hakurei\"", game.Look());
+            game.Do("click \"Chapter 4(Clone)\"", "wait 2");
+            Assert.Contains("Description: \"Chapter1-4 FoggyLake\"", game.Look());
+        }
+    }
+
+    [Fact]
     public void BackReturnsToTheTitle()
     {
         using (var game = new GameRun().ToChapterSelect(0))

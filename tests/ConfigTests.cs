@@ -51,5 +51,13 @@ public class ConfigTests
             Assert.Contains("invalid name", game.Output.ToString());
             Assert.Contains("gui window", game.Look());
         }
+        // A save with no name at all opens the prompt as an empty one.
+        string home;
+        using (var game = new GameRun()) { home = game.Home; new SaveFile(true) { PlayerName = null }.Save(); }
+        using (var game = ToConfig(new GameRun(home)))
+        {
+            game.Do("gui Ok");
+            Assert.Contains("invalid name", game.Output.ToString());
+        }
     }
 }
