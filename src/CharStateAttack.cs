@@ -54,9 +54,8 @@ public class CharStateAttack : BattleActor.AttackState {
 
 		// 敵が死んだら終了
 		if (this.target.isDead) {
-			// No return follows, so the rest of this frame still runs after the state is
-			// destroyed.
 			this.ExitState();
+			return;
 		}
 
 		// 攻撃オブジェクトの射出状態

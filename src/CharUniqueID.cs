@@ -31,7 +31,8 @@ public class PermanentCharID
 
     public override int GetHashCode()
     {
-        return ((int)type) << 4 ^ ex;
+        // ex is left out: a negative ex equals any ex of the same type.
+        return ((int)type) << 4;
     }
 
     public CharDB.ID ToCharDBID()

@@ -120,7 +120,7 @@ public class DeckScrolllist : MonoBehaviour {
                 rv = y.status.ruby.CompareTo (x.status.ruby);
             } else {
                 // フィールドを使ってアクセス
-                rv = (int)((float)fi.GetValue (y.status) - (float)fi.GetValue (x.status));
+                rv = System.Math.Sign ((float)fi.GetValue (y.status) - (float)fi.GetValue (x.status));
             }
             if (rv != 0) {
                 return rv * orderScale;

@@ -25,10 +25,10 @@ public class DictionaryBit32<T> where T : struct
 
     public bool this[T key, int index]
     {
-        get { return IsOpen(key, index); }
+        get { return index < 32 && IsOpen(key, index); }
         set
         {
-            // Indexes of 32 and above are ignored on assignment, since an int holds only 32 flags.
+            // Indexes of 32 and above are ignored, read as off, since an int holds only 32 flags.
             if(index>=32) return;
             if (value)
             {

@@ -8,7 +8,7 @@ public class DontClearIfExistOtherCamera : MonoBehaviour {
     void Awake() {
         foreach (Camera c in FindObjectsOfType(typeof(Camera))) {
             if (c != camera) {
-                tag = string.Empty;
+                tag = "Untagged";
                 camera.clearFlags = CameraClearFlags.Depth;
                 GetComponent<AudioListener>().enabled = false;
                 return;

@@ -374,6 +374,8 @@ public class NetworkManager : MonoBehaviour
             {
                 isConnecting = true;
                 PlayerPrefs.SetString(LAST_LOGIN_IP_PREFS, serverIP);
+                GUILayout.EndHorizontal();
+                GUILayout.EndVertical();
                 return;
             }
             else
@@ -396,6 +398,8 @@ public class NetworkManager : MonoBehaviour
             if (err == NetworkConnectionError.NoError)
             {
                 LoadLevel("DeckSelect");
+                GUILayout.EndHorizontal();
+                GUILayout.EndVertical();
                 return;
             }
             else

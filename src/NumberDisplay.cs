@@ -123,8 +123,8 @@ public class NumberDisplay : MonoBehaviour
             }
             else if (signed && i == digits - 1)
             {
-                float x = value_ > 0 ? 0 : w;
-                float y = 1F - (v + h);
+                float x = value_ >= 0 ? 0 : w;
+                float y = v - h;
 
                 uvs[(i * 4) + 0] = new Vector2(x, y);
                 uvs[(i * 4) + 1] = new Vector2(x + w, y);

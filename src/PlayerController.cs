@@ -134,9 +134,8 @@ public class PlayerController : GameControllerBase {
 
             // Updates for the position of the power gauge to reflect the consumption cost of each group leader's speca skill
             PowerGauge powerGauge = GameObject.FindObjectOfType(typeof(PowerGauge)) as PowerGauge;
-            // The leader's speca is read here without a null check, unlike the name lookups just
-            // above.
-            powerGauge.SetCost(currentParty.leaderStatus.speca.GetComponent<SpecaBehaviour>().cost);
+            if (currentParty.leaderStatus.speca != null)
+                powerGauge.SetCost(currentParty.leaderStatus.speca.GetComponent<SpecaBehaviour>().cost);
 
             // This is for the mouse position on the same position, but different group selected.
 
@@ -161,7 +160,8 @@ public class PlayerController : GameControllerBase {
             specaDisplay.Swap();
 
             PowerGauge powerGauge = GameObject.FindObjectOfType(typeof(PowerGauge)) as PowerGauge;
-            powerGauge.SetCost(currentParty.leaderStatus.speca.GetComponent<SpecaBehaviour>().cost);
+            if (currentParty.leaderStatus.speca != null)
+                powerGauge.SetCost(currentParty.leaderStatus.speca.GetComponent<SpecaBehaviour>().cost);
         }
 
         // Toggle autoattack for current party

@@ -46,9 +46,11 @@ public class SkillMelee : SkillBase {
 	
 	void MeleeAttack(BattleActor enemy) {
 		if (Network.peerType != NetworkPeerType.Disconnected) {
-			// Sent buffered to all peers, enemy identified by actor ID, so every peer applies the
-			// same hit and late joiners replay it.
-			networkView.RPC("MeleeAttackRP", RPCMode.AllBuffered, gman.GetActorID(enemy));
+			// Only the owner's copy strikes: sent buffered to all peers, enemy identified by actor
+			// ID, so every peer applies the same hit once and late joiners replay it.
+			if (networkView.isMine) {
+				networkView.RPC("MeleeAttackRP", RPCMode.AllBuffered, gman.GetActorID(enemy));
+			}
 		}
 		else {
 			MeleeAttackImpl(enemy);

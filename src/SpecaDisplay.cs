@@ -43,8 +43,6 @@ public class SpecaDisplay : MonoBehaviour {
         if (controller != null) {
             string speca0 = string.Empty;
             string speca1 = string.Empty;
-            // The leader's speca is checked for null here but used without a check when setting
-            // the gauge cost.
             if (controller.currentParty.leaderStatus.speca != null)
                 speca0 = controller.currentParty.leaderStatus.speca.GetComponent<SpecaBehaviour>().specaName;
             if (controller.currentParty.fellowStatus.speca != null)
@@ -53,7 +51,8 @@ public class SpecaDisplay : MonoBehaviour {
 
             // Updates for the position of the power gauge to reflect the consumption cost of each group leader's speca skill
             PowerGauge powerGauge = GameObject.FindObjectOfType(typeof(PowerGauge)) as PowerGauge;
-            powerGauge.SetCost(controller.currentParty.leaderStatus.speca.GetComponent<SpecaBehaviour>().cost);
+            if (controller.currentParty.leaderStatus.speca != null)
+                powerGauge.SetCost(controller.currentParty.leaderStatus.speca.GetComponent<SpecaBehaviour>().cost);
         }
     }
 
@@ -134,8 +133,9 @@ public class SpecaDisplay : MonoBehaviour {
     }
 
     void Update() {
-        // gameManager is only set in Start, so nothing is drawn before that.
-        if (gameManager == null)
+        // gameManager and controller are only set in Start, so nothing is drawn before that or
+        // without a player.
+        if (gameManager == null || controller == null)
             return;
 
         // Border color

@@ -403,8 +403,8 @@ public static class SpecaEffects
 
         caster.gameObject.AddComponent<BuffEffect>().Initialize(BuffEffect.Type.AttackBonus, 150.0F, time);
 
-        (target as PartyBehaviour).Follow(caster);
-        // The cast to PartyBehaviour gives null and throws if the target is a plain BattleActor.
+        // Only a party can follow; any target is taunted.
+        if( target is PartyBehaviour ) { (target as PartyBehaviour).Follow(caster); }
         target.gameObject.AddComponent<BuffEffect>().Initialize(BuffEffect.Type.Taunted, 0.0F, time);
     }
 

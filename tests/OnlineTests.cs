@@ -96,10 +96,13 @@ public class OnlineTests
                 host.Send("mouse 900 300", "key Move");
                 Until(() => (hostParty.position - before).magnitude > 1f, 10);
 
-                // This side drives Party 4 to 6.
+                // This side drives Party 4 to 6, and its own order moves its party here too.
                 var mine = GameObject.Find("Party 5").GetComponent<PartyBehaviour>();
                 Assert.True(mine.networkView.isMine);
                 Assert.False(hostParty.networkView.isMine);
+                before = mine.position;
+                game.Do("key \"Select Group 2\"", "mouse 200 300", "key Move");
+                Until(() => (mine.position - before).magnitude > 1f, 10);
                 running = null;
             }
             // The host leaving returns this side to the title menu.
