@@ -72,17 +72,17 @@ public class ConfigMenuTask : MonoBehaviour {
 	}
 
 	// シーンチェンジコルーチン
-	IEnumerator GoNextScene(string scene, float faoutTime)
+	IEnumerator GoNextScene(string scene, float fadeoutTime)
 	{
 		// Stops a second press of Return from starting another fade.
 		if (isBusy == false)  {
 			isBusy = true;
 
 			// 画面を黒くする
-			FadeManager.Fade(Color.black, faoutTime);
+			FadeManager.Fade(Color.black, fadeoutTime);
 
 			// 黒くし終わるのを待ってからシーンチェンジ
-			yield return new WaitForSeconds(faoutTime);
+			yield return new WaitForSeconds(fadeoutTime);
 			Application.LoadLevel(scene);
 
 			isBusy = false;

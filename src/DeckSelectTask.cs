@@ -116,7 +116,7 @@ public class DeckSelectTask : MonoBehaviour {
         if (index >= 0) {
             // 再配置
             foreach (DeckMember member in memberSlot) {
-                overwriteMemberStaus(member, CharDBHolder.emptyStatus);
+                overwriteMemberStatus(member, CharDBHolder.emptyStatus);
             }
             CharStatus[] loadSlot = SaveData.DeckData (index).Load ();
             // Assumes the loaded deck holds six entries, one per member slot.
@@ -283,7 +283,7 @@ public class DeckSelectTask : MonoBehaviour {
             return;
         }
         audio.PlayOneShot(panelPutSE);
-        overwriteMemberStaus (memberSlot[slot], status);
+        overwriteMemberStatus (memberSlot[slot], status);
 
 
     }
@@ -295,19 +295,19 @@ public class DeckSelectTask : MonoBehaviour {
         foreach (DeckMember member in memberSlot) {
             // Matches by model, so two variants of one character cannot both be in the team.
             if (status.charID.IsSameModel (member.Status.charID)) {
-                overwriteMemberStaus (member, CharDBHolder.emptyStatus);
+                overwriteMemberStatus (member, CharDBHolder.emptyStatus);
                 found = true;
             }
         }
         return found;
     }
 
-    private void overwriteMemberStaus (DeckMember member, CharStatus newStaus) {
+    private void overwriteMemberStatus (DeckMember member, CharStatus newStatus) {
         // An empty status is never restored to the list.
         if (!member.Status.IsEmpty ()) { // enpty(member) - enpty(new)の場合、エラーが発生するため、sw修正
             scrollList.RestoreItem(member.Status);
         }
-        member.Status = newStaus;
+        member.Status = newStatus;
     }
 
 
@@ -330,10 +330,10 @@ public class DeckSelectTask : MonoBehaviour {
             prevTapTime = 0f;
             return false;
         }
-        float now = Time.time - prevTapTime;
+        float elapsed = Time.time - prevTapTime;
         // A second tap on the same character within DoubleTapTime seconds counts; e.g. 0.2 s apart
         // with the 0.3 default.
-        if (now < DoubleTapTime && status.charID == prevCurrent) {
+        if (elapsed < DoubleTapTime && status.charID == prevCurrent) {
             // Resetting stops a third quick tap also counting.
             prevTapTime = 0f;
             return true;

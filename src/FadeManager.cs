@@ -7,7 +7,7 @@ public class FadeManager : MonoBehaviour {
     public Texture2D texture;
 
     private float startTime = 0;
-    private float endTime = 0;
+    private float fadeTime = 0;
 
 
     // Fades, default to clear
@@ -34,8 +34,7 @@ public class FadeManager : MonoBehaviour {
         instance.endColor = color;
 
         instance.startTime = Time.time;
-        // endTime holds the duration in seconds, not an end time.
-        instance.endTime = time;
+        instance.fadeTime = time;
     }
 
     public static void SetTexture(Texture2D texture) {
@@ -51,7 +50,7 @@ public class FadeManager : MonoBehaviour {
             if (instance == null) {
                 Debug.LogError("No FadeManager exists in the scene!");
             }
-            return (Time.time - instance.startTime) <= instance.endTime;
+            return (Time.time - instance.startTime) <= instance.fadeTime;
         }
     }
 
@@ -72,12 +71,12 @@ public class FadeManager : MonoBehaviour {
         float lerpFactor = Time.time - startTime;
 
         // If the lerp factor is greater than the fade time, it'll stop lerping.
-        if (lerpFactor >= endTime) {
+        if (lerpFactor >= fadeTime) {
             GUI.color = endColor;
         } else {
             // With zero duration the first branch is always taken, so there is no division by
             // zero.
-            GUI.color = Color.Lerp(startColor, endColor, lerpFactor / endTime);
+            GUI.color = Color.Lerp(startColor, endColor, lerpFactor / fadeTime);
         }
 
         // If the color is transparent (alpha = 0), there's no need to draw it.

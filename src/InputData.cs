@@ -12,9 +12,9 @@ public enum DeckDragDropDataType
 
 /// <summary>
 /// Callback run when a card moves between deck slots; the bool result tells the caller whether the
-/// move was accepted. Id carries the dragged character's status.
+/// move was accepted.
 /// </summary>
-public delegate bool DeckDragDropDelegate(int FromSlot, int ToSlot ,CharStatus Id);
+public delegate bool DeckDragDropDelegate(int FromSlot, int ToSlot ,CharStatus Status);
 /// <summary>
 /// Gets the index of the entry whose state changed and returns whether the change was handled.
 /// </summary>

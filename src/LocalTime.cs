@@ -13,14 +13,14 @@ public class LocalTime
     private float delta;
 
     public float time { get{ return this.GetTime(); } }
-    private float _Time { get { return Time.realtimeSinceStartup; } }
+    private float realtimeSinceStartup { get { return Time.realtimeSinceStartup; } }
     public float timeScale
     {
         get { return scale; }
         set
         {
             offset = GetTime();
-            reference = _Time;
+            reference = realtimeSinceStartup;
             scale = value;
         }
     }
@@ -35,7 +35,7 @@ public class LocalTime
 
     public void Reset()
     {
-        reference = _Time;
+        reference = realtimeSinceStartup;
         scale = 1f;
         offset = 0;
         lastCount = this.frameCount;
@@ -44,7 +44,7 @@ public class LocalTime
     }
     public float GetTime()
     {
-        return (_Time - reference) * scale + offset;
+        return (realtimeSinceStartup - reference) * scale + offset;
     }
 
     private float UpdateDeltaTime()

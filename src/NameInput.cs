@@ -21,7 +21,7 @@ public class NameInput : MonoBehaviour  {
     private List<int> fontIDList = new List<int>();
 
     private int windowWidth = 256;
-    private int coumnHeight = 40;
+    private int rowHeight = 40;
 
     void Awake()
     {
@@ -34,7 +34,7 @@ public class NameInput : MonoBehaviour  {
         }
 
         int w = windowWidth;
-        int h = coumnHeight * 3;
+        int h = rowHeight * 3;
         this.windowRect = new Rect((Screen.width - w) / 2, (Screen.height - h) / 2, w, h);
     }
 
@@ -107,7 +107,7 @@ public class NameInput : MonoBehaviour  {
     private void DoMyWindow( int windowID )
     {
         int w = windowWidth;
-        int h = coumnHeight;
+        int h = rowHeight;
 
         int txt_w = w - 20;
         int btn_w = 100;

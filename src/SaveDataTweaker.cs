@@ -76,11 +76,11 @@ public class SaveDataTweaker : MonoBehaviour
 	{
 		foreach (var charType in charOpenList)
 		{
-			// Each character is tried under two type indices; a negative index means that
+			// Each character is tried with two variants; a negative index means that
 			// combination has no entry and is skipped.
-			for (int type = 0; type < 2; type++)
+			for (int ex = 0; ex < 2; ex++)
 			{
-				var index = CharDataList.IndexOf(charType, type);
+				var index = CharDataList.IndexOf(charType, ex);
 				if (index >= 0) saveFile.UnlockChar(index);
 			}
 		}

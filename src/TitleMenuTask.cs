@@ -82,15 +82,15 @@ public class TitleMenuTask : MonoBehaviour
     }
 
 
-    IEnumerator GoNextScene( string scene, float faoutTime )
+    IEnumerator GoNextScene( string scene, float fadeoutTime )
     {
         // isBusy drops repeated presses while a fade is running.
         if (!isBusy)
         {
             isBusy = true;
-            FadeManager.Fade(Color.black, faoutTime);
+            FadeManager.Fade(Color.black, fadeoutTime);
 
-            yield return new WaitForSeconds(faoutTime);
+            yield return new WaitForSeconds(fadeoutTime);
             Application.LoadLevel(scene);
 
             isBusy = false;

@@ -9,7 +9,7 @@ public class VolumeControl : MonoBehaviour {
 
 	Rect windowRect;
 	int windowWidth = 256;
-	int coumnHeight = 40;
+	int rowHeight = 40;
 
 	//サウンドマネージャの格納用変数
 	SoundManager soundManager;
@@ -19,7 +19,7 @@ public class VolumeControl : MonoBehaviour {
 	void Awake()
 	{
 		int width = windowWidth;
-		int height = coumnHeight*4;
+		int height = rowHeight*4;
 		// Centred window: four rows of 40 give 160 pixels; on 1024x768 it sits at (384, 304).
 		windowRect = new Rect((Screen.width - width)/2, (Screen.height - height)/2, width, height);
 	}
@@ -66,12 +66,12 @@ public class VolumeControl : MonoBehaviour {
 
 	void DoMyWindow(int windowID) {
 		int c = windowWidth;
-		int r = coumnHeight;
+		int r = rowHeight;
 
 		int lw = c - 20;
 		int bw = 100;
-		Rect toggle = new Rect((c - bw)/2, r*2, bw, r-10);
-		Rect button = new Rect((c - bw)/2, r*3, bw, r-10);
+		Rect resetRect = new Rect((c - bw)/2, r*2, bw, r-10);
+		Rect okRect = new Rect((c - bw)/2, r*3, bw, r-10);
 
 		GUILayout.BeginArea(new Rect((c - lw)/2, r, lw, r*2));
 		{
@@ -94,13 +94,13 @@ public class VolumeControl : MonoBehaviour {
 		GUILayout.EndArea();
 
 		// データのリセットボタン
-		if (GUI.Button(toggle, "Reset")) {
+		if (GUI.Button(resetRect, "Reset")) {
 			// Resets the sound manager only; values stay unsaved until Ok.
 			soundManager.ResetPrefs();
 		}
 
 		// 音量設定をきりあげるボタン
-		if (GUI.Button(button, "Ok")) {
+		if (GUI.Button(okRect, "Ok")) {
 			isAskingName = false;
 			SaveData.SetVolumeBGM(soundManager.volumeBGM);
 			SaveData.SetVolumeSE(soundManager.volumeSE);
