@@ -117,10 +117,8 @@ public sealed class CharDB : MonoBehaviour {
 	/// <param name="statusIndex">素体Index</param>
 	public GameObject InstantiateChar(int baseIndex, int statusIndex) {
 		var charStatus = this.GetCharStatus(baseIndex, statusIndex);
-		var agent = (GameObject)null;
-
 		// モデルデータのAgent作成
-		agent = Object.Instantiate(charStatus.model) as GameObject;
+		var agent = Object.Instantiate(charStatus.model) as GameObject;
 
 		// Every spawned model gets a PlayerChar holding the shared CharStatus, not a copy.
 		var player = agent.AddComponent<PlayerChar>(); // スクリプト割り当て

@@ -69,8 +69,7 @@ public class DeckScrolllist : MonoBehaviour {
         private System.Reflection.FieldInfo fi;
 
         private ItemComparer () {}
-        public ItemComparer (bool order_, SortBy type_) {
-            bool order = order_;
+        public ItemComparer (bool order, SortBy type_) {
             type = type_;
             fi = null;
             System.Type clz = typeof (CharStatus);

@@ -224,8 +224,8 @@ public class SaveData
     public static bool IsCharUnlocked(CharType ch, int ex) { return IsCharUnlocked(CharDataList.IndexOf(ch, ex)); }
     public static void UnlockChar(CharType ch, int ex) { UnlockChar(CharDataList.IndexOf(ch, ex)); }
 
-    public static bool IsScenarioUnlocked(int scenario, int chapter) { return saveFile.chapterFlags[(short)(scenario), (int)(chapter)]; }
-    public static void UnlockScenario(int scenario, int chapter) { saveFile.chapterFlags[(short)(scenario), (int)(chapter)] = true; }
+    public static bool IsScenarioUnlocked(int scenario, int chapter) { return saveFile.chapterFlags[(short)scenario, chapter]; }
+    public static void UnlockScenario(int scenario, int chapter) { saveFile.chapterFlags[(short)scenario, chapter] = true; }
 
     // 実績ロック解除
     private static bool IsAchivementSafeRange(int scenario, int chapter, int index)

@@ -49,11 +49,11 @@ public class SaveSlotList : MonoBehaviour
             this.bases[i] = obj;
             this.memberSlots[i] = smg;
 
-            SelectSaveSlot t = obj.GetComponentInChildren<SelectSaveSlot>();
-            if (t)
+            SelectSaveSlot selectSlot = obj.GetComponentInChildren<SelectSaveSlot>();
+            if (selectSlot)
             {
-                t.Init(i);
-                t.SetClickDelegate(OnSelect);
+                selectSlot.Init(i);
+                selectSlot.SetClickDelegate(OnSelect);
             }
 
             DeleteSlot ds = obj.GetComponentInChildren<DeleteSlot>();
@@ -74,10 +74,9 @@ public class SaveSlotList : MonoBehaviour
                 // DeckMember objects must end in a digit 1..6; the result is shifted to a 0-based
                 // index, and any other name is skipped.
                 int n = getIndexFromGameObject(dm.gameObject);
-                int m = n - 1;
                 if (1 <= n && n <= 6)
                 {
-                    dm.Init(m);
+                    dm.Init(n - 1);
                     dm.IsDraggable = false;
                 }
             }
