@@ -18,7 +18,7 @@ public class DeckCurrentMember : MonoBehaviour {
 		set {
 			// Only a different status triggers a refresh; use Init to force a reset to empty.
 			if (status != value){
-				SetID(value);
+				SetStatus(value);
 			}
 		}
 	}
@@ -29,7 +29,7 @@ public class DeckCurrentMember : MonoBehaviour {
 
 	public void Init()
 	{
-		SetID(CharDBHolder.emptyStatus);
+		SetStatus(CharDBHolder.emptyStatus);
 	}
 
 	#endregion
@@ -39,7 +39,7 @@ public class DeckCurrentMember : MonoBehaviour {
 	#region Private Functions
 
 	// キャラクタ変化時の表示物の更新
-	void SetID(CharStatus value)
+	void SetStatus(CharStatus value)
 	{
 		status = value;
 		foreach(DeckDisplay d in deckDisplays){
