@@ -62,9 +62,8 @@ public class EventPlot_0004_06 : EventPlot
 
 
         MoveToTop(reimu);
-        // Every line uses the same print speed of 0.06666667, which is 1/15 of a second per
-        // character.
-        PrintSubtitleWithSpeed("とまあこんな感じね。\nご感想は？", 0.06666667f);
+        // Every line uses the same print speed, SPEED_NORMAL: 1/15 of a second per character.
+        PrintSubtitleWithSpeed("とまあこんな感じね。\nご感想は？", SPEED_NORMAL);
 
 
 
@@ -72,7 +71,7 @@ public class EventPlot_0004_06 : EventPlot
 
 
         MoveToTop(remilia);
-        PrintSubtitleWithSpeed("1回だけじゃなんともね…。\nでも、ちょっとは面白くなりそうね。", 0.06666667f);
+        PrintSubtitleWithSpeed("1回だけじゃなんともね…。\nでも、ちょっとは面白くなりそうね。", SPEED_NORMAL);
 
 
 
@@ -80,7 +79,7 @@ public class EventPlot_0004_06 : EventPlot
 
 
         MoveToTop(reimu);
-        PrintSubtitleWithSpeed("でしょ？", 0.06666667f);
+        PrintSubtitleWithSpeed("でしょ？", SPEED_NORMAL);
 
 
 
@@ -89,7 +88,7 @@ public class EventPlot_0004_06 : EventPlot
 
         MoveToTop(reimu);
         PrintSubtitleWithSpeed("じゃ、だいたいデータは取れたし、"
-                       + "そろそろ失礼しようかしら。", 0.06666667f);
+                       + "そろそろ失礼しようかしら。", SPEED_NORMAL);
 
 
         yield return StartCoroutine(WaitSubtitle(1.93f));
@@ -112,14 +111,14 @@ public class EventPlot_0004_06 : EventPlot
         MoveToTop(frandre);
         PrintSubtitleWithSpeed("ちょっと待ってよ。\n"
                        + "せっかく来たんだから、"
-                       + "私とも遊んでいってよ。", 0.06666667f);
+                       + "私とも遊んでいってよ。", SPEED_NORMAL);
 
 
         yield return StartCoroutine(WaitSubtitle(2.13f));
 
 
         MoveToTop(marisa);
-        PrintSubtitleWithSpeed("ま、こうなるよな…。", 0.06666667f);
+        PrintSubtitleWithSpeed("ま、こうなるよな…。", SPEED_NORMAL);
 
 
 

@@ -62,7 +62,7 @@ public class EventPlot_0004_10 : EventPlot
 
 
         MoveToTop(reimu);
-        PrintSubtitleWithSpeed("さてさて…吸血鬼はどこかしらね。", 0.06666667f);
+        PrintSubtitleWithSpeed("さてさて…吸血鬼はどこかしらね。", SPEED_NORMAL);
 
 
 
@@ -70,7 +70,7 @@ public class EventPlot_0004_10 : EventPlot
 
 
         MoveToTop(marisa);
-        PrintSubtitleWithSpeed("パチュリーも、案内してくれりゃいいのにな。", 0.06666667f);
+        PrintSubtitleWithSpeed("パチュリーも、案内してくれりゃいいのにな。", SPEED_NORMAL);
 
 
 
@@ -92,7 +92,7 @@ public class EventPlot_0004_10 : EventPlot
 
 
         MoveToTop(sakuya);
-        PrintSubtitleWithSpeed("まったくあんた達は毎度毎度…。", 0.06666667f);
+        PrintSubtitleWithSpeed("まったくあんた達は毎度毎度…。", SPEED_NORMAL);
 
 
 
@@ -100,7 +100,7 @@ public class EventPlot_0004_10 : EventPlot
 
 
         MoveToTop(marisa);
-        PrintSubtitleWithSpeed("お邪魔してるぜ。", 0.06666667f);
+        PrintSubtitleWithSpeed("お邪魔してるぜ。", SPEED_NORMAL);
 
 
 
@@ -108,7 +108,7 @@ public class EventPlot_0004_10 : EventPlot
 
 
         MoveToTop(reimu);
-        PrintSubtitleWithSpeed("パチュリーから話は聞いた？", 0.06666667f);
+        PrintSubtitleWithSpeed("パチュリーから話は聞いた？", SPEED_NORMAL);
 
 
 
@@ -118,7 +118,7 @@ public class EventPlot_0004_10 : EventPlot
         MoveToTop(sakuya);
         PrintSubtitleWithSpeed("ええ。\n"
                        + "本当ならとっととお引取り願うところだけどね。"
-                       + "お嬢様が会われるそうよ。", 0.06666667f);
+                       + "お嬢様が会われるそうよ。", SPEED_NORMAL);
 
 
 
@@ -128,7 +128,7 @@ public class EventPlot_0004_10 : EventPlot
 
 
         MoveToTop(sakuya);
-        PrintSubtitleWithSpeed("…さ、いらっしゃったわ。", 0.06666667f);
+        PrintSubtitleWithSpeed("…さ、いらっしゃったわ。", SPEED_NORMAL);
 
 
 
@@ -153,7 +153,7 @@ public class EventPlot_0004_10 : EventPlot
 
 
         MoveToTop(remilia);
-        PrintSubtitleWithSpeed("ようこそ我が紅魔館へ。\n歓迎するわ。", 0.06666667f);
+        PrintSubtitleWithSpeed("ようこそ我が紅魔館へ。\n歓迎するわ。", SPEED_NORMAL);
 
 
 
@@ -161,7 +161,7 @@ public class EventPlot_0004_10 : EventPlot
 
 
         MoveToTop(marisa);
-        PrintSubtitleWithSpeed("いよう。", 0.06666667f);
+        PrintSubtitleWithSpeed("いよう。", SPEED_NORMAL);
 
 
 
@@ -169,7 +169,7 @@ public class EventPlot_0004_10 : EventPlot
 
 
         MoveToTop(reimu);
-        PrintSubtitleWithSpeed("もう話は聞いてるんでしょう？", 0.06666667f);
+        PrintSubtitleWithSpeed("もう話は聞いてるんでしょう？", SPEED_NORMAL);
 
 
 
@@ -180,7 +180,7 @@ public class EventPlot_0004_10 : EventPlot
         PrintSubtitleWithSpeed("そうね。"
                        + "私の退屈を紛らわせてくれるって聞いたわ。\n"
                        + "そういうことなら"
-                       + "協力してあげてもよくってよ。", 0.06666667f);
+                       + "協力してあげてもよくってよ。", SPEED_NORMAL);
 
 
 
@@ -188,7 +188,7 @@ public class EventPlot_0004_10 : EventPlot
 
 
         MoveToTop(reimu);
-        PrintSubtitleWithSpeed("話が早くて助かるわ。", 0.06666667f);
+        PrintSubtitleWithSpeed("話が早くて助かるわ。", SPEED_NORMAL);
 
 
 
@@ -198,7 +198,7 @@ public class EventPlot_0004_10 : EventPlot
         MoveToTop(remilia);
         PrintSubtitleWithSpeed("もちろん負けるつもりはないわよ。\n"
                        + "本気で相手してあげるから、"
-                       + "そっちも命がけでかかってらっしゃい。", 0.06666667f);
+                       + "そっちも命がけでかかってらっしゃい。", SPEED_NORMAL);
 
 
 
@@ -206,7 +206,7 @@ public class EventPlot_0004_10 : EventPlot
 
 
         MoveToTop(marisa);
-        PrintSubtitleWithSpeed("遊びは本気でやらなきゃ面白くないからな！", 0.06666667f);
+        PrintSubtitleWithSpeed("遊びは本気でやらなきゃ面白くないからな！", SPEED_NORMAL);
 
 
 
@@ -214,7 +214,7 @@ public class EventPlot_0004_10 : EventPlot
 
 
         MoveToTop(remilia);
-        PrintSubtitleWithSpeed("咲夜、パチェ。準備はいいかしら？", 0.06666667f);
+        PrintSubtitleWithSpeed("咲夜、パチェ。準備はいいかしら？", SPEED_NORMAL);
 
 
 
@@ -242,7 +242,7 @@ public class EventPlot_0004_10 : EventPlot
 
 
         MoveToTop(sakuya);
-        PrintSubtitleWithSpeed("かしこまりました、お嬢様。", 0.06666667f);
+        PrintSubtitleWithSpeed("かしこまりました、お嬢様。", SPEED_NORMAL);
 
 
 
@@ -250,7 +250,7 @@ public class EventPlot_0004_10 : EventPlot
 
 
         MoveToTop(patchouli);
-        PrintSubtitleWithSpeed("今度は負けないわよ？", 0.06666667f);
+        PrintSubtitleWithSpeed("今度は負けないわよ？", SPEED_NORMAL);
 
 
 

@@ -50,7 +50,7 @@ public class EventPlot_0005_00 : EventPlot
 
 
         MoveToTop(reimu);
-        PrintSubtitleWithSpeed("まったく…ほんと、どうすんのよ。", 0.06666667f);
+        PrintSubtitleWithSpeed("まったく…ほんと、どうすんのよ。", SPEED_NORMAL);
 
 
 
@@ -60,7 +60,7 @@ public class EventPlot_0005_00 : EventPlot
         MoveToTop(remilia);
         PrintSubtitleWithSpeed("そりゃ、いくら地下室にいるからって、"
                        + "屋敷の中であんな大騒ぎしてたら、"
-                       + "気が付かないほうがおかしいわよ。", 0.06666667f);
+                       + "気が付かないほうがおかしいわよ。", SPEED_NORMAL);
 
 
 
@@ -68,7 +68,7 @@ public class EventPlot_0005_00 : EventPlot
 
 
         MoveToTop(reimu);
-        PrintSubtitleWithSpeed("仕方ない、最終調整と思ってがんばりますか…。", 0.06666667f);
+        PrintSubtitleWithSpeed("仕方ない、最終調整と思ってがんばりますか…。", SPEED_NORMAL);
 
 
 

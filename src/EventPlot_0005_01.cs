@@ -50,7 +50,7 @@ public class EventPlot_0005_01 : EventPlot
 
 
         MoveToTop(sakuya);
-        PrintSubtitleWithSpeed("妹様、余りご無茶をなさらないでくださいませ。", 0.06666667f);
+        PrintSubtitleWithSpeed("妹様、余りご無茶をなさらないでくださいませ。", SPEED_NORMAL);
 
 
 
@@ -60,7 +60,7 @@ public class EventPlot_0005_01 : EventPlot
         MoveToTop(frandre);
         PrintSubtitleWithSpeed("あら、咲夜。\n"
                        + "あなたも私と遊んでくれるの？"
-                       + "うふふふ…。", 0.06666667f);
+                       + "うふふふ…。", SPEED_NORMAL);
 
 
 
@@ -68,7 +68,7 @@ public class EventPlot_0005_01 : EventPlot
 
 
         MoveToTop(sakuya);
-        PrintSubtitleWithSpeed("妹様…。", 0.06666667f);
+        PrintSubtitleWithSpeed("妹様…。", SPEED_NORMAL);
 
 
 

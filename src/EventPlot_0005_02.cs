@@ -50,7 +50,7 @@ public class EventPlot_0005_02 : EventPlot
 
 
         MoveToTop(rumia);
-        PrintSubtitleWithSpeed("なんだかとっても怖いんだけど。", 0.06666667f);
+        PrintSubtitleWithSpeed("なんだかとっても怖いんだけど。", SPEED_NORMAL);
 
 
 
@@ -59,7 +59,7 @@ public class EventPlot_0005_02 : EventPlot
 
         MoveToTop(cirno);
         PrintSubtitleWithSpeed("な、なに言ってるのよ！\n"
-                       + "あたいにかかれば吸血鬼姉妹なんて…。", 0.06666667f);
+                       + "あたいにかかれば吸血鬼姉妹なんて…。", SPEED_NORMAL);
 
 
 
@@ -67,7 +67,7 @@ public class EventPlot_0005_02 : EventPlot
 
 
         MoveToTop(rumia);
-        PrintSubtitleWithSpeed("ほら、後ろ！", 0.06666667f);
+        PrintSubtitleWithSpeed("ほら、後ろ！", SPEED_NORMAL);
 
 
 
@@ -75,7 +75,7 @@ public class EventPlot_0005_02 : EventPlot
 
 
         MoveToTop(cirno);
-        PrintSubtitleWithSpeed("わ、わーー！", 0.06666667f);
+        PrintSubtitleWithSpeed("わ、わーー！", SPEED_NORMAL);
 
 
 
@@ -83,7 +83,7 @@ public class EventPlot_0005_02 : EventPlot
 
 
         MoveToTop(cirno);
-        PrintSubtitleWithSpeed("お、おどかさないでよ！", 0.06666667f);
+        PrintSubtitleWithSpeed("お、おどかさないでよ！", SPEED_NORMAL);
 
 
 

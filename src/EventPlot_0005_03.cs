@@ -50,7 +50,7 @@ public class EventPlot_0005_03 : EventPlot
 
 
         MoveToTop(marisa);
-        PrintSubtitleWithSpeed("ここは私に任せな！", 0.06666667f);
+        PrintSubtitleWithSpeed("ここは私に任せな！", SPEED_NORMAL);
 
 
 
@@ -59,7 +59,7 @@ public class EventPlot_0005_03 : EventPlot
 
         MoveToTop(frandre);
         PrintSubtitleWithSpeed("あー、そういうことするんだ。\n"
-                       + "うふふふ…。", 0.06666667f);
+                       + "うふふふ…。", SPEED_NORMAL);
 
 
 

@@ -50,7 +50,7 @@ public class EventPlot_0005_04 : EventPlot
 
 
         MoveToTop(frandre);
-        PrintSubtitleWithSpeed("あら、どうなさったの？お姉さま。", 0.06666667f);
+        PrintSubtitleWithSpeed("あら、どうなさったの？お姉さま。", SPEED_NORMAL);
 
 
 
@@ -59,7 +59,7 @@ public class EventPlot_0005_04 : EventPlot
 
         MoveToTop(remilia);
         PrintSubtitleWithSpeed("霊夢にああ言った手前、"
-                       + "あなたは私がなんとかしないといけないでしょう？", 0.06666667f);
+                       + "あなたは私がなんとかしないといけないでしょう？", SPEED_NORMAL);
 
 
 
@@ -67,7 +67,7 @@ public class EventPlot_0005_04 : EventPlot
 
 
         MoveToTop(frandre);
-        PrintSubtitleWithSpeed("お姉さまにそれが出来て？", 0.06666667f);
+        PrintSubtitleWithSpeed("お姉さまにそれが出来て？", SPEED_NORMAL);
 
 
 
@@ -75,7 +75,7 @@ public class EventPlot_0005_04 : EventPlot
 
 
         MoveToTop(remilia);
-        PrintSubtitleWithSpeed("あなた自身で確かめて御覧なさい。", 0.06666667f);
+        PrintSubtitleWithSpeed("あなた自身で確かめて御覧なさい。", SPEED_NORMAL);
 
 
 

@@ -52,7 +52,7 @@ public class EventPlot_0005_05 : EventPlot
 
 
         MoveToTop(meirin);
-        PrintSubtitleWithSpeed("咲夜さん…いったいどうすればいいのでしょう…？", 0.06666667f);
+        PrintSubtitleWithSpeed("咲夜さん…いったいどうすればいいのでしょう…？", SPEED_NORMAL);
 
 
 
@@ -61,7 +61,7 @@ public class EventPlot_0005_05 : EventPlot
 
         MoveToTop(sakuya);
         PrintSubtitleWithSpeed("はぁ…こうなったら、"
-                       + "なんとかお二人を止めるしか無いでしょう。", 0.06666667f);
+                       + "なんとかお二人を止めるしか無いでしょう。", SPEED_NORMAL);
 
 
 
@@ -71,7 +71,7 @@ public class EventPlot_0005_05 : EventPlot
         MoveToTop(meirin);
         PrintSubtitleWithSpeed("さっきまでのんびり門番してたはずなのに、"
                        + "なぜこんなことに…。\n"
-                       + "でも…やるしかないか…！", 0.06666667f);
+                       + "でも…やるしかないか…！", SPEED_NORMAL);
 
 
 

@@ -58,7 +58,7 @@ public class EventPlot_0005_06 : EventPlot
 
         MoveToTop(frandre);
         PrintSubtitleWithSpeed("あー、楽しい！\n"
-                       + "やっぱりみんなと遊ぶのは楽しいわね、うふふふ…。", 0.06666667f);
+                       + "やっぱりみんなと遊ぶのは楽しいわね、うふふふ…。", SPEED_NORMAL);
 
 
 
@@ -67,7 +67,7 @@ public class EventPlot_0005_06 : EventPlot
 
         MoveToTop(reimu);
         PrintSubtitleWithSpeed("さ、もう気がすんだでしょ？\n"
-                       + "そろそろ帰らせてもらうわよ。", 0.06666667f);
+                       + "そろそろ帰らせてもらうわよ。", SPEED_NORMAL);
 
 
 
@@ -77,7 +77,7 @@ public class EventPlot_0005_06 : EventPlot
         MoveToTop(frandre);
         PrintSubtitleWithSpeed("何言ってるの？\n"
                        + "まだまだ全然遊び足りないわ。"
-                       + "今度はパワー全開で行かせてもらうわね。", 0.06666667f);
+                       + "今度はパワー全開で行かせてもらうわね。", SPEED_NORMAL);
 
 
 
@@ -85,7 +85,7 @@ public class EventPlot_0005_06 : EventPlot
 
 
         MoveToTop(reimu);
-        PrintSubtitleWithSpeed("ちょ、ちょっと…。", 0.06666667f);
+        PrintSubtitleWithSpeed("ちょ、ちょっと…。", SPEED_NORMAL);
 
 
 
@@ -94,7 +94,7 @@ public class EventPlot_0005_06 : EventPlot
 
         MoveToTop(remilia);
         PrintSubtitleWithSpeed("だから言ったでしょう？\n"
-                       + "気が済むまで付き合うしかない、って。", 0.06666667f);
+                       + "気が済むまで付き合うしかない、って。", SPEED_NORMAL);
 
 
 

@@ -58,7 +58,7 @@ public class EventPlot_0005_10 : EventPlot
 
 
         MoveToTop(reimu);
-        PrintSubtitleWithSpeed("ちょっと、どうすんのよ、レミリア。", 0.06666667f);
+        PrintSubtitleWithSpeed("ちょっと、どうすんのよ、レミリア。", SPEED_NORMAL);
 
 
 
@@ -68,7 +68,7 @@ public class EventPlot_0005_10 : EventPlot
         MoveToTop(remilia);
         PrintSubtitleWithSpeed("私のせいじゃないわよ。\n"
                        + "それに、こうなったらもうダメね。"
-                       + "フランの気が済むまで付き合ってやらないと。", 0.06666667f);
+                       + "フランの気が済むまで付き合ってやらないと。", SPEED_NORMAL);
 
 
 
@@ -77,7 +77,7 @@ public class EventPlot_0005_10 : EventPlot
 
         MoveToTop(reimu);
         PrintSubtitleWithSpeed("冗談じゃないわよ。"
-                       + "あんたの妹、おっかなすぎるじゃない。", 0.06666667f);
+                       + "あんたの妹、おっかなすぎるじゃない。", SPEED_NORMAL);
 
 
 
@@ -87,7 +87,7 @@ public class EventPlot_0005_10 : EventPlot
         MoveToTop(frandre);
         PrintSubtitleWithSpeed("何をヒソヒソ話してるの？\n"
                        + "さあ、早く始めましょうよ、"
-                       + "お姉さまも一緒に…。くすくすくす…。", 0.06666667f);
+                       + "お姉さまも一緒に…。くすくすくす…。", SPEED_NORMAL);
 
 
 
@@ -96,7 +96,7 @@ public class EventPlot_0005_10 : EventPlot
 
 
         MoveToTop(reimu);
-        PrintSubtitleWithSpeed("まったく、とんだヤブヘビだわ…。", 0.06666667f);
+        PrintSubtitleWithSpeed("まったく、とんだヤブヘビだわ…。", SPEED_NORMAL);
 
 
 

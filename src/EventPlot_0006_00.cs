@@ -31,41 +31,41 @@ public class EventPlot_0006_00 : EventPlot {
 		yield return StartCoroutine (AutoOpenWindow (0.5f));
 
 		MoveToTop (reimu);
-		// 0.06666667 is 1/15 and is passed as the print speed on every line. The WaitSubtitle
+		// SPEED_NORMAL (1/15) is passed as the print speed on every line. The WaitSubtitle
 		// value after each line is tuned to that line's length.
-		PrintSubtitleWithSpeed ("4人に分身したわよ？\nほんとメチャクチャね。", 0.06666667f);
+		PrintSubtitleWithSpeed ("4人に分身したわよ？\nほんとメチャクチャね。", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (1.43f));
 		
 		MoveToTop (remilia);
-		PrintSubtitleWithSpeed ("人ごとみたいに言ってる場合じゃないわよ。\nこのままじゃ、お屋敷もメチャクチャになってしまうじゃない。", 0.06666667f);
+		PrintSubtitleWithSpeed ("人ごとみたいに言ってる場合じゃないわよ。\nこのままじゃ、お屋敷もメチャクチャになってしまうじゃない。", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (3.33f));
 		
 		MoveToTop (reimu);
-		PrintSubtitleWithSpeed ("知らないわよ。", 0.06666667f);
+		PrintSubtitleWithSpeed ("知らないわよ。", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (0.47f));
 		
 		MoveToTop (remilia);
-		PrintSubtitleWithSpeed ("知らないじゃすまないわよ！\nキチンと責任取って、フランの「遊び」に付き合っていってもらうわよ。", 0.06666667f);
+		PrintSubtitleWithSpeed ("知らないじゃすまないわよ！\nキチンと責任取って、フランの「遊び」に付き合っていってもらうわよ。", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (3.13f));
 		
 		MoveToTop (reimu);
-		PrintSubtitleWithSpeed ("あら、案外優しいのね。", 0.06666667f);
+		PrintSubtitleWithSpeed ("あら、案外優しいのね。", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (0.73f));
 		
 		MoveToTop (remilia);
-		PrintSubtitleWithSpeed ("あれでも大切な妹なのよ？", 0.06666667f);
+		PrintSubtitleWithSpeed ("あれでも大切な妹なのよ？", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (0.8f));
 		
 		MoveToTop (reimu);
-		PrintSubtitleWithSpeed ("大切な妹、ねえ…。", 0.06666667f);
+		PrintSubtitleWithSpeed ("大切な妹、ねえ…。", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (0.6f));
 		
 		MoveToTop (remilia);
-		PrintSubtitleWithSpeed ("貴方なんかにはわからないだろうけど、私なりの愛し方なのよ、これでも。", 0.06666667f);
+		PrintSubtitleWithSpeed ("貴方なんかにはわからないだろうけど、私なりの愛し方なのよ、これでも。", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (2.27f));
 		
 		MoveToTop (reimu);
-		PrintSubtitleWithSpeed ("吸血鬼って難しいわねえ…。", 0.06666667f);
+		PrintSubtitleWithSpeed ("吸血鬼って難しいわねえ…。", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (0.87f));
 
 		SystemMessage ("味方のパワーゲージが3上昇した！");

@@ -32,16 +32,16 @@ public class EventPlot_0006_01 : EventPlot {
 		yield return StartCoroutine (AutoOpenWindow (0.5f));
 
 		MoveToTop (sakuya);
-		PrintSubtitleWithSpeed ("お嬢様…。", 0.06666667f);
+		PrintSubtitleWithSpeed ("お嬢様…。", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (0.33f));
 		
 		MoveToTop (remilia);
 		PrintSubtitleWithSpeed ("紅魔館の主として、あの子の姉として、私が相手をしてあげないとね…。"
-			+ "やむを得ないとはいえ、あの子には長い間地下暮らしを強いてきた訳だし。", 0.06666667f);
+			+ "やむを得ないとはいえ、あの子には長い間地下暮らしを強いてきた訳だし。", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (4.47f));
 		
 		MoveToTop (sakuya);
-		PrintSubtitleWithSpeed ("お嬢様、ご無理はなさらないでください。\nいざという時には、わたくしが…。", 0.06666667f);
+		PrintSubtitleWithSpeed ("お嬢様、ご無理はなさらないでください。\nいざという時には、わたくしが…。", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (2.4f));
 
 		SystemMessage ("レミリアの速度が上昇した！");

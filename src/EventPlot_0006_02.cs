@@ -28,7 +28,7 @@ public class EventPlot_0006_02 : EventPlot {
 
 		MoveToTop (reimu);
 		PrintSubtitleWithSpeed ("ま、そこまで言われちゃったら、博麗の巫女の名にかけてなんとかしないとね。"
-		             + "\n妖怪退治は得意分野よ！", 0.06666667f);
+		             + "\n妖怪退治は得意分野よ！", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (3.2f));
 
 		SystemMessage ("博麗霊夢の攻撃力が上昇した！");

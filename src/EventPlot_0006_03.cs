@@ -30,12 +30,12 @@ public class EventPlot_0006_03 : EventPlot {
 		yield return StartCoroutine (AutoOpenWindow (0.5f));
 
 		MoveToTop (reimu);
-		PrintSubtitleWithSpeed ("おとなしくしてなさい！", 0.06666667f);
+		PrintSubtitleWithSpeed ("おとなしくしてなさい！", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (0.73f));
 		
 		MoveToTop (frandre);
 		PrintSubtitleWithSpeed ("あはははは！"
-		               + "\nさすがに強いわね！", 0.06666667f);
+		               + "\nさすがに強いわね！", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (1.07f));
 
 		SystemMessage ("パワーゲージが5上昇した！");

@@ -31,25 +31,25 @@ public class EventPlot_0006_04 : EventPlot {
 
 		MoveToTop (cirno);
 		PrintSubtitleWithSpeed ("なななな何よアンタ。"
-		               + "\nああああたいと戦おうっていうの！？", 0.06666667f);
+		               + "\nああああたいと戦おうっていうの！？", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (1.87f));
 		
 		MoveToTop (frandre);
-		PrintSubtitleWithSpeed ("…。", 0.06666667f);
+		PrintSubtitleWithSpeed ("…。", SPEED_NORMAL);
 		// This line is only two characters long, so it gets the shortest wait, 0.13f.
 		yield return StartCoroutine (WaitSubtitle (0.13f));
 
 		MoveToTop (cirno);
-		PrintSubtitleWithSpeed ("な、なんとか言いなさいよ！", 0.06666667f);
+		PrintSubtitleWithSpeed ("な、なんとか言いなさいよ！", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (0.87f));
 		
 		MoveToTop (frandre);
-		PrintSubtitleWithSpeed ("…（ニヤリ）。", 0.06666667f);
+		PrintSubtitleWithSpeed ("…（ニヤリ）。", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (0.47f));
 		
 		MoveToTop (cirno);
 		PrintSubtitleWithSpeed ("あ、アンタなんかがあたいにかなうわけ無いでしょ！"
-			+ "\nあたいは最強なんだから！", 0.06666667f);
+			+ "\nあたいは最強なんだから！", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (2.47f));
 
 		SystemMessage ("チルノの攻撃力が上昇した！");

@@ -30,17 +30,17 @@ public class EventPlot_0006_05 : EventPlot {
 		yield return StartCoroutine (AutoOpenWindow (0.5f));
 
 		MoveToTop (patchouli);
-		PrintSubtitleWithSpeed ("フラン、あまりレミィを困らせないであげて…。", 0.06666667f);
+		PrintSubtitleWithSpeed ("フラン、あまりレミィを困らせないであげて…。", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (1.47f));
 		
 		MoveToTop (frandre);
 		PrintSubtitleWithSpeed ("あはははは、大丈夫！"
-			+ "\nなんだかんだ言って、お姉さまは強いしね！", 0.06666667f);
+			+ "\nなんだかんだ言って、お姉さまは強いしね！", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (2.07f));
 
 		MoveToTop (patchouli);
 		PrintSubtitleWithSpeed ("やれやれ…。"
-			+ "\nやっぱり口で言ってもダメね。", 0.06666667f);
+			+ "\nやっぱり口で言ってもダメね。", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (1.4f));
 
 		SystemMessage ("パチュリーの射程が上昇した！");

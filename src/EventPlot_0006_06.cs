@@ -32,27 +32,27 @@ public class EventPlot_0006_06 : EventPlot {
 
 		MoveToTop (meirin);
 		PrintSubtitleWithSpeed ("わ、わ、わ。"
-			+ "\n当たっちゃった…。", 0.06666667f);
+			+ "\n当たっちゃった…。", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (1.07f));
 		
 		MoveToTop (frandre);
 		PrintSubtitleWithSpeed ("あら、美鈴、なかなかやるじゃない。"
-			+ "\nうふふふふふふふふ。", 0.06666667f);
+			+ "\nうふふふふふふふふ。", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (1.87f));
 
 		MoveToTop (meirin);
 		PrintSubtitleWithSpeed ("こ、これでも私は誇り高き紅魔館の門番です！"
-			+ "\n紅魔館を守るためなら命がけで戦います！", 0.06666667f);
+			+ "\n紅魔館を守るためなら命がけで戦います！", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (2.73f));
 
 		MoveToTop (frandre);
 		PrintSubtitleWithSpeed ("ふーん、そう。"
-			+ "\nま、いいわ。その代わり、もっとわたしを楽しませてね？", 0.06666667f);
+			+ "\nま、いいわ。その代わり、もっとわたしを楽しませてね？", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (2.27f));
 
 		MoveToTop (meirin);
 		PrintSubtitleWithSpeed ("この紅美鈴の真の力！"
-			+ "\n今こそお見せします！", 0.06666667f);
+			+ "\n今こそお見せします！", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (1.4f));
 
 		SystemMessage ("紅美鈴の攻撃力が上昇した！");

@@ -30,12 +30,12 @@ public class EventPlot_0006_07 : EventPlot {
 		yield return StartCoroutine (AutoOpenWindow (0.5f));
 
 		MoveToTop (reimu);
-		PrintSubtitleWithSpeed ("く…。", 0.06666667f);
+		PrintSubtitleWithSpeed ("く…。", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (0.2f));
 		
 		MoveToTop (frandre);
 		PrintSubtitleWithSpeed ("あははははははははははは！"
-			+ "\nなあに？まさかこれで終わりじゃないわよね？", 0.06666667f);
+			+ "\nなあに？まさかこれで終わりじゃないわよね？", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (2.33f));
 
 		// Even without rewards, keep this pause so that, like the other scenes, the last line

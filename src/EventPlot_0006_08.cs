@@ -38,51 +38,51 @@ public class EventPlot_0006_08 : EventPlot {
 		yield return StartCoroutine (AutoOpenWindow (0.5f));
 
 		MoveToTop (reimu);
-		PrintSubtitleWithSpeed ("ふぅ…なんとかなったわね。", 0.06666667f);
+		PrintSubtitleWithSpeed ("ふぅ…なんとかなったわね。", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (0.87f));
 		
 		MoveToTop (frandre);
 		PrintSubtitleWithSpeed ("あー、もー、悔しい！"
-		             + "\nお姉さまあああ！", 0.06666667f);
+		             + "\nお姉さまあああ！", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (1.27f));
 		
 		MoveToTop (remilia);
 		PrintSubtitleWithSpeed ("どう、フラン。"
-		             + "\n気は済んだかしら？", 0.06666667f);
+		             + "\n気は済んだかしら？", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (1.13f));
 		
 		MoveToTop (frandre);
-		PrintSubtitleWithSpeed ("うん、楽しかったわ！", 0.06666667f);
+		PrintSubtitleWithSpeed ("うん、楽しかったわ！", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (0.67f));
 		
 		MoveToTop (marisa);
-		PrintSubtitleWithSpeed ("長かった一日もようやく終わりみたいだな。", 0.06666667f);
+		PrintSubtitleWithSpeed ("長かった一日もようやく終わりみたいだな。", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (1.33f));
 		
 		MoveToTop (remilia);
-		PrintSubtitleWithSpeed ("フフ…ありがとう、フランの相手をしてもらって感謝するわ。", 0.06666667f);
+		PrintSubtitleWithSpeed ("フフ…ありがとう、フランの相手をしてもらって感謝するわ。", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (1.87f));
 		
 		MoveToTop (reimu);
-		PrintSubtitleWithSpeed ("なんだかんだ言って、体よく妹のストレス発散に付き合わされてたのかしら？", 0.06666667f);
+		PrintSubtitleWithSpeed ("なんだかんだ言って、体よく妹のストレス発散に付き合わされてたのかしら？", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (2.33f));
 		
 		MoveToTop (remilia);
 		PrintSubtitleWithSpeed ("成り行きよ、成り行き。"
-			+ "\nそれとも運命だったとでも言うのかしら？", 0.06666667f);
+			+ "\nそれとも運命だったとでも言うのかしら？", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (2.07f));
 		
 		MoveToTop (marisa);
-		PrintSubtitleWithSpeed ("わたしは楽しけりゃなんでもいいぜ！", 0.06666667f);
+		PrintSubtitleWithSpeed ("わたしは楽しけりゃなんでもいいぜ！", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (1.13f));
 		
 		MoveToTop (remilia);
 		PrintSubtitleWithSpeed ("ま、またいつでもいらっしゃい。"
-		             + "\n紅魔館の誇りにかけて、総出で歓迎させていただくわ。", 0.06666667f);
+		             + "\n紅魔館の誇りにかけて、総出で歓迎させていただくわ。", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (2.73f));
 		
 		MoveToTop (reimu);
-		PrintSubtitleWithSpeed ("そうね…気が向いたらまたお邪魔させてもらうわ。", 0.06666667f);
+		PrintSubtitleWithSpeed ("そうね…気が向いたらまたお邪魔させてもらうわ。", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (1.53f));
 		
 		// Each unlock is guarded by its check, so replaying the scene skips the message and writes

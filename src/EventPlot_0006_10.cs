@@ -37,12 +37,12 @@ public class EventPlot_0006_10 : EventPlot {
 		// Frandre speaks twice in a row. The repeated MoveToTop is harmless and keeps the pattern
 		// of one call per line.
 		MoveToTop (frandre);
-		PrintSubtitleWithSpeed ("覚悟はいいかしら、お姉さまと紅白巫女さんに黒白魔法使いさん？", 0.06666667f);
+		PrintSubtitleWithSpeed ("覚悟はいいかしら、お姉さまと紅白巫女さんに黒白魔法使いさん？", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (2f));
 
 		MoveToTop (frandre);
 		PrintSubtitleWithSpeed ("見せてあげるわ。"
-		             + "\n禁忌「フォーオブアカインド」！", 0.06666667f);
+		             + "\n禁忌「フォーオブアカインド」！", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (1.6f));
 
 		yield return StartCoroutine (Wait (0.5f));

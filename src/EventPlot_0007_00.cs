@@ -30,12 +30,12 @@ public class EventPlot_0007_00 : EventPlot {
 
 		MoveToTop (remilia);
 		PrintSubtitleWithSpeed ("さすがね。"
-		             + "\n今回はアナタたちの勝ちよ。", 0.06666667f);
+		             + "\n今回はアナタたちの勝ちよ。", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (1.27f));
 		
 		MoveToTop (remilia);
 		PrintSubtitleWithSpeed ("またいつでも来るといいわ。"
-		             + "\nフフフ…。", 0.06666667f);
+		             + "\nフフフ…。", SPEED_NORMAL);
 		yield return StartCoroutine (WaitSubtitle (1.27f));
 
 

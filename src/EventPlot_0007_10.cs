@@ -64,17 +64,17 @@ public class EventPlot_0007_10 : EventPlot {
 		MoveToTop(remilia);
 		// All lines use the same per-character print speed; changing it means retuning every
 		// WaitSubtitle value that follows.
-		PrintSubtitleWithSpeed("フフフ…ようこそ、紅魔館へ。", 0.06666667f);
+		PrintSubtitleWithSpeed("フフフ…ようこそ、紅魔館へ。", SPEED_NORMAL);
 		// The WaitSubtitle values differ per line, apparently sized to each line's length; recheck
 		// them when the text changes.
 		yield return StartCoroutine(WaitSubtitle(0.930f));
 
 		MoveToTop(remilia);
-		PrintSubtitleWithSpeed("今日は、紅魔館の全力をもってお相手して差し上げるわ。", 0.06666667f);
+		PrintSubtitleWithSpeed("今日は、紅魔館の全力をもってお相手して差し上げるわ。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1.730f));
 
 		MoveToTop(remilia);
-		PrintSubtitleWithSpeed("さあ、みんな準備はいいかしら？", 0.06666667f);
+		PrintSubtitleWithSpeed("さあ、みんな準備はいいかしら？", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1f));
 
 		// These four moves start together and are not awaited; the one-second Wait below matches
@@ -86,23 +86,23 @@ public class EventPlot_0007_10 : EventPlot {
 		yield return StartCoroutine(Wait(1f));
 
 		MoveToTop(frandre);
-		PrintSubtitleWithSpeed("今日も暴れられるの？やったー！", 0.06666667f);
+		PrintSubtitleWithSpeed("今日も暴れられるの？やったー！", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1f));
 
 		MoveToTop(sakuya);
-		PrintSubtitleWithSpeed("い、妹様、なるべくお手柔らかに…。", 0.06666667f);
+		PrintSubtitleWithSpeed("い、妹様、なるべくお手柔らかに…。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1.130f));
 
 		MoveToTop(patchouli);
-		PrintSubtitleWithSpeed("今日は調子がいいから、覚悟しなさいよ？", 0.06666667f);
+		PrintSubtitleWithSpeed("今日は調子がいいから、覚悟しなさいよ？", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1.270f));
 
 		MoveToTop(koakuma);
-		PrintSubtitleWithSpeed("がんばります！", 0.06666667f);
+		PrintSubtitleWithSpeed("がんばります！", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(0.470f));
 
 		MoveToTop(remilia);
-		PrintSubtitleWithSpeed("それじゃあいきましょうか。", 0.06666667f);
+		PrintSubtitleWithSpeed("それじゃあいきましょうか。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(0.870f));
 
 		// 紅魔館終了
@@ -116,7 +116,7 @@ public class EventPlot_0007_10 : EventPlot {
 		// いざ戦場へ
 		meirin.MoveTo(EventCast.Alignment.Center, 0.5f, iTween.EaseType.easeOutBack);
 		MoveToTop(meirin);
-		PrintSubtitleWithSpeed("ま、待ってください、お嬢様〜！", 0.06666667f);
+		PrintSubtitleWithSpeed("ま、待ってください、お嬢様〜！", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1f));
 
 		meirin.MoveTo(EventCast.Alignment.Outside_Right, 0.5f, iTween.EaseType.easeOutBack);

@@ -45,7 +45,7 @@ public class EventPlot_0001_10 : EventPlot
 		MoveToTop(reimu);
 
 		// メッセージ本文
-		PrintSubtitleWithSpeed("それじゃ、スペルカードについて説明するわね。", 0.06666667f);
+		PrintSubtitleWithSpeed("それじゃ、スペルカードについて説明するわね。", SPEED_NORMAL);
 
 		
 		// 一定時間待つ
@@ -55,10 +55,10 @@ public class EventPlot_0001_10 : EventPlot
 		// --- 魔理沙登場
 		MoveToTop(marisa);
 
-		// Every line uses the same print speed of 0.06666667 seconds per character, which is 1/15
-		// s, or 15 characters a second. The WaitSubtitle value after each line grows with its
+		// Every line uses the same print speed, SPEED_NORMAL: 1/15 s per character, or 15
+		// characters a second. The WaitSubtitle value after each line grows with its
 		// length; here a three-character line gets only 0.2 s.
-		PrintSubtitleWithSpeed("おう。", 0.06666667f);
+		PrintSubtitleWithSpeed("おう。", SPEED_NORMAL);
 		// WaitSubtitle is yielded, so the next MoveToTop and line do not start until this
 		// subtitle's wait has completed.
 		yield return StartCoroutine(WaitSubtitle(0.2f));
@@ -68,7 +68,7 @@ public class EventPlot_0001_10 : EventPlot
 
 		// Even when the same speaker keeps talking, each line is its own PrintSubtitleWithSpeed
 		// call with its own wait, so long explanations stay split into separate subtitles.
-		PrintSubtitleWithSpeed("スペルカードは、スペースキーを押すと使用できるわ。ただし、今回使用できるのは、一人につき1個までなの。厳密に言うと違うんだけど、それはまた後で。", 0.06666667f);
+		PrintSubtitleWithSpeed("スペルカードは、スペースキーを押すと使用できるわ。ただし、今回使用できるのは、一人につき1個までなの。厳密に言うと違うんだけど、それはまた後で。", SPEED_NORMAL);
 
 		// 一定時間待つ
 		yield return StartCoroutine(WaitSubtitle(4.77f));
@@ -77,7 +77,7 @@ public class EventPlot_0001_10 : EventPlot
 		// --- 魔理沙
 		MoveToTop(marisa);
 
-		PrintSubtitleWithSpeed("へー。\nんじゃ、さっそく使ってみるか。", 0.06666667f);
+		PrintSubtitleWithSpeed("へー。\nんじゃ、さっそく使ってみるか。", SPEED_NORMAL);
 
 		// 一定時間待つ
 		yield return StartCoroutine(WaitSubtitle(1.27f));
@@ -86,7 +86,7 @@ public class EventPlot_0001_10 : EventPlot
 		// --- 霊夢
 		MoveToTop(reimu);
 
-		PrintSubtitleWithSpeed("待って。まだいくつか重要なことが残ってるわ。\nまず、スペルカードを使用するには、パワーゲージが必要なの。", 0.06666667f);
+		PrintSubtitleWithSpeed("待って。まだいくつか重要なことが残ってるわ。\nまず、スペルカードを使用するには、パワーゲージが必要なの。", SPEED_NORMAL);
 
 		// 一定時間待つ
 		yield return StartCoroutine(WaitSubtitle(3.47f));
@@ -95,7 +95,7 @@ public class EventPlot_0001_10 : EventPlot
 		// --- 魔理沙
 		MoveToTop(marisa);
 
-		PrintSubtitleWithSpeed("パワーゲージ？", 0.06666667f);
+		PrintSubtitleWithSpeed("パワーゲージ？", SPEED_NORMAL);
 
 		// 一定時間待つ
 		yield return StartCoroutine(WaitSubtitle(0.47f));
@@ -104,7 +104,7 @@ public class EventPlot_0001_10 : EventPlot
 		// --- 霊夢
 		MoveToTop(reimu);
 
-		PrintSubtitleWithSpeed("今は見えないけれど、画面の下の方にメーターがあるの。そこに、今現在使用できるパワーが表示されているわ。", 0.06666667f);
+		PrintSubtitleWithSpeed("今は見えないけれど、画面の下の方にメーターがあるの。そこに、今現在使用できるパワーが表示されているわ。", SPEED_NORMAL);
 
 		// 一定時間待つ
 		yield return StartCoroutine(WaitSubtitle(3.4f));
@@ -113,7 +113,7 @@ public class EventPlot_0001_10 : EventPlot
 		// --- 霊夢
 		MoveToTop(reimu);
 
-		PrintSubtitleWithSpeed("で、パワーゲージは最初はゼロなんだけど、時間が経つにつれだんだん貯まっていくの。最大で12までストックできるわ。", 0.06666667f);
+		PrintSubtitleWithSpeed("で、パワーゲージは最初はゼロなんだけど、時間が経つにつれだんだん貯まっていくの。最大で12までストックできるわ。", SPEED_NORMAL);
 
 		// 一定時間待つ
 		yield return StartCoroutine(WaitSubtitle(3.67f));
@@ -122,7 +122,7 @@ public class EventPlot_0001_10 : EventPlot
 		// --- 魔理沙
 		MoveToTop(marisa);
 
-		PrintSubtitleWithSpeed("スペルカードを使うと、それを消費するんだな。", 0.06666667f);
+		PrintSubtitleWithSpeed("スペルカードを使うと、それを消費するんだな。", SPEED_NORMAL);
 
 		// 一定時間待つ
 		yield return StartCoroutine(WaitSubtitle(1.47f));
@@ -131,7 +131,7 @@ public class EventPlot_0001_10 : EventPlot
 		// --- 霊夢
 		MoveToTop(reimu);
 
-		PrintSubtitleWithSpeed("そういうこと。\nスペルカードごとに消費するパワーゲージの量が違うから、慎重にね。", 0.06666667f);
+		PrintSubtitleWithSpeed("そういうこと。\nスペルカードごとに消費するパワーゲージの量が違うから、慎重にね。", SPEED_NORMAL);
 
 		// 一定時間待つ
 		yield return StartCoroutine(WaitSubtitle(2.67f));
@@ -140,7 +140,7 @@ public class EventPlot_0001_10 : EventPlot
 		// --- 霊夢
 		MoveToTop(reimu);
 
-		PrintSubtitleWithSpeed("今回は、ちょっとズルして、パワーゲージはマックスにしておくわ。", 0.06666667f);
+		PrintSubtitleWithSpeed("今回は、ちょっとズルして、パワーゲージはマックスにしておくわ。", SPEED_NORMAL);
 
 		// 一定時間待つ
 		yield return StartCoroutine(WaitSubtitle(2.07f));
@@ -149,7 +149,7 @@ public class EventPlot_0001_10 : EventPlot
 		// --- 魔理沙
 		MoveToTop(marisa);
 
-		PrintSubtitleWithSpeed("よっしゃ、気前いいな！\nところで、わたしら2人いるけど、スペルカードはどっちが使うんだ？", 0.06666667f);
+		PrintSubtitleWithSpeed("よっしゃ、気前いいな！\nところで、わたしら2人いるけど、スペルカードはどっちが使うんだ？", SPEED_NORMAL);
 
 		// 一定時間待つ
 		yield return StartCoroutine(WaitSubtitle(2.9f));
@@ -158,7 +158,7 @@ public class EventPlot_0001_10 : EventPlot
 		// --- 霊夢
 		MoveToTop(reimu);
 
-		PrintSubtitleWithSpeed("パーティの先頭にいるほう、つまり、いまなら私ね。", 0.06666667f);
+		PrintSubtitleWithSpeed("パーティの先頭にいるほう、つまり、いまなら私ね。", SPEED_NORMAL);
 
 		// 一定時間待つ
 		yield return StartCoroutine(WaitSubtitle(1.6f));
@@ -167,7 +167,7 @@ public class EventPlot_0001_10 : EventPlot
 		// --- 魔理沙
 		MoveToTop(marisa);
 
-		PrintSubtitleWithSpeed("ずるいな。\nわたしも景気よく撃ちたいぜ！", 0.06666667f);
+		PrintSubtitleWithSpeed("ずるいな。\nわたしも景気よく撃ちたいぜ！", SPEED_NORMAL);
 
 
 		// 一定時間待つ
@@ -177,7 +177,7 @@ public class EventPlot_0001_10 : EventPlot
 		// --- 霊夢
 		MoveToTop(reimu);
 
-		PrintSubtitleWithSpeed("心配ご無用。\nマウスホイールかキーボードの「Q」を押せば、パーティの隊列が入れ替わるわ。", 0.06666667f);
+		PrintSubtitleWithSpeed("心配ご無用。\nマウスホイールかキーボードの「Q」を押せば、パーティの隊列が入れ替わるわ。", SPEED_NORMAL);
 
 		// 一定時間待つ
 		yield return StartCoroutine(WaitSubtitle(2.9f));
@@ -186,7 +186,7 @@ public class EventPlot_0001_10 : EventPlot
 		// --- 霊夢
 		MoveToTop(reimu);
 
-		PrintSubtitleWithSpeed("これで、自由にスペルカードを使うキャラクターを変更できるわよ。", 0.06666667f);
+		PrintSubtitleWithSpeed("これで、自由にスペルカードを使うキャラクターを変更できるわよ。", SPEED_NORMAL);
 
 		// 一定時間待つ
 		yield return StartCoroutine(WaitSubtitle(2.07f));
@@ -195,7 +195,7 @@ public class EventPlot_0001_10 : EventPlot
 		// --- 霊夢
 		MoveToTop(reimu);
 
-		PrintSubtitleWithSpeed("あと、魔理沙のマスタースパークみたいな、方向を指定する必要があるスペルカードは、マウスを動かせば撃つ方向を変えられるわ。", 0.06666667f);
+		PrintSubtitleWithSpeed("あと、魔理沙のマスタースパークみたいな、方向を指定する必要があるスペルカードは、マウスを動かせば撃つ方向を変えられるわ。", SPEED_NORMAL);
 
 		// 一定時間待つ
 		yield return StartCoroutine(WaitSubtitle(4f));
@@ -204,7 +204,7 @@ public class EventPlot_0001_10 : EventPlot
 		// --- 霊夢
 		MoveToTop(reimu);
 
-		PrintSubtitleWithSpeed("外さないように、しっかり狙って撃ってね。", 0.06666667f);
+		PrintSubtitleWithSpeed("外さないように、しっかり狙って撃ってね。", SPEED_NORMAL);
 
 		// 一定時間待つ
 		yield return StartCoroutine(WaitSubtitle(1.33f));
@@ -213,7 +213,7 @@ public class EventPlot_0001_10 : EventPlot
 		// --- 魔理沙
 		MoveToTop(marisa);
 
-		PrintSubtitleWithSpeed("まかしとけ！", 0.06666667f);
+		PrintSubtitleWithSpeed("まかしとけ！", SPEED_NORMAL);
 
 		// 一定時間待つ
 		yield return StartCoroutine(WaitSubtitle(0.4f));
@@ -276,7 +276,7 @@ public class EventPlot_0002_00 : EventPlot
 
 
 		MoveToTop(reimu);
-		PrintSubtitleWithSpeed("ふむ、美鈴のほかに、妖精メイドの増援がいるわね。", 0.06666667f);
+		PrintSubtitleWithSpeed("ふむ、美鈴のほかに、妖精メイドの増援がいるわね。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1.6f));
 
 
@@ -284,13 +284,13 @@ public class EventPlot_0002_00 : EventPlot
 
 
 		MoveToTop(marisa);
-		PrintSubtitleWithSpeed("ははは、あの程度の連中なら訳ないぜ！", 0.06666667f);
+		PrintSubtitleWithSpeed("ははは、あの程度の連中なら訳ないぜ！", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1.2f));
 
 
 
 		MoveToTop(reimu);
-		PrintSubtitleWithSpeed("でしょうね。\nでも、せっかくだからこっちも1パーティ増やしてみましょう。", 0.06666667f);
+		PrintSubtitleWithSpeed("でしょうね。\nでも、せっかくだからこっちも1パーティ増やしてみましょう。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(2.37f));
 
 
@@ -308,25 +308,25 @@ public class EventPlot_0002_00 : EventPlot
 
 
 		MoveToTop(cirno);
-		PrintSubtitleWithSpeed("あたいたちの出番ね！", 0.06666667f);
+		PrintSubtitleWithSpeed("あたいたちの出番ね！", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(0.67f));
 
 
 
 
 		MoveToTop(daiyousei);
-		PrintSubtitleWithSpeed("わ、わたしもですか…？", 0.06666667f);
+		PrintSubtitleWithSpeed("わ、わたしもですか…？", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(0.73f));
 
 
 		MoveToTop(reimu);
-		PrintSubtitleWithSpeed("ええ。二人は別働隊として頑張ってちょうだい。", 0.06666667f);
+		PrintSubtitleWithSpeed("ええ。二人は別働隊として頑張ってちょうだい。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1.47f));
 
 
 		
 		MoveToTop(marisa);
-		PrintSubtitleWithSpeed("どうやってこいつらに指示するんだ？", 0.06666667f);
+		PrintSubtitleWithSpeed("どうやってこいつらに指示するんだ？", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1.13f));
 
 
@@ -335,7 +335,7 @@ public class EventPlot_0002_00 : EventPlot
 
 
 		MoveToTop(reimu);
-		PrintSubtitleWithSpeed("カンタンよ。\nキーボードの「Tabキー」を押せば、操作パーティを変更できるわ。", 0.06666667f);
+		PrintSubtitleWithSpeed("カンタンよ。\nキーボードの「Tabキー」を押せば、操作パーティを変更できるわ。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(2.5f));
 		
 		
@@ -346,7 +346,7 @@ public class EventPlot_0002_00 : EventPlot
 		
 		
 		MoveToTop(reimu);
-		PrintSubtitleWithSpeed("もしくは、数字キーの「1」を押してもチルノたちのパーティに操作が切り替わるのよ。元に戻したければ「2」を押せばいいわ。", 0.06666667f);
+		PrintSubtitleWithSpeed("もしくは、数字キーの「1」を押してもチルノたちのパーティに操作が切り替わるのよ。元に戻したければ「2」を押せばいいわ。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(3.87f));
 
 		
@@ -358,19 +358,19 @@ public class EventPlot_0002_00 : EventPlot
 
 
 		MoveToTop(reimu);
-		PrintSubtitleWithSpeed("数字キーは、それぞれのパーティ番号に対応しているの。番号は、見たとおり画面の上から並んでいるわ。私と魔理沙のパーティが「2」で…。", 0.06666667f);
+		PrintSubtitleWithSpeed("数字キーは、それぞれのパーティ番号に対応しているの。番号は、見たとおり画面の上から並んでいるわ。私と魔理沙のパーティが「2」で…。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(4.3f));
 
 
 
 		MoveToTop(daiyousei);
-		PrintSubtitleWithSpeed("わたしとチルノちゃんのパーティが「1」なんですね。", 0.06666667f);
+		PrintSubtitleWithSpeed("わたしとチルノちゃんのパーティが「1」なんですね。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1.63f));
 
 
 
 		MoveToTop(reimu);
-		PrintSubtitleWithSpeed("そういうこと。さっきも言ったけど、「Tabキー」を押すと「1」→「2」→「1」→…という風に順番に切り替わるの。", 0.06666667f);
+		PrintSubtitleWithSpeed("そういうこと。さっきも言ったけど、「Tabキー」を押すと「1」→「2」→「1」→…という風に順番に切り替わるの。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(3.53f));
 		
 		
@@ -391,56 +391,56 @@ public class EventPlot_0002_00 : EventPlot
 		
 		
 		MoveToTop(reimu);
-		PrintSubtitleWithSpeed("あと、操作中じゃないパーティも、範囲内に敵がいれば自動で攻撃するし、あらかじめ移動場所を指定しておけば勝手に向かってくれるわ。", 0.06666667f);
+		PrintSubtitleWithSpeed("あと、操作中じゃないパーティも、範囲内に敵がいれば自動で攻撃するし、あらかじめ移動場所を指定しておけば勝手に向かってくれるわ。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(4.2f));
 
 
 
 
 		MoveToTop(reimu);
-		PrintSubtitleWithSpeed("うまく画面を切り替えたりしながら、効率よくパーティに指示を出していってね。", 0.06666667f);
+		PrintSubtitleWithSpeed("うまく画面を切り替えたりしながら、効率よくパーティに指示を出していってね。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(2.47f));
 
 
 		MoveToTop(cirno);
-		PrintSubtitleWithSpeed("まかしといて！\nよくわからないけど、あたいわかったよ！", 0.06666667f);
+		PrintSubtitleWithSpeed("まかしといて！\nよくわからないけど、あたいわかったよ！", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1.8f));
 		
 		
 		MoveToTop(daiyousei);
-		PrintSubtitleWithSpeed("…。", 0.06666667f);
+		PrintSubtitleWithSpeed("…。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(0.13f));
 		
 		
 		MoveToTop(reimu);
-		PrintSubtitleWithSpeed("あと、見てもらえばわかるけど、チルノたちのところにも柱が増えてるでしょう？", 0.06666667f);
+		PrintSubtitleWithSpeed("あと、見てもらえばわかるけど、チルノたちのところにも柱が増えてるでしょう？", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(2.47f));
 
 
 		MoveToTop(cirno);
-		PrintSubtitleWithSpeed("あるわね！", 0.06666667f);
+		PrintSubtitleWithSpeed("あるわね！", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(0.33f));
 
 
 
 		MoveToTop(reimu);
-		PrintSubtitleWithSpeed("そっちの柱もだいたい機能は一緒よ。", 0.06666667f);
+		PrintSubtitleWithSpeed("そっちの柱もだいたい機能は一緒よ。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1.13f));
 		
 		
 		MoveToTop(reimu);
-		PrintSubtitleWithSpeed("ただ、こっちの柱よりもちょっと脆いの。そのせいで壊れやすくなってるけど、これを壊しても勝ちにはならないわ。", 0.06666667f);
+		PrintSubtitleWithSpeed("ただ、こっちの柱よりもちょっと脆いの。そのせいで壊れやすくなってるけど、これを壊しても勝ちにはならないわ。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(3.53f));
 		
 		
 		MoveToTop(reimu);
-		PrintSubtitleWithSpeed("もちろん、こっちの柱と同様、弾幕を当てればダメージはあたえられるわ。だから、あまりおろそかにしないほうがいいかもね。", 0.06666667f);
+		PrintSubtitleWithSpeed("もちろん、こっちの柱と同様、弾幕を当てればダメージはあたえられるわ。だから、あまりおろそかにしないほうがいいかもね。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(3.87f));
 		
 		
 		
 		MoveToTop(marisa);
-		PrintSubtitleWithSpeed("そろそろ行くか。\n門番も待ちくたびれてるだろうしな。", 0.06666667f);
+		PrintSubtitleWithSpeed("そろそろ行くか。\n門番も待ちくたびれてるだろうしな。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1.73f));
 
 
@@ -485,7 +485,7 @@ public class EventPlot_0002_01 : EventPlot
 		yield return StartCoroutine(AutoOpenWindow(0.5f));
 		
 		MoveToTop(meirin);
-		PrintSubtitleWithSpeed("うう…。\n咲夜さんになんと言い訳すれば…。", 0.06666667f);
+		PrintSubtitleWithSpeed("うう…。\n咲夜さんになんと言い訳すれば…。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1.4f));
 
 
@@ -545,31 +545,31 @@ public class EventPlot_0002_02 : EventPlot
 
 
 		MoveToTop(meirin);
-		PrintSubtitleWithSpeed("ま、参りました〜。", 0.06666667f);
+		PrintSubtitleWithSpeed("ま、参りました〜。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(0.6f));
 
 
 
 
 		MoveToTop(reimu);
-		PrintSubtitleWithSpeed("まったく。\n最初から素直に通せばいいのに…。", 0.06666667f);
+		PrintSubtitleWithSpeed("まったく。\n最初から素直に通せばいいのに…。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1.47f));
 
 
 		
 		MoveToTop(meirin);
-		PrintSubtitleWithSpeed("門番の名にかけて、そういうわけにはまいりません！", 0.06666667f);
+		PrintSubtitleWithSpeed("門番の名にかけて、そういうわけにはまいりません！", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1.6f));
 
 
 
 
 		MoveToTop(marisa);
-		PrintSubtitleWithSpeed("殊勝な心がけだな。\nこう、毎度毎度突破されてりゃ世話ないが。", 0.06666667f);
+		PrintSubtitleWithSpeed("殊勝な心がけだな。\nこう、毎度毎度突破されてりゃ世話ないが。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(2f));
 		
 		MoveToTop(meirin);
-		PrintSubtitleWithSpeed("ひどい…。", 0.06666667f);
+		PrintSubtitleWithSpeed("ひどい…。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(0.33f));
 		
 		cirno.MoveTo(EventCast.Alignment.Center, 1f, iTween.EaseType.easeOutBack);
@@ -581,12 +581,12 @@ public class EventPlot_0002_02 : EventPlot
 
 
 		MoveToTop(cirno);
-		PrintSubtitleWithSpeed("最強のあたいにかかれば、お茶の子さいさいよ！", 0.06666667f);
+		PrintSubtitleWithSpeed("最強のあたいにかかれば、お茶の子さいさいよ！", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1.47f));
 
 
 		MoveToTop(reimu);
-		PrintSubtitleWithSpeed("はいはい、わかったからちょっと引っ込んでてね。", 0.06666667f);
+		PrintSubtitleWithSpeed("はいはい、わかったからちょっと引っ込んでてね。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1.53f));
 
 
@@ -598,20 +598,20 @@ public class EventPlot_0002_02 : EventPlot
 
 
 		MoveToTop(reimu);
-		PrintSubtitleWithSpeed("それじゃまず、パチュリーのとこにでも顔を出しましょうか。", 0.06666667f);
+		PrintSubtitleWithSpeed("それじゃまず、パチュリーのとこにでも顔を出しましょうか。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1.87f));
 
 
 
 		MoveToTop(marisa);
-		PrintSubtitleWithSpeed("おう、そうしようぜ！", 0.06666667f);
+		PrintSubtitleWithSpeed("おう、そうしようぜ！", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(0.67f));
 
 
 
 
 		MoveToTop(reimu);
-		PrintSubtitleWithSpeed("でもその前に…ルーミア、いるんでしょ？出てらっしゃい。", 0.06666667f);
+		PrintSubtitleWithSpeed("でもその前に…ルーミア、いるんでしょ？出てらっしゃい。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1.8f));
 
 
@@ -621,46 +621,46 @@ public class EventPlot_0002_02 : EventPlot
 		
 
 		MoveToTop(rumia);
-		PrintSubtitleWithSpeed("く…なぜわかったのだ…？", 0.06666667f);
+		PrintSubtitleWithSpeed("く…なぜわかったのだ…？", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(0.8f));
 		
 		
 		
 		MoveToTop(marisa);
-		PrintSubtitleWithSpeed("そりゃあ、まっ昼間から黒い玉がふわふわ浮かんでりゃあなあ…。", 0.06666667f);
+		PrintSubtitleWithSpeed("そりゃあ、まっ昼間から黒い玉がふわふわ浮かんでりゃあなあ…。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(2f));
 
 
 
 
 		MoveToTop(reimu);
-		PrintSubtitleWithSpeed("はいはい、それじゃ美鈴もルーミアも一緒にいくわよ。図書館へ。", 0.06666667f);
+		PrintSubtitleWithSpeed("はいはい、それじゃ美鈴もルーミアも一緒にいくわよ。図書館へ。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(2f));
 		
 		
 		
 		MoveToTop(meirin);
-		PrintSubtitleWithSpeed("え、え〜？\nなんで私まで…？", 0.06666667f);
+		PrintSubtitleWithSpeed("え、え〜？\nなんで私まで…？", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(0.93f));
 
 
 
 
 		MoveToTop(rumia);
-		PrintSubtitleWithSpeed("そうだ！\nわたしはお前たちに復讐をだな…。", 0.06666667f);
+		PrintSubtitleWithSpeed("そうだ！\nわたしはお前たちに復讐をだな…。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1.4f));
 		
 		
 		
 		
 		MoveToTop(reimu);
-		PrintSubtitleWithSpeed("そういうのはいいから。\nはい、とっとと歩く！", 0.06666667f);
+		PrintSubtitleWithSpeed("そういうのはいいから。\nはい、とっとと歩く！", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1.47f));
 
 
 
 		MoveToTop(meirin);
-		PrintSubtitleWithSpeed("ちょ、ちょっと話を聞いてくだ…", 0.06666667f);
+		PrintSubtitleWithSpeed("ちょ、ちょっと話を聞いてくだ…", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1f));
 
 
@@ -678,7 +678,7 @@ public class EventPlot_0002_02 : EventPlot
 
 
 		MoveToTop(marisa);
-		PrintSubtitleWithSpeed("あいつ…私とは違った強引さがあるよな…。", 0.06666667f);
+		PrintSubtitleWithSpeed("あいつ…私とは違った強引さがあるよな…。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1.33f));
 
 
@@ -764,7 +764,7 @@ public class EventPlot_0002_10 : EventPlot
 
 
 		MoveToTop(reimu);
-		PrintSubtitleWithSpeed("さあ、紅魔館についたわね。", 0.06666667f);
+		PrintSubtitleWithSpeed("さあ、紅魔館についたわね。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(0.87f));
 
 
@@ -772,7 +772,7 @@ public class EventPlot_0002_10 : EventPlot
 
 
 		MoveToTop(marisa);
-		PrintSubtitleWithSpeed("おーい、門番。\nレミリアはいるかー？", 0.06666667f);
+		PrintSubtitleWithSpeed("おーい、門番。\nレミリアはいるかー？", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1.2f));
 
 
@@ -785,49 +785,49 @@ public class EventPlot_0002_10 : EventPlot
 
 
 		MoveToTop(meirin);
-		PrintSubtitleWithSpeed("おや、これはお揃いで。\nお嬢様はおられますが…あいにくまだお休み中ですよ。まだ、陽が高いですからね。", 0.06666667f);
+		PrintSubtitleWithSpeed("おや、これはお揃いで。\nお嬢様はおられますが…あいにくまだお休み中ですよ。まだ、陽が高いですからね。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(3.33f));
 
 
 
 
 		MoveToTop(reimu);
-		PrintSubtitleWithSpeed("あらそう。\nじゃ、勝手に上がって待たせてもらうわ。", 0.06666667f);
+		PrintSubtitleWithSpeed("あらそう。\nじゃ、勝手に上がって待たせてもらうわ。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1.67f));
 
 
 		
 		
 		MoveToTop(marisa);
-		PrintSubtitleWithSpeed("私もちょっと本を…じゃなくて、パチュリーに用事があるから、通してもらうぜ。", 0.06666667f);
+		PrintSubtitleWithSpeed("私もちょっと本を…じゃなくて、パチュリーに用事があるから、通してもらうぜ。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(2.47f));
 
 
 
 		MoveToTop(meirin);
-		PrintSubtitleWithSpeed("ちょ、ちょっと待ってください。\nそんなことされたら私が咲夜さんに怒られます！\nどうかお引取りを…。", 0.06666667f);
+		PrintSubtitleWithSpeed("ちょ、ちょっと待ってください。\nそんなことされたら私が咲夜さんに怒られます！\nどうかお引取りを…。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(3.27f));
 		
 		
 		
 		MoveToTop(marisa);
-		PrintSubtitleWithSpeed("って言われて帰ると思うか？", 0.06666667f);
+		PrintSubtitleWithSpeed("って言われて帰ると思うか？", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(0.87f));
 		
 		
 		
 		MoveToTop(meirin);
-		PrintSubtitleWithSpeed("ですよねー…（涙）。", 0.06666667f);
+		PrintSubtitleWithSpeed("ですよねー…（涙）。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(0.67f));
 		
 		MoveToTop(meirin);
-		PrintSubtitleWithSpeed("しかし、タダでは通せません！\nどうしてもこの門をくぐりたければ、私の屍を乗り越えて行ってもらいましょう！", 0.06666667f);
+		PrintSubtitleWithSpeed("しかし、タダでは通せません！\nどうしてもこの門をくぐりたければ、私の屍を乗り越えて行ってもらいましょう！", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(3.47f));
 
 
 
 		MoveToTop(marisa);
-		PrintSubtitleWithSpeed("いいねぇ。\n私はわかりやすくて好きだぜ、そういうの。", 0.06666667f);
+		PrintSubtitleWithSpeed("いいねぇ。\n私はわかりやすくて好きだぜ、そういうの。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1.73f));
 
 
@@ -895,90 +895,90 @@ public class EventPlot_0003_00 : EventPlot
 
 
 		MoveToTop(reimu);
-		PrintSubtitleWithSpeed("さて、いままでは参加してるのが2人だったり4人だったりしてきたわけだけど、ようやく6人同士の戦いになったわね。", 0.06666667f);
+		PrintSubtitleWithSpeed("さて、いままでは参加してるのが2人だったり4人だったりしてきたわけだけど、ようやく6人同士の戦いになったわね。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(3.57f));
 
 		
 		
 		
 		MoveToTop(marisa);
-		PrintSubtitleWithSpeed("6人だと何かあるのか？", 0.06666667f);
+		PrintSubtitleWithSpeed("6人だと何かあるのか？", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(0.7f));
 		
 		
 		
 		MoveToTop(reimu);
-		PrintSubtitleWithSpeed("そういうわけじゃないんだけど、一応このルール、本当は二人1組が3つの6人同士でやるのが普通なのよ。", 0.06666667f);
+		PrintSubtitleWithSpeed("そういうわけじゃないんだけど、一応このルール、本当は二人1組が3つの6人同士でやるのが普通なのよ。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(3.17f));
 		
 		
 		MoveToTop(marisa);
-		PrintSubtitleWithSpeed("誰が決めたんだぜ？", 0.06666667f);
+		PrintSubtitleWithSpeed("誰が決めたんだぜ？", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(0.6f));
 		
 		
 		MoveToTop(reimu);
-		PrintSubtitleWithSpeed("さあ？そういうのは紫に聞いて。\nま、つまりはいままでは練習用に人数少なめでやってたってわけ。", 0.06666667f);
+		PrintSubtitleWithSpeed("さあ？そういうのは紫に聞いて。\nま、つまりはいままでは練習用に人数少なめでやってたってわけ。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(3.07f));
 		
 		
 		MoveToTop(marisa);
-		PrintSubtitleWithSpeed("なるほど。", 0.06666667f);
+		PrintSubtitleWithSpeed("なるほど。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(0.33f));
 
 
 
 		MoveToTop(patchouli);
-		PrintSubtitleWithSpeed("それに伴って、柱の数も3つになってるわね。", 0.06666667f);
+		PrintSubtitleWithSpeed("それに伴って、柱の数も3つになってるわね。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1.37f));
 
 
 
 		MoveToTop(reimu);
-		PrintSubtitleWithSpeed("そう。\n仮に真ん中の柱を「本陣」とすると、上下のは「前線基地」ってところかしら。", 0.06666667f);
+		PrintSubtitleWithSpeed("そう。\n仮に真ん中の柱を「本陣」とすると、上下のは「前線基地」ってところかしら。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(2.67f));
 		
 		
 		
 		MoveToTop(koakuma);
-		PrintSubtitleWithSpeed("なんかかっこいいですね！", 0.06666667f);
+		PrintSubtitleWithSpeed("なんかかっこいいですね！", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(0.8f));
 		
 		
 		
 		MoveToTop(reimu);
-		PrintSubtitleWithSpeed("基本的なルールは同じよ。どの柱を攻撃しても、上に表示されている画面上のゲージが減っていくわ。先にゼロになったほうが負け。", 0.06666667f);
+		PrintSubtitleWithSpeed("基本的なルールは同じよ。どの柱を攻撃しても、上に表示されている画面上のゲージが減っていくわ。先にゼロになったほうが負け。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(4f));
 		
 		
 		
 		
 		MoveToTop(reimu);
-		PrintSubtitleWithSpeed("ただし、「前線基地」は、画面上のゲージの25％くらいのダメージを受けると壊れてしまうわ。", 0.06666667f);
+		PrintSubtitleWithSpeed("ただし、「前線基地」は、画面上のゲージの25％くらいのダメージを受けると壊れてしまうわ。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(2.87f));
 
 
 		MoveToTop(patchouli);
 		// The 50% figure follows from the line before: two forward bases, each breaking after
 		// about 25% of the gauge, give 2 × 25% = 50%.
-		PrintSubtitleWithSpeed("つまり、「前線基地」ばかり攻撃してても、画面上のゲージに対して最大50％のダメージしか与えられないってことね。", 0.06666667f);
+		PrintSubtitleWithSpeed("つまり、「前線基地」ばかり攻撃してても、画面上のゲージに対して最大50％のダメージしか与えられないってことね。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(3.6f));
 		
 		
 		
 		MoveToTop(reimu);
-		PrintSubtitleWithSpeed("まあ時間切れになったときは残りゲージが多いほうが勝ちになるから、それ狙いでもいいけど…。", 0.06666667f);
+		PrintSubtitleWithSpeed("まあ時間切れになったときは残りゲージが多いほうが勝ちになるから、それ狙いでもいいけど…。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(2.93f));
 		
 		
 		
 		MoveToTop(marisa);
-		PrintSubtitleWithSpeed("スッキリカタをつけるには、危険を冒して「本陣」を殴らなきゃダメ、ってことだな。", 0.06666667f);
+		PrintSubtitleWithSpeed("スッキリカタをつけるには、危険を冒して「本陣」を殴らなきゃダメ、ってことだな。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(2.6f));
 
 
 		MoveToTop(reimu);
-		PrintSubtitleWithSpeed("そういうこと。\nどっちを選ぶのもご自由に。それこそ、メンバーで戦略も変わるでしょうしね。", 0.06666667f);
+		PrintSubtitleWithSpeed("そういうこと。\nどっちを選ぶのもご自由に。それこそ、メンバーで戦略も変わるでしょうしね。", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(2.93f));
 		
 		
@@ -986,19 +986,19 @@ public class EventPlot_0003_00 : EventPlot
 		
 		MoveToTop(reimu);
 		PrintSubtitleWithSpeed("あ、あと、パーティの切り替えは「1」が上、「2」が真ん中、「3」が下のパーティね。「Tab」キーも使用できるわ。",
-							   0.06666667f);
+							   SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(3.53f));
 		
 		
 		
 		MoveToTop(marisa);
-		PrintSubtitleWithSpeed("よし！それじゃ始めようぜ！\nパチュリー、覚悟しとけよ！", 0.06666667f);
+		PrintSubtitleWithSpeed("よし！それじゃ始めようぜ！\nパチュリー、覚悟しとけよ！", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1.8f));
 		
 		
 		
 		MoveToTop(patchouli);
-		PrintSubtitleWithSpeed("そんなこと言って足元掬われたら、格好悪くてよ？", 0.06666667f);
+		PrintSubtitleWithSpeed("そんなこと言って足元掬われたら、格好悪くてよ？", SPEED_NORMAL);
 		yield return StartCoroutine(WaitSubtitle(1.53f));
 
 
