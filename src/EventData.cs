@@ -122,14 +122,14 @@ public class EventData
         return GetEvents(scenario, chapter).Count(p => (0 < p.id.index && p.id.index <= 10));
     }
 
-    public static CharStatus GetCast(int scenario, int chapter, int index, int index2)
+    public static CharStatus GetCast(int scenario, int chapter, int index, int memberIndex)
     {
         var ev = GetEvent(scenario, chapter, index);
         if (ev != null)
         {
             var members = ev.members;
-            if (0 <= index2 && index2 < members.Length)
-                return CharDBHolder.GetStatus(members[index2]);
+            if (0 <= memberIndex && memberIndex < members.Length)
+                return CharDBHolder.GetStatus(members[memberIndex]);
         }
         return CharDBHolder.emptyStatus;
     }

@@ -139,7 +139,7 @@ public class EventDirector : MonoBehaviour
 		var eventPlot = gameObject.AddComponent(name) as EventPlot;
 		if (eventPlot != null)
 		{
-			SteupConditionsPanel(scenario, chapter, no);
+			SetupConditionsPanel(scenario, chapter, no);
 			eventPlot.Props = props;
 			eventPlot.Play();
 		}
@@ -195,7 +195,7 @@ public class EventDirector : MonoBehaviour
 		completeCB -= act;
 	}
 
-	private void SteupConditionsPanel(int scenario, int chapter, int no)
+	private void SetupConditionsPanel(int scenario, int chapter, int no)
 	{
 		var conditions = EventData.GetEventConditions(scenario, chapter, no);
 		if (conditions != null)
@@ -203,7 +203,7 @@ public class EventDirector : MonoBehaviour
 			var num = conditions.Length;
 			// Extra conditions beyond the number of locators are not shown.
 			num = Math.Min(num, triggerConditionLocators.Length);
-			props.tiggerConditions = new GameObject[num];
+			props.triggerConditions = new GameObject[num];
 			for (int i = 0; i < num; i++)
 			{
 				var go = Instantiate(triggerConditionPrefab) as GameObject;
@@ -212,23 +212,23 @@ public class EventDirector : MonoBehaviour
 				var rend = go.GetComponent<Renderer>();
 				// The condition value is used directly as an index into triggerConditionTexs.
 				rend.material.mainTexture = triggerConditionTexs[(int)conditions[i]];
-				props.tiggerConditions[i] = go;
+				props.triggerConditions[i] = go;
 			}
 		}
 		else
 		{
-			props.tiggerConditions = new GameObject[0];
+			props.triggerConditions = new GameObject[0];
 		}
 	}
 
 	public EventCast CreateCast(CharType t)
 	{
-		return CreateCast(FindCharID(t));
+		return CreateCast(FindCharStatus(t));
 	}
-	private CharStatus FindCharID(CharType t)
+	private CharStatus FindCharStatus(CharType t)
 	{
 		CharStatus ret = null;
-		delFindCharID d = null;
+		delFindCharStatus d = null;
 		var model = t.ToModel();
 		if (slots != null)
 		{
@@ -404,6 +404,6 @@ public class EventDirector : MonoBehaviour
 		return Array.Find(actors[team], (BattleActor x) => { return x is OutpostBehaviour && x.name.Contains("Homebase"); } );
 	}
 
-	private delegate CharStatus delFindCharID(int i);
+	private delegate CharStatus delFindCharStatus(int i);
 	private delegate BattleActor delFindTeam(int i);
 }

@@ -22,5 +22,5 @@ public class EventProps
 	/// Filled in at runtime by EventDirector with one object per shown trigger condition.
 	/// </summary>
 	[HideInInspector]
-	public GameObject[]			tiggerConditions;
+	public GameObject[]			triggerConditions;
 }

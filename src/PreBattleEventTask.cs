@@ -71,11 +71,9 @@ public class PreBattleEventTask : MonoBehaviour
             eventId = bc.GetPreBattleEvent();
         }
 
-        AsyncOperation ret = 
-            EventDirector.LoadLevel(eventId,
-                                    bc.GetBothTeamMembers(),
-                                    this.DisplayWhenEventFinished);
-        yield return ret;
+        yield return EventDirector.LoadLevel(eventId,
+                                             bc.GetBothTeamMembers(),
+                                             this.DisplayWhenEventFinished);
     }
 
     /// <summary>
@@ -86,14 +84,14 @@ public class PreBattleEventTask : MonoBehaviour
         this.StartCoroutine(this.GoNextScene("Matching", this.fadeTime));
     }
 
-    IEnumerator GoNextScene( string scene, float faoutTime )
+    IEnumerator GoNextScene( string scene, float fadeoutTime )
     {
         if (!isBusy)
         {
             isBusy = true;
-            FadeManager.Fade(Color.black, faoutTime);
+            FadeManager.Fade(Color.black, fadeoutTime);
 
-            yield return new WaitForSeconds(faoutTime);
+            yield return new WaitForSeconds(fadeoutTime);
             Application.LoadLevel(scene);
 
             isBusy = false;
