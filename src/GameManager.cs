@@ -396,11 +396,11 @@ public class GameManager : MonoBehaviour {
 				// 足元の影を生成
 				if (shadowBlob != null) {
 					((GameObject)Instantiate(shadowBlob,
-						party.leader.transform.position + Vector3.up * END_TIME,
+						party.leader.transform.position + Vector3.up * 10.0f,
 						shadowBlob.transform.rotation
 					)).transform.parent = party.leader.transform;
 					((GameObject)Instantiate(shadowBlob,
-						party.fellow.transform.position + Vector3.up * END_TIME,
+						party.fellow.transform.position + Vector3.up * 10.0f,
 						shadowBlob.transform.rotation
 					)).transform.parent = party.fellow.transform;
 				}
@@ -870,8 +870,8 @@ public class GameManager : MonoBehaviour {
 		if (specaPower[caster.teamID] < caster.specaPrefab.GetComponent<SpecaBehaviour>().cost)
 			return;
 		
-		var caster_buffECC = caster.GetComponent<BuffEffect>();
-		if (caster_buffECC != null && caster_buffECC.type == BuffEffect.Type.SpecaCancel)
+		var casterBuff = caster.GetComponent<BuffEffect>();
+		if (casterBuff != null && casterBuff.type == BuffEffect.Type.SpecaCancel)
 			return;
 
 		if (netman) {
@@ -911,7 +911,7 @@ public class GameManager : MonoBehaviour {
 		// ピチュンの演出を再生する
 		cutin.Initialize(party, party.position + CAMERA_TARGET_OFFSET, () => {
 			soundManager.PlaySE(PchunSE);
-		});;
+		});
 		QueueCutin(cutin);
 	}
 

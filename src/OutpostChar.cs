@@ -18,7 +18,7 @@ public class OutpostChar : BattleChar {
         direction.y = 0;
 
         // 即時回転
-        turret.worldVelocity = direction.normalized * 15;
+        turret.worldVelocity = direction.normalized * BULLET_SPEED;
     }
 
     public override void Idle() {

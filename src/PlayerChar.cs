@@ -33,8 +33,8 @@ public class PlayerChar : BattleChar {
 		Quaternion current = transform.parent.transform.rotation;
 		Quaternion next = Quaternion.RotateTowards(current, target, ROTATION_PER_SEC * Time.deltaTime);
 		transform.parent.transform.rotation = next;
-		// Turret velocity follows the new facing at speed 15.
-		turret.worldVelocity = next * Vector3.forward * 15;
+		// Turret velocity follows the new facing at BULLET_SPEED.
+		turret.worldVelocity = next * Vector3.forward * BULLET_SPEED;
 	}
 		
 	public override void Idle() {

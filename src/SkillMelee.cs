@@ -31,8 +31,7 @@ public class SkillMelee : SkillBase {
 
 	public override void InitExtra() {
 		meleeTimer = timer = 10;
-		// Uses the 1.5 value as the damage multiplier.
-		damageRate = SQR_MELEE_RANGE;
+		damageRate = 1.5f;
 		lowestDamage = 20;
 	}
 	

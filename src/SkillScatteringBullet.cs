@@ -27,8 +27,7 @@ public class SkillScatteringBullet : SkillBase {
 
 	public override void InitExtra() {
 		damageRate = 0.5f;
-		// Extra form's minimum damage equals the cooldown value, 20.
-		lowestDamage = COOLDOWN_TIME;
+		lowestDamage = 20;
 	}
 	
 	void Start() {

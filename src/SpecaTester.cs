@@ -100,7 +100,7 @@ public class SpecaTester : MonoBehaviour
 				Color.green : Color.red;
 			
 			// The alpha pulses between 0.2 and 0.5 with a one-second period.
-			effectColor.a = 0.2f + Mathf.Abs(Mathf.Sin(Time.timeSinceLevelLoad * 3.1415927f)) * 0.3f;
+			effectColor.a = 0.2f + Mathf.Abs(Mathf.Sin(Time.timeSinceLevelLoad * Mathf.PI)) * 0.3f;
 			
 			foreach (BattleActor actor in targets) {
 				actor.SetOverlayColor(effectColor);
