@@ -358,7 +358,7 @@ public abstract class BattleActor : MonoBehaviour {
 	[RPC] /* networkView.RPC() invoked */
 	private void SyncDamage(int attackerID, float amount, int indicate) {
 		// The int flag carries the bool, since the RPC sends 1 or 0.
-		this.ExecuteDamage(this.gman.GetActorFromID(attackerID), amount, (indicate == 1) ? true : false);
+		this.ExecuteDamage(this.gman.GetActorFromID(attackerID), amount, indicate == 1);
 	}
 	private void ExecuteDamage(BattleActor attacker, float amount, bool indicate) {
 		// 死活チェック

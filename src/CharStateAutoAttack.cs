@@ -42,7 +42,7 @@ public class CharStateAutoAttack : BattleActor.StateBase {
 		}
 
 		// 攻撃対象
-		var target = (BattleActor)null;
+		BattleActor target = null;
 
 		// 攻撃する対象を選ぶ
 		var dist = float.MaxValue;

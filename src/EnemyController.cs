@@ -80,10 +80,10 @@ public class EnemyController : GameControllerBase
 				
 					// The objects are looked up by name, so "Party 1" to "Party 3" must exist, or
 					// GetComponent on null throws.
-					PartyBehaviour me = GameObject.Find("Party " + (i + 1)).GetComponent<PartyBehaviour>();
-					if( !me.isDead && gameManager.GetTeamHP(0) > gameManager.GetTeamHP(1) )
+					PartyBehaviour playerParty = GameObject.Find("Party " + (i + 1)).GetComponent<PartyBehaviour>();
+					if( !playerParty.isDead && gameManager.GetTeamHP(0) > gameManager.GetTeamHP(1) )
 					{
-						parties[i].Follow(me);
+						parties[i].Follow(playerParty);
 					}
 					else
 					{

@@ -66,13 +66,13 @@ public class HitEffectBehaviour : MonoBehaviour {
             c.center = Vector3.zero;
         }
 
-        GameObject o = Instantiate(effectPrefab) as GameObject;
+        GameObject effect = Instantiate(effectPrefab) as GameObject;
 
-        o.transform.parent = transform;
-        o.transform.localPosition = Vector3.zero;
-        o.transform.rotation = Quaternion.identity;
+        effect.transform.parent = transform;
+        effect.transform.localPosition = Vector3.zero;
+        effect.transform.rotation = Quaternion.identity;
 
-        hitEffect = o.particleEmitter;
+        hitEffect = effect.particleEmitter;
     }
 
     private void Start() {

@@ -122,18 +122,18 @@ public class PartyBehaviour : BattleActor
     /// <param name="charID">キャラID</param>
     /// <returns>用意したゲームタグ</returns>
     private GameObject CharObjectFactory(out PlayerChar playerChar, string name, CharDB.ID charID) {
-        GameObject o = new GameObject();
-        o.name = name;
-        o.transform.parent = transform;
+        GameObject charObject = new GameObject();
+        charObject.name = name;
+        charObject.transform.parent = transform;
 
         var instance = (FindObjectOfType(typeof(CharDBHolder)) as CharDBHolder).database.InstantiateChar(charID);
         instance.transform.position = INITIAL_POS;
-        instance.transform.parent = o.transform;
+        instance.transform.parent = charObject.transform;
 
         playerChar = instance.GetComponent<PlayerChar>();
         playerChar.actor = this;
 
-        return o;
+        return charObject;
     }
 
     /// <summary>

@@ -5,18 +5,18 @@ using UnityEngine;
 /// </summary>
 public class SkillIronWall : SkillBase {
 	public override void InitNormal() {
-		OutpostBehaviour o = party.home;
+		OutpostBehaviour home = party.home;
 		//司令部の"防御"を増やす。
-		o.status.exDefense += o.status.defense * 0.25f;
+		home.status.exDefense += home.status.defense * 0.25f;
 	}
 
 	public override void InitExtra() {
-		OutpostBehaviour o = party.home;
+		OutpostBehaviour home = party.home;
 		//司令部の"攻撃"と"防御"を増やし、"攻撃可能距離"を伸ばす。
-		o.status.exAttack += o.status.attack * 0.25f;
-		o.status.exDefense += o.status.defense * 0.25f;
+		home.status.exAttack += home.status.attack * 0.25f;
+		home.status.exDefense += home.status.defense * 0.25f;
 		// Extra form also adds 1 to range.
-		o.status.exRange ++;
+		home.status.exRange ++;
 	}
 	
 	void Start() {

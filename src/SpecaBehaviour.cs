@@ -319,11 +319,11 @@ public class SpecaBehaviour : CutinSequence
         // The effect must name a public static method on SpecaEffects that takes (caster, targets)
         // and returns an IEnumerator. Its yielded values are ignored, and it advances one step per
         // frame.
-        var mf = typeof(SpecaEffects).GetMethod(effect, BindingFlags.Static | BindingFlags.Public);
+        var effectMethod = typeof(SpecaEffects).GetMethod(effect, BindingFlags.Static | BindingFlags.Public);
         // Targets are chosen after the cut-in and movie, so they reflect actor positions and
         // deaths at that moment.
         var targets = FilterSpecaTargets(area, filter, caster, actors, direction);
-        IEnumerator effectSequence = mf.Invoke(null, new object[] { caster, targets }) as IEnumerator;
+        IEnumerator effectSequence = effectMethod.Invoke(null, new object[] { caster, targets }) as IEnumerator;
         while (effectSequence.MoveNext())
             yield return null;
 
@@ -414,35 +414,35 @@ public class SpecaBehaviour : CutinSequence
                 }
             case AreaType.Form.Circle:
                 {
-                    float sqR = area.width_radius;
+                    float radius = area.width_radius;
                     // The circle's centre is moved forward by offset, and its inner radius is 0.
                     var center = Vector3.forward * area.offset;
                     // This is the cosine of half the sector angle. An angle of 90 gives about
                     // 0.707, which keeps actors within 45° of forward. An angle of 360 gives -1,
                     // which keeps every direction except straight back.
-                    float d1 = Mathf.Cos(area.height_angle / 2 * Mathf.Deg2Rad);
+                    float cosHalfAngle = Mathf.Cos(area.height_angle / 2 * Mathf.Deg2Rad);
 
                     return (
                         from a in actors
                         where a.isDead == false &&
                             IsMatch(caster, a, filter) == true &&
-                            IsInCircle(inv * (a.position - pivot) - center, sqR, 0, d1) == true
+                            IsInCircle(inv * (a.position - pivot) - center, radius, 0, cosHalfAngle) == true
                         select a
                     ).ToArray();
                 }
             case AreaType.Form.Torus:
                 {
-                    float sqRO = area.width_radius;
+                    float outerRadius = area.width_radius;
                     // For a torus, offset is reused as the inner radius, and the sector is
                     // measured from the caster itself.
-                    float sqRI = area.offset;
-                    float d2 = Mathf.Cos(area.height_angle / 2 * Mathf.Deg2Rad);
+                    float innerRadius = area.offset;
+                    float cosHalfAngle = Mathf.Cos(area.height_angle / 2 * Mathf.Deg2Rad);
 
                     return (
                         from a in actors
                         where a.isDead == false &&
                             IsMatch(caster, a, filter) == true &&
-                            IsInCircle(inv * (a.position - pivot), sqRO, sqRI, d2) == true
+                            IsInCircle(inv * (a.position - pivot), outerRadius, innerRadius, cosHalfAngle) == true
                         select a
                     ).ToArray();
                 }
