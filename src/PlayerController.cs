@@ -267,8 +267,8 @@ public class PlayerController : GameControllerBase {
                     state.caster = null;  // clear
                 }
             }
-            BattleActor[] temp = SpecaBehaviour.FilterSpecaTargets(speca.area, speca.filter, currentParty, gameManager.allActors, cursorPos - currentParty.position);
-            foreach (BattleActor target in temp) {
+            BattleActor[] targets = SpecaBehaviour.FilterSpecaTargets(speca.area, speca.filter, currentParty, gameManager.allActors, cursorPos - currentParty.position);
+            foreach (BattleActor target in targets) {
                 SpecaTargetState state = target.GetComponent<SpecaTargetState>();
                 if (state == null)
                     state = target.gameObject.AddComponent<SpecaTargetState>();

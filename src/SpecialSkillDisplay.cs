@@ -130,11 +130,11 @@ public class SpecialSkillDisplay
 			// PassiveStealth2 (4). Three or more copies still rise by only one level.
 			if (haveCount >= 2)	        //指定したスキルIDを2つ以上保持している
 			{
-				result.Add((ID)id + 1); //1つ上の段階のスキルIDにする
+				result.Add(id + 1); //1つ上の段階のスキルIDにする
 			}
 			else
 			{
-				result.Add((ID)id);
+				result.Add(id);
 			}
 		}
 
